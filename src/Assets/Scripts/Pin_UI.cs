@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class Pin_UI : MonoBehaviour {
+	
+	Vector3 DefaultPosition;
+	GameObject PinCamera;
+	public bool RealTime;
+
+	private bool fullScreenChanged = false;
+
+	public void InitGame () {
+		GameObject pc = GameObject.Find("Pin_CloseUpCam");
+		PinCamera = pc;
+	}
+	
+	public void ToggleMe () {
+		if(renderer.enabled == true) {
+			renderer.enabled = false;
+		} else {
+			renderer.enabled = true;
+		}
+	}
+	
+	void LateUpdate () {
+		if(RealTime)
+			PinCamera.camera.Render();
+
+		if(fullScreenChanged != Screen.fullScreen) {
+			Invoke("PositionOnScreen", 1f);
+			fullScreenChanged = Screen.fullScreen;
+		}
+	}
+
+	private void PositionOnScreen() {
+		PinCamera.camera.Render();
+	}
+}
