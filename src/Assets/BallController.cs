@@ -229,7 +229,7 @@ private void OnDestroy()
 
 		CalcSpin = true;
 		DoAllSpin = true;
-		HorDistance = transform.position.x;
+		HorDistance = transform.position.z;
 		Fired = true;
 
 		transform.parent = LevelControl.transform;

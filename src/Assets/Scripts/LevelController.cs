@@ -779,6 +779,12 @@ public class LevelController : MonoBehaviour {
 		RenderSettings.ambientLight = ls.AmbientLight;
 	}
 	
+	//load the selected alley, then start the game
+	IEnumerator Start() {
+		yield return Application.LoadLevelAdditiveAsync(PlayerPrefs.GetString("SelectedLevel"));
+		Init();
+	}
+	
 	//Function to set targets and initialize the game
 	public void Init() {
 		Debug.Log("Init Level");

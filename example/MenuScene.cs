@@ -1,0 +1,361 @@
+// The example host's part: the `Main_Menu` scene, built in code with the objects, names and fields its scripts use.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+public static class MenuScene {
+	public static void Register() {
+		EngineHost.RegisterScene("Main_Menu", Build);
+	}
+
+	public static void Build() {
+		GameObject cam = new GameObject("Main Camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		AudioListener listener = cam.AddComponent<AudioListener>();
+
+		GameObject gui = new GameObject("GUI");
+		GameObject guiCam = Obj("GUI_Camera", gui);
+		guiCam.AddComponent<Camera>().orthographic = true;
+
+		// the scripts first, so that the buttons can name them
+		GameObject menuObj = Obj("MainMenu", gui);
+		menuObj.AddComponent<AudioSource>();
+		Main_Menu m = menuObj.AddComponent<Main_Menu>();
+		m.LevelIndicatorRef = Prefabs.LevelIndicator;
+		m.Listener = listener;
+		m.guiCamera = guiCam.camera;
+		GameObject settingsObj = Obj("Settings", gui);
+		settingsObj.AddComponent<AudioSource>();
+		ToggleSettings settings = settingsObj.AddComponent<ToggleSettings>();
+		m.Settings = settings;
+		GameObject panels = Obj("PanelMgr", gui);
+		UIPanelManager mgr = panels.AddComponent<UIPanelManager>();
+		m.PanelMgr = mgr;
+		settings.PanelMgr = mgr;
+		settings.MainMenu = m;
+		GameObject ballPanel = Panel("BallSelect_Panel", panels);
+		ballPanel.AddComponent<AudioSource>();
+		BallSelection balls = ballPanel.AddComponent<BallSelection>();
+		m.BallSelectionPanel = balls;
+		LocalHighscore scores = Obj("LocalHighscore", gui).AddComponent<LocalHighscore>();
+		m.LocalHSMgr = scores;
+
+		// the gold pin total, the feeds, achievements, name entry, stats: outside the panels
+		GameObject goldPins = Obj("GoldPins", gui);
+		SpriteText goldTotal = Text("GoldpinTotal_Text", goldPins);
+		Obj("PinPurchaseRings", goldPins).AddComponent<ParticleSystem>();
+		m.GoldPinTotalText = goldTotal;
+		settings.GoldpinTotal = goldTotal;
+		balls.GoldpinTotal = goldTotal;
+
+		GameObject feeds = Obj("Feeds", gui);
+		m.TwitterFeed = Feed("TwitterFeed", feeds);
+		m.NormalFeed = Feed("NormalFeed", feeds);
+		m.ShopFeed = Feed("ShopFeed", feeds);
+
+		Achievements ach = Obj("Achievements", gui).AddComponent<Achievements>();
+		m.AchievementMgr = ach;
+		ach.Panel = Sprite("AchievementPopUp", gui);
+		ach.PanelText = Text("PanelText", ach.Panel);
+
+		m.UserBkg = Sprite("UserBkg", gui);
+		m.UserBkg2 = Sprite("UserBkg2", gui);
+		m.NameSelectionScreen = Obj("NameSelectionScreen", gui);
+		m.MenuNameSel = Obj("MenuNameSel", m.NameSelectionScreen).AddComponent<UIScrollList>();
+		m.NameSelectionsMenu = Names(m.MenuNameSel.gameObject, m, false);
+
+		GameObject stats = Obj("PlayersStats_Box", gui);
+		m.PlayersStats_Box = stats;
+		m.StatsName = Text("StatsName", stats);
+		m.Stats = new NameSelect[12];
+		for (int i = 0; i < 12; i++)
+			m.Stats[i] = Name("Stat_" + (i + 1), stats, m, false);
+		m.DeletePlayerConfirm = Obj("DeletePlayerConfirm", stats);
+		Button("DeleteYesBtn", m.DeletePlayerConfirm, m, "DeletePlayer");
+		Button("DeleteNoBtn", m.DeletePlayerConfirm, m, "RemoveConfirmDeletePlayer");
+		m.NameEntryFromStats = Text("NameEntryFromStats", stats);
+		m.EditNameBtn = Button("EditNameBtn", stats, m, "StartNameEntry");
+
+		GameObject nameGroup = Obj("NameInputGroup", gui);
+		m.NameInputGroup = nameGroup;
+		GameObject mover = Obj("NameEntryMover", nameGroup);
+		m.NameEntryMover = mover;
+		m.NameInputField = Sprite("NameInputField", mover).AddComponent<UITextField>();
+		m.NameEntryBtn = Button("NameEntryBtn", mover, m, "FinishNameEntry");
+		m.NameEntryCancelBtn = Button("NameEntryCancelBtn", mover, m, "CancelNameEntryHelper");
+		m.Carot = Sprite("Carot", mover);
+		m.NameEntryTextGhost = Sprite("NameEntryTextGhost", mover);
+		m.NameEntrySteerText = Text("NameEntrySteerText", mover);
+		settings.NameEntrySteerText = m.NameEntrySteerText;
+		m.SteerCheckBox = Toggle("SteerCheckBox", mover, settings, "ToggleSteering").gameObject;
+		settings.CheckBox_Steering = m.SteerCheckBox.GetComponent<UIStateToggleBtn>();
+		settings.CheckBox_Replay = Toggle("CheckBox_Replay", mover, settings, "ToggleReplay");
+		settings.CheckBox_FollowMode = Toggle("CheckBox_FollowMode", mover, settings, "ToggleFollowMode");
+		settings.UnlockSteeringObject = Button("UnlockSteering", mover, settings, "UnlockSteering");
+		m.NameEntryDialog1 = Sprite("NameEntryDialog1", mover);
+		m.NameEntryDialog2 = Sprite("NameEntryDialog2", mover);
+		m.NameEntryDialog3 = Sprite("NameEntryDialog3", mover);
+		NameEntry entry = mover.AddComponent<NameEntry>();
+		entry.PanelMgr = mgr;
+		entry.NameTextField = Sprite("NameText", mover).AddComponent<DynamicFontSizeSpriteText>();
+
+		settings.CheckBox_Music = Toggle("CheckBox_Music", settingsObj, settings, "ToggleMusic");
+		settings.CheckBox_Sound = Toggle("CheckBox_Sound", settingsObj, settings, "ToggleSound");
+		settings.CheckBox_Commentary = Toggle("CheckBox_Commentary", settingsObj, settings, "ToggleCommentary");
+		settings.CheckBox_Voice = Toggle("CheckBox_Voice", settingsObj, settings, "ToggleVoice");
+		settings.CheckBox_Tutorial = Toggle("CheckBox_Tutorial", settingsObj, settings, "ToggleTut");
+		settings.CheckBox_Fullscreen = Toggle("CheckBox_Fullscreen", settingsObj, settings, "ToggleFullscreen");
+		settings.CheckBoxBackPlate = Sprite("CheckBoxBackPlate", settingsObj);
+		settings.SettingsGroup = settingsObj;
+		settings.UpgradeBtn = Button("UpgradeBtn", settingsObj, settings, "BringUpUpsellFromLevel");
+
+		// the panels
+		GameObject sounds = Obj("Sounds", panels);
+		sounds.tag = "GUI";
+		Sound("Click", sounds, "Sound");
+		Sound("Button", sounds, "Sound");
+		Sound("IntroSong", sounds, "Music");
+
+		GameObject main = Panel("Main_Menu", panels);
+		m.MenuBtns = Obj("MenuBtns", main);
+		m.PlayButton = PanelButton("PlayButton", m.MenuBtns, "Players_Panel", m, "StartGameNameSelection");
+		m.PlayersButton = Button("PlayersButton", m.MenuBtns, m, "StartMenuNameSelection");
+		m.SettingsButton = Button("SettingsButton", m.MenuBtns, settings, "SetToggleMenu");
+		m.AchievementBtn = PanelButton("AchievementBtn", m.MenuBtns, "Achievements_Panel", m, "LaunchAchievement");
+		m.LeaderboardsBtn = PanelButton("LeaderboardsBtn", m.MenuBtns, "Leaderboards_Panel", scores, "UpdateScoreTable");
+		m.GPBtn = PanelButton("GPBtn", m.MenuBtns, "Confirm_GPins", m, "PlayKaching");
+		m.ExitButton = Button("ExitButton", m.MenuBtns, m, "ExitGame");
+		m.InviteBtn = Sprite("InviteBtn", m.MenuBtns);
+		m.GameCenterButton = Sprite("GameCenterButton", m.MenuBtns);
+		m.ShareBtn = Sprite("ShareBtn", main);
+		m.FBBtn = Sprite("FBBtn", main);
+		m.LogoHL = Sprite("LogoHL", main);
+		m.LogoCrop = Sprite("LogoCrop", main);
+		m.FreeSprite = Sprite("FreeSprite", main);
+		m.HDSprite = Sprite("HDSprite", main);
+		m.UpsellObject = Button("UpsellObject", main, m, "BringUpUpsell");
+		m.MenuUpsell = Button("MenuUpsell", main, m, "BringUpUpsell");
+		m.UpgradeText = Text("UpgradeText", main);
+		m.GameVersionText = Text("GameVersionText", main);
+		m.DeviceText = Text("DeviceText", main);
+		m.LoadBar = Sprite("LoadBar", main);
+		m.NotifyDialog = Sprite("NotifyDialog", main);
+		m.NotifyTitle = Text("NotifyTitle", m.NotifyDialog);
+		m.NotifyText = Text("NotifyText", m.NotifyDialog);
+		Button("CloseNoticeBtn", m.NotifyDialog, m, "CloseNotice");
+		m.SkunkParent = Obj("SkunkParent", main);
+		m.SkunkFSM = m.SkunkParent.AddComponent<PlayMakerFSM>();
+		m.Skunk = Sprite("Skunk", m.SkunkParent).AddComponent<PackedSprite>();
+		m.Skunk.animations = new string[] { "idle" };
+		m.SkunkHL = Sprite("SkunkHL", m.SkunkParent);
+		m.SocialDialog = Sprite("SocialDialog", main);
+		m.OutputText = Text("OutputText", m.SocialDialog);
+		m.OutputDetailText = Text("OutputDetailText", m.SocialDialog);
+
+		GameObject options = Panel("Options_Panel", panels);
+		m.OptionsPanel = options;
+		m.NameText1 = Sprite("NameText1", options).AddComponent<DynamicFontSizeSpriteText>();
+		m.NameText2 = Sprite("NameText2", options).AddComponent<DynamicFontSizeSpriteText>();
+		m.NameText3 = Sprite("NameText3", options).AddComponent<DynamicFontSizeSpriteText>();
+		m.NameText4 = Sprite("NameText4", options).AddComponent<DynamicFontSizeSpriteText>();
+		for (int i = 1; i <= 4; i++)
+			Obj(i + "UP_Ball", options).transform.localPosition = new Vector3(-300f + 200f * i, 0f, 0f);
+		m.EditBtn2 = Button("EditBtn2", options, m, "EditPlayer2");
+		m.EditBtn3 = Button("EditBtn3", options, m, "EditPlayer3");
+		m.EditBtn4 = Button("EditBtn4", options, m, "EditPlayer4");
+		Button("EditBtn1", options, m, "EditPlayer1");
+		m.RemoveBtn2 = Button("RemoveBtn2", options, m, "DeletePlayer2");
+		m.RemoveBtn3 = Button("RemoveBtn3", options, m, "DeletePlayer3");
+		m.RemoveBtn4 = Button("RemoveBtn4", options, m, "DeletePlayer4");
+		m.EditBackBtn2 = Sprite("EditBackBtn2", options);
+		m.EditBackBtn3 = Sprite("EditBackBtn3", options);
+		m.EditBackBtn4 = Sprite("EditBackBtn4", options);
+		GameObject levelSelect = Obj("LevelSelect", options);
+		m.LvlPanel = Obj("LvlPanel", levelSelect);
+		Button("BowlBtn", levelSelect, m, "Play");
+		Button("UnlockBtn", levelSelect, m, "Unlock");
+		m.LevelCostText = Text("LevelCostText", levelSelect);
+		m.PrevButton = Button("PrevLevelBtn", levelSelect, m, "PrevLevel");
+		m.NextButton = Button("NextLevelBtn", levelSelect, m, "NextLevel");
+		Obj("LevelIndicators", levelSelect);
+
+		GameObject players = Panel("Players_Panel", panels);
+		m.NameSelectionScreenGame = Obj("NameSelectionScreenGame", players);
+		m.GameNameSel = Obj("GameNameSel", m.NameSelectionScreenGame).AddComponent<UIScrollList>();
+		m.NameSelectionsGame = Names(m.GameNameSel.gameObject, m, true);
+		m.ReadyBtn = (UIBtnChangePanel)PanelButton("ReadyBtn", players, "Options_Panel", m, "InitPlayerScreen").GetComponent<UIButton>();
+		m.ReadyBtnText = Text("ReadyBtnText", m.ReadyBtn.gameObject);
+
+		balls.PageIndicatorRef = Prefabs.PageIndicator;
+		balls.BallIconRef = Prefabs.BallIcon;
+		balls.CustomBalls = new List<GameObject>();
+		balls.BallPages = Obj("BallPages", ballPanel);
+		Obj("PageIndicators", ballPanel);
+		balls.DisplayBallParent = Obj("DisplayBallParent", ballPanel);
+		balls.BallLock = Sprite("BallLock", ballPanel);
+		balls.BallCostText = Text("BallCostText", ballPanel);
+		balls.PlayerNameText = Sprite("PlayerNameText", ballPanel).AddComponent<DynamicFontSizeSpriteText>();
+		balls.BallNameText = Text("BallNameText", ballPanel);
+		balls.BallTypeText = Text("BallTypeText", ballPanel);
+		balls.PrevButton = Button("PrevBallPageBtn", ballPanel, balls, "PrevBallPage");
+		balls.NextButton = Button("NextBallPageBtn", ballPanel, balls, "NextBallPage");
+		balls.SpeedStars = new UIStateToggleBtn[5];
+		balls.SpinStars = new UIStateToggleBtn[5];
+		for (int i = 0; i < 5; i++) {
+			balls.SpeedStars[i] = Toggle("SpeedStar_" + (i + 1), ballPanel, null, "");
+			balls.SpinStars[i] = Toggle("SpinStar_" + (i + 1), ballPanel, null, "");
+		}
+		balls.CustomBtn = Sprite("CustomBtn", ballPanel);
+		balls.SelectBtn = PanelButton("BallSelectBtn", ballPanel, "Options_Panel", m, "PlayerSelect");
+		balls.UnlockBtn = Button("BallUnlockBtn", ballPanel, balls, "Unlock");
+		balls.ProShopHelpBtn = Button("ProShopHelpBtn", ballPanel, balls, "BringInProShopInfo");
+		balls.FirstTimeCustom = Sprite("FirstTimeCustom", ballPanel);
+		Button("CloseProShopBtn", balls.FirstTimeCustom, balls, "CloseFirstTimeCustomDialog");
+		Button("ResetRotationBtn", ballPanel, balls, "ResetRotation1");
+
+		GameObject store = Panel("Confirm_GPins", panels);
+		GameObject storeObj = Obj("Skunk_StoreMgr", store);
+		storeObj.AddComponent<AudioSource>();
+		Skunk_StoreMgr shop = storeObj.AddComponent<Skunk_StoreMgr>();
+		shop.gpBalDisplay = goldTotal;
+		shop.StoreButton = Sprite("StoreButton", storeObj);
+		for (int i = 1; i <= 3; i++)
+			Text("Price_1", Button("BuyPins_" + i, storeObj, shop, "BuyPins" + i));
+		shop.MacPurchaseDialog = Sprite("MacPurchaseDialog", storeObj);
+		Button("UnPauseBtn", shop.MacPurchaseDialog, shop, "BuyPinMacHelper");
+		Button("CancelBtn", shop.MacPurchaseDialog, shop, "CloseMacPurchaseDialog");
+		Sprite("FullScreenText", shop.MacPurchaseDialog);
+		Text("ExitGameText", shop.MacPurchaseDialog);
+		Text("PriceIntro", shop.MacPurchaseDialog);
+		Text("PriceText", shop.MacPurchaseDialog);
+		Button("CloseStoreBtn", store, m, "CloseGPPanel");
+
+		Button("CloseBtn", Panel("Confirm_NoGP", panels), m, "CloseGPPanel");
+		GameObject news = Panel("Confirm_Upgrade", panels);
+		m.NewsTitle = Text("NewsTitle", news);
+		m.TwitterFeedInit = Obj("TwitterFeedInit", news);
+		m.NormalFeedInit = Obj("NormalFeedInit", news);
+		m.ShopFeedInit = Obj("ShopFeedInit", news);
+		m.TwitterFeed.Panel = m.TwitterFeedInit;
+		m.NormalFeed.Panel = m.NormalFeedInit;
+		m.ShopFeed.Panel = m.ShopFeedInit;
+		Button("CloseNewsBtn", news, m, "CloseUpsell");
+		ach.ListText = Text("AchievementList", Panel("Achievements_Panel", panels));
+		GameObject board = Panel("Leaderboards_Panel", panels);
+		scores.Rows = new SpriteText[10];
+		for (int i = 0; i < 10; i++)
+			scores.Rows[i] = Text("Row_" + (i + 1), board);
+
+		// sharing a custom ball: the GUI camera zooms on the ball panel, snapshots come from two cameras
+		ShareMgr share = Obj("ShareMgr", gui).AddComponent<ShareMgr>();
+		share.BallMgr = balls;
+		share.Cam = guiCam.camera;
+		share.TargetShot = new RenderTexture(512, 512, 24);
+		share.SnapCam1 = Obj("SnapCam1", share.gameObject).AddComponent<Camera>();
+		share.SnapCam2 = Obj("SnapCam2", share.gameObject).AddComponent<Camera>();
+		share.LeftPanel = Obj("LeftPanel", ballPanel);
+		share.BottomPanel = Obj("BottomPanel", ballPanel);
+		share.ShareMenu = Obj("ShareMenu", share.gameObject);
+		share.Frame = Sprite("Frame", share.ShareMenu);
+		share.ImagePlane = Sprite("ImagePlane", share.ShareMenu);
+		share.ScreenBtn = Button("ScreenBtn", share.ShareMenu, share, "SnapShot");
+		share.BackBtn = Button("BackBtn", share.ShareMenu, share, "ZoomOut");
+		share.Dialog = Sprite("ShareDialog", share.ShareMenu);
+		share.OutputText = Text("OutputText", share.Dialog);
+		share.ContestBtn = Button("ContestBtn", share.Dialog, share, "SeeContest");
+		Button("EmailBtn", share.Dialog, share, "ShareEmail");
+		Button("CloseDialogBtn", share.Dialog, share, "CloseDialog");
+		share.ContestDialog = Sprite("ContestDialog", share.ShareMenu);
+		share.ContestText = Text("ContestText", share.ContestDialog);
+		share.ContestTextTitle = Text("ContestTextTitle", share.ContestDialog);
+		share.ContestTextTitle2 = Text("ContestTextTitle2", share.ContestDialog);
+		Button("CancelContestBtn", share.ContestDialog, share, "CancelContest");
+		Button("ShareBallBtn", ballPanel, share, "GetReadyToShare");
+	}
+
+	static GameObject Obj(string name, GameObject parent) {
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	// a drawn, clickable object
+	static GameObject Sprite(string name, GameObject parent) {
+		GameObject go = Obj(name, parent);
+		go.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
+		go.AddComponent<Collider>();
+		return go;
+	}
+
+	static SpriteText Text(string name, GameObject parent) {
+		return Sprite(name, parent).AddComponent<SpriteText>();
+	}
+
+	static GameObject Panel(string name, GameObject manager) {
+		GameObject go = Obj(name, manager);
+		go.AddComponent<UIPanel>();
+		return go;
+	}
+
+	static GameObject Button(string name, GameObject parent, MonoBehaviour script, string method) {
+		GameObject go = Sprite(name, parent);
+		UIButton b = go.AddComponent<UIButton>();
+		b.scriptWithMethodToInvoke = script;
+		b.methodToInvoke = method;
+		return go;
+	}
+
+	static GameObject PanelButton(string name, GameObject parent, string panel, MonoBehaviour script, string method) {
+		GameObject go = Sprite(name, parent);
+		UIBtnChangePanel b = go.AddComponent<UIBtnChangePanel>();
+		b.panel = panel;
+		b.scriptWithMethodToInvoke = script;
+		b.methodToInvoke = method;
+		return go;
+	}
+
+	static UIStateToggleBtn Toggle(string name, GameObject parent, MonoBehaviour script, string method) {
+		UIStateToggleBtn t = Sprite(name, parent).AddComponent<UIStateToggleBtn>();
+		t.scriptWithMethodToInvoke = script;
+		t.methodToInvoke = method;
+		return t;
+	}
+
+	static void Sound(string name, GameObject parent, string tag) {
+		GameObject go = Obj(name, parent);
+		go.tag = tag;
+		go.AddComponent<AudioSource>();
+		go.AddComponent<playState>();
+	}
+
+	// a feed pointed at its sample file, copied beside the host as RSS/<name>.xml
+	static RSS Feed(string name, GameObject parent) {
+		RSS feed = Obj(name, parent).AddComponent<RSS>();
+		feed.URL = "file://" + Path.Combine(AppContext.BaseDirectory, "RSS", name + ".xml");
+		return feed;
+	}
+
+	// Name_Selection1...10 with their Name and Score texts (and check boxes for the game's list)
+	static NameSelect[] Names(GameObject list, Main_Menu m, bool checkBoxes) {
+		NameSelect[] names = new NameSelect[10];
+		for (int i = 0; i < 10; i++) {
+			names[i] = Name("Name_Selection" + (i + 1), list, m, checkBoxes);
+			names[i].transform.localPosition = new Vector3(0f, -60f * i, 0f);
+		}
+		return names;
+	}
+
+	static NameSelect Name(string name, GameObject parent, Main_Menu m, bool checkBox) {
+		GameObject go = Sprite(name, parent);
+		NameSelect n = go.AddComponent<NameSelect>();
+		n.Menu = m;
+		n.Name = Text("Name", go);
+		n.Score = Text("Score", go);
+		n.Bar = Sprite("Bar", go);
+		if (checkBox)
+			n.CheckBox = Toggle("CheckBox", go, null, "");
+		return n;
+	}
+}

@@ -1,0 +1,22 @@
+// Replacement for the EZGUI plug-in's PackedSprite (plug-in not available here): keeps which animation plays.
+using System;
+using UnityEngine;
+
+public class PackedSprite : MonoBehaviour {
+	public string[] animations = new string[0];
+	int curAnimIndex;
+
+	public int CurAnimIndex {
+		get { return curAnimIndex; }
+	}
+
+	public void PlayAnim(int index) {
+		curAnimIndex = index;
+	}
+
+	public void PlayAnim(string name) {
+		int i = Array.IndexOf(animations, name);
+		if (i >= 0)
+			PlayAnim(i);
+	}
+}

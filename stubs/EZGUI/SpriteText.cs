@@ -1,0 +1,11 @@
+// Replacement for the EZGUI plug-in's SpriteText (plug-in not available here): keeps the text, draws nothing.
+using UnityEngine;
+
+public class SpriteText : MonoBehaviour {
+	string text = "";
+
+	public string Text {
+		get { return text; }
+		set { text = value; }
+	}
+}

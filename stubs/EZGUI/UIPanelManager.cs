@@ -1,0 +1,54 @@
+// Replacement for the EZGUI plug-in's UIPanelManager (plug-in not available here).
+using System.Collections.Generic;
+using UnityEngine;
+
+// Its panels are the UIPanels on its direct children, found by name. The panel brought in is activated
+// (SetActiveRecursively(true)) and the one left is deactivated.
+public class UIPanelManager : MonoBehaviour {
+	public List<UIPanel> breadcrumbs = new List<UIPanel>();
+	UIPanel curPanel;
+
+	public UIPanel CurrentPanel {
+		get { return curPanel; }
+	}
+
+	public void BringIn(string panelName) {
+		UIPanel panel = null;
+		foreach (Transform t in transform) {
+			if (t.name == panelName && t.GetComponent<UIPanel>() != null)
+				panel = t.GetComponent<UIPanel>();
+		}
+		if (panel == null)
+			return;
+		if (panel != curPanel)
+			breadcrumbs.Add(panel);
+		Show(panel);
+	}
+
+	public void BringInImmediate(string panelName) {
+		BringIn(panelName);
+	}
+
+	public void Dismiss() {
+		if (curPanel != null)
+			curPanel.gameObject.SetActiveRecursively(false);
+		curPanel = null;
+		if (breadcrumbs.Count > 0)
+			breadcrumbs.RemoveAt(breadcrumbs.Count - 1);
+	}
+
+	public bool MoveBack() {
+		if (breadcrumbs.Count < 2)
+			return false;
+		breadcrumbs.RemoveAt(breadcrumbs.Count - 1);
+		Show(breadcrumbs[breadcrumbs.Count - 1]);
+		return true;
+	}
+
+	void Show(UIPanel panel) {
+		if (curPanel != null && curPanel != panel)
+			curPanel.gameObject.SetActiveRecursively(false);
+		curPanel = panel;
+		panel.gameObject.SetActiveRecursively(true);
+	}
+}

@@ -1,0 +1,146 @@
+// Stand-in for Unity's Application, Time, Input, Screen, Debug, Gizmos, RenderSettings and LayerMask (Unity cannot be had here).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine {
+	public static class Application {
+		public static string loadedLevelName { get { return EngineHost.loadedLevelName; } }
+		public static bool isEditor { get { return false; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.OSXPlayer; } }
+		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\') + "/Data"; } }
+
+		public static string temporaryCachePath {
+			get {
+				string p = Path.Combine(Path.GetTempPath(), "gutterball-cache");
+				Directory.CreateDirectory(p);
+				return p;
+			}
+		}
+
+		public static void LoadLevel(string name) {
+			EngineHost.RequestLoad(name, false);
+		}
+
+		public static AsyncOperation LoadLevelAsync(string name) {
+			return EngineHost.RequestLoad(name, false);
+		}
+
+		public static AsyncOperation LoadLevelAdditiveAsync(string name) {
+			return EngineHost.RequestLoad(name, true);
+		}
+
+		public static void LoadLevelAdditive(string name) {
+			EngineHost.RequestLoad(name, true);
+		}
+
+		public static void OpenURL(string url) {
+			Console.WriteLine("OpenURL " + url);
+		}
+
+		public static void Quit() {
+			EngineHost.QuitRequested = true;
+		}
+	}
+
+	public static class Time {
+		public static float deltaTime = 0.02f;
+		public static float timeScale = 1f;
+		public static float fixedDeltaTime = 0.02f;
+		public static float time { get { return (float)EngineHost.time; } }
+		public static float realtimeSinceStartup { get { return (float)EngineHost.realtime; } }
+		public static int frameCount { get { return EngineHost.frame; } }
+	}
+
+	public static class Input {
+		public static Vector3 mousePosition { get { return EngineHost.mouse; } }
+		public static DeviceOrientation deviceOrientation { get { return EngineHost.deviceOrientation; } }
+
+		public static bool GetMouseButton(int button) {
+			return EngineHost.buttons[button];
+		}
+
+		public static bool GetMouseButtonDown(int button) {
+			return EngineHost.buttons[button] && !EngineHost.prevButtons[button];
+		}
+
+		public static bool GetMouseButtonUp(int button) {
+			return !EngineHost.buttons[button] && EngineHost.prevButtons[button];
+		}
+	}
+
+	public static class Screen {
+		public static int width { get { return EngineHost.screenWidth; } }
+		public static int height { get { return EngineHost.screenHeight; } }
+		public static bool fullScreen;
+		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+	}
+
+	public static class Debug {
+		public static void Log(object message) {
+			Console.WriteLine(message == null ? "Null" : message.ToString());
+		}
+
+		public static void Log(object message, Object context) {
+			Log(message);
+		}
+
+		public static void LogWarning(object message) {
+			Log("Warning: " + message);
+		}
+
+		public static void LogWarning(object message, Object context) {
+			LogWarning(message);
+		}
+
+		public static void LogError(object message) {
+			Log("Error: " + message);
+		}
+
+		public static void LogError(object message, Object context) {
+			LogError(message);
+		}
+
+		public static void LogException(Exception e) {
+			Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) {
+		}
+	}
+
+	public static class Gizmos {
+		public static Color color;
+
+		public static void DrawSphere(Vector3 center, float radius) {
+		}
+
+		public static void DrawLine(Vector3 from, Vector3 to) {
+		}
+	}
+
+	public static class RenderSettings {
+		public static Material skybox;
+		public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+	}
+
+	public struct LayerMask {
+		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+		public int value;
+
+		public static implicit operator int(LayerMask m) { return m.value; }
+		public static implicit operator LayerMask(int v) { LayerMask m; m.value = v; return m; }
+
+		// unknown names get the next free user layer, as if the project had defined them
+		public static int NameToLayer(string layerName) {
+			int i = names.IndexOf(layerName);
+			if (i >= 0 && layerName != "") return i;
+			names.Add(layerName);
+			return names.Count - 1;
+		}
+
+		public static string LayerToName(int layer) {
+			return layer >= 0 && layer < names.Count ? names[layer] : "";
+		}
+	}
+}

@@ -1,0 +1,136 @@
+// Stand-in for Unity's physics: Physics, Rigidbody, Collider, Collision, ContactPoint, RaycastHit, ConstantForce, PhysicMaterial (Unity cannot be had here).
+using System;
+
+namespace UnityEngine {
+	public static class Physics {
+		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity) {
+			hitInfo = new RaycastHit();
+			return false;
+		}
+	}
+
+	public class Rigidbody : Component {
+		Vector3 vel = Vector3.zero, angVel = Vector3.zero;
+		[NonSerialized] internal bool sleeping;
+		public float mass = 1f;
+		public float drag;
+		public float angularDrag = 0.05f;
+		public bool useGravity = true;
+		public bool isKinematic;
+		public bool detectCollisions = true;
+		public bool freezeRotation;
+		public int solverIterationCount = 6;
+		public float sleepVelocity = 0.14f;
+		public float sleepAngularVelocity = 0.14f;
+		public float maxAngularVelocity = 7f;
+
+		public Vector3 velocity { get { return vel; } set { vel = value; sleeping = false; } }
+		public Vector3 angularVelocity { get { return angVel; } set { angVel = value; sleeping = false; } }
+
+		static Vector3 Change(Vector3 f, ForceMode mode, float mass) {
+			switch (mode) {
+			case ForceMode.Force: return f * (Time.fixedDeltaTime / mass);
+			case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
+			case ForceMode.Impulse: return f / mass;
+			default: return f;
+			}
+		}
+
+		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) {
+			velocity = vel + Change(force, mode, mass);
+		}
+
+		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) {
+			AddForce(new Vector3(x, y, z), mode);
+		}
+
+		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) {
+			angularVelocity = angVel + Change(torque, mode, mass);
+		}
+
+		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) {
+			AddTorque(new Vector3(x, y, z), mode);
+		}
+
+		public void Sleep() {
+			vel = angVel = Vector3.zero;
+			sleeping = true;
+		}
+
+		public bool IsSleeping() {
+			return sleeping;
+		}
+
+		public void WakeUp() {
+			sleeping = false;
+		}
+	}
+
+	public class Collider : Component {
+		public bool enabled = true;
+		public bool isTrigger;
+		public PhysicMaterial material;
+
+		public PhysicMaterial sharedMaterial { get { return material; } set { material = value; } }
+		public Rigidbody attachedRigidbody { get { return rigidbody; } }
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
+			hitInfo = new RaycastHit();
+			return false;
+		}
+	}
+
+	public class PhysicMaterial : Object {
+		public float bounciness;
+		public float dynamicFriction = 0.6f;
+		public float staticFriction = 0.6f;
+
+		public PhysicMaterial() {
+		}
+
+		public PhysicMaterial(string name) {
+			this.name = name;
+		}
+	}
+
+	public class ConstantForce : Behaviour {
+		public Vector3 force = Vector3.zero;
+		public Vector3 relativeForce = Vector3.zero;
+		public Vector3 torque = Vector3.zero;
+		public Vector3 relativeTorque = Vector3.zero;
+	}
+
+	// the host fills what it knows; the rest follows from the other object's collider or GameObject
+	public class Collision {
+		GameObject go;
+		Collider col;
+		Transform trans;
+		Rigidbody body;
+		public Vector3 relativeVelocity = Vector3.zero;
+		public ContactPoint[] contacts = new ContactPoint[0];
+
+		public GameObject gameObject { get { return go != null ? go : col != null ? col.gameObject : null; } set { go = value; } }
+		public Collider collider { get { return col != null ? col : gameObject != null ? gameObject.collider : null; } set { col = value; } }
+		public Transform transform { get { return trans != null ? trans : gameObject != null ? gameObject.transform : null; } set { trans = value; } }
+		public Rigidbody rigidbody { get { return body != null ? body : gameObject != null ? gameObject.rigidbody : null; } set { body = value; } }
+	}
+
+	public struct ContactPoint {
+		public Vector3 point;
+		public Vector3 normal;
+		public Collider thisCollider;
+		public Collider otherCollider;
+	}
+
+	public struct RaycastHit {
+		public Vector3 point;
+		public Vector3 normal;
+		public float distance;
+		public Collider collider;
+
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+	}
+}
