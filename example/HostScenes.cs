@@ -3,8 +3,8 @@ public static class Scenes {
 	public static void RegisterAll() {
 		MenuScene.Register();
 		CleanUpScene.Register();
-		//GameScene.Register();
-		//AlleyScenes.Register();
+		GameScene.Register();
+		AlleyScenes.Register();
 		Prefabs.Register();
 	}
 }

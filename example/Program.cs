@@ -160,7 +160,14 @@ public static class Program {
 		}
 		Console.WriteLine(path + ": " + (go.active ? "active" : "inactive"));
 		foreach (SpriteText t in go.GetComponentsInChildren<SpriteText>(true))
-			Console.WriteLine("  " + t.name + (t.gameObject.active ? "" : " (inactive)") + ": " + t.Text.Replace("\n", " | "));
+			Console.WriteLine("  " + PathUnder(t.transform, go.transform) + (t.gameObject.active ? "" : " (inactive)") + ": " + t.Text.Replace("\n", " | "));
+	}
+
+	static string PathUnder(Transform t, Transform root) {
+		string p = t.name;
+		for (t = t.parent; t != null && t != root && t != root.parent; t = t.parent)
+			p = t.name + "/" + p;
+		return p;
 	}
 
 	static void State() {

@@ -30,16 +30,12 @@ namespace UnityEngine {
 			return EngineHost.RequestLoad(name, true);
 		}
 
-		public static void LoadLevelAdditive(string name) {
-			EngineHost.RequestLoad(name, true);
-		}
-
 		public static void OpenURL(string url) {
 			Console.WriteLine("OpenURL " + url);
 		}
 
 		public static void Quit() {
-			EngineHost.QuitRequested = true;
+			EngineHost.RequestQuit();
 		}
 	}
 
@@ -49,7 +45,6 @@ namespace UnityEngine {
 		public static float fixedDeltaTime = 0.02f;
 		public static float time { get { return (float)EngineHost.time; } }
 		public static float realtimeSinceStartup { get { return (float)EngineHost.realtime; } }
-		public static int frameCount { get { return EngineHost.frame; } }
 	}
 
 	public static class Input {
@@ -62,10 +57,6 @@ namespace UnityEngine {
 
 		public static bool GetMouseButtonDown(int button) {
 			return EngineHost.buttons[button] && !EngineHost.prevButtons[button];
-		}
-
-		public static bool GetMouseButtonUp(int button) {
-			return !EngineHost.buttons[button] && EngineHost.prevButtons[button];
 		}
 	}
 
@@ -81,31 +72,21 @@ namespace UnityEngine {
 			Console.WriteLine(message == null ? "Null" : message.ToString());
 		}
 
-		public static void Log(object message, Object context) {
-			Log(message);
-		}
-
 		public static void LogWarning(object message) {
 			Log("Warning: " + message);
-		}
-
-		public static void LogWarning(object message, Object context) {
-			LogWarning(message);
 		}
 
 		public static void LogError(object message) {
 			Log("Error: " + message);
 		}
 
-		public static void LogError(object message, Object context) {
-			LogError(message);
-		}
-
+		// the game's frames of the stack, without the engine's reflection calls below them
 		public static void LogException(Exception e) {
-			Log(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) {
+			string trace = e.StackTrace ?? "";
+			int cut = trace.IndexOf("   at System.Reflection.");
+			if (cut < 0) cut = trace.IndexOf("   at UnityEngine.EngineHost.");
+			if (cut >= 0) trace = trace.Substring(0, cut);
+			Log((e.GetType().Name + ": " + e.Message + "\n" + trace).TrimEnd());
 		}
 	}
 
@@ -137,10 +118,6 @@ namespace UnityEngine {
 			if (i >= 0 && layerName != "") return i;
 			names.Add(layerName);
 			return names.Count - 1;
-		}
-
-		public static string LayerToName(int layer) {
-			return layer >= 0 && layer < names.Count ? names[layer] : "";
 		}
 	}
 }

@@ -4,29 +4,25 @@ using System;
 namespace UnityEngine {
 	public class AudioClip : Object {
 		public float length;
-		public int samples;
-		public int frequency = 44100;
-		public int channels = 1;
 
 		// a clip with the length its WAV data gives
 		internal static AudioClip FromWav(byte[] d) {
 			AudioClip c = new AudioClip();
-			int bits = 16, dataSize = 0;
+			int bits = 16, dataSize = 0, channels = 1, frequency = 44100;
 			for (int at = 12; at + 8 <= d.Length; ) {
 				string id = System.Text.Encoding.ASCII.GetString(d, at, 4);
 				int size = BitConverter.ToInt32(d, at + 4);
 				if (id == "fmt " && at + 24 <= d.Length) {
-					c.channels = BitConverter.ToInt16(d, at + 10);
-					c.frequency = BitConverter.ToInt32(d, at + 12);
+					channels = BitConverter.ToInt16(d, at + 10);
+					frequency = BitConverter.ToInt32(d, at + 12);
 					bits = BitConverter.ToInt16(d, at + 22);
 				} else if (id == "data") {
 					dataSize = Math.Min(size, d.Length - at - 8);
 				}
 				at += 8 + size + (size & 1);
 			}
-			int frame = Math.Max(1, c.channels * bits / 8);
-			c.samples = dataSize / frame;
-			c.length = c.frequency > 0 ? (float)c.samples / c.frequency : 0f;
+			int frame = Math.Max(1, channels * bits / 8);
+			c.length = frequency > 0 ? (float)(dataSize / frame) / frequency : 0f;
 			return c;
 		}
 	}
@@ -34,7 +30,6 @@ namespace UnityEngine {
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool mute;
 		public bool loop;
 		public bool playOnAwake = true;

@@ -6,13 +6,9 @@ namespace UnityEngine {
 		public string name;
 		public float speed = 1f;
 		public float time;
-		public float weight;
-		public float length;
-		public bool enabled;
 	}
 
 	public class Animation : Behaviour {
-		public bool playAutomatically = true;
 		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		bool playing;
 
@@ -36,9 +32,7 @@ namespace UnityEngine {
 		}
 
 		public bool Play(string animation) {
-			AnimationState s = this[animation];
-			s.enabled = true;
-			s.weight = 1f;
+			this[animation].time = 0f;
 			playing = true;
 			return true;
 		}
@@ -49,7 +43,6 @@ namespace UnityEngine {
 
 		public void Stop() {
 			playing = false;
-			foreach (AnimationState s in states.Values) s.enabled = false;
 		}
 	}
 
@@ -57,17 +50,9 @@ namespace UnityEngine {
 		public bool emit = true;
 		public float minSize = 0.1f;
 		public float maxSize = 0.1f;
-		public float minEnergy = 3f;
-		public float maxEnergy = 3f;
-		public float minEmission = 50f;
-		public float maxEmission = 50f;
 		public Vector3 worldVelocity = Vector3.zero;
 		public Vector3 localVelocity = Vector3.zero;
-		public Vector3 rndVelocity = Vector3.zero;
 		public float angularVelocity;
-
-		public void Emit() {
-		}
 
 		public void ClearParticles() {
 		}
@@ -77,10 +62,6 @@ namespace UnityEngine {
 		public bool enableEmission = true;
 		public float startSize = 1f;
 		public float startSpeed = 5f;
-		public float startLifetime = 5f;
-		public float emissionRate = 10f;
-		public bool loop = true;
-		public bool playOnAwake = true;
 		bool playing;
 
 		public bool isPlaying { get { return playing; } }

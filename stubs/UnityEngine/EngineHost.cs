@@ -116,14 +116,20 @@ namespace UnityEngine {
 			Array.Copy(buttons, prevButtons, buttons.Length);
 			inFrame = false;
 			ProcessLoads();
-			if (QuitRequested && !quitSent) {
-				quitSent = true;
-				foreach (MonoBehaviour mb in behaviours.ToArray()) {
-					if (!Runnable(mb)) continue;
-					MethodInfo m = Messages.Find0(mb.GetType(), "OnApplicationQuit");
-					if (m != null) Messages.Call(m, mb, null);
-				}
-			}
+			if (QuitRequested) SendQuit();
+		}
+
+		// Application.Quit: OnApplicationQuit to the scripts at the end of the frame (now, between frames)
+		internal static void RequestQuit() {
+			QuitRequested = true;
+			if (!inFrame) SendQuit();
+		}
+
+		static void SendQuit() {
+			if (quitSent) return;
+			quitSent = true;
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (Runnable(mb)) Callback(mb, "OnApplicationQuit");
 		}
 
 		public static void Reset() {
@@ -156,6 +162,7 @@ namespace UnityEngine {
 			RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
 			PlayerPrefs.DeleteAll();
+			Random.Seed();
 		}
 
 		// objects and life cycle

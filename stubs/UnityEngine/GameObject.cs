@@ -21,22 +21,15 @@ namespace UnityEngine {
 			EngineHost.Register(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name) {
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public Transform transform { get { return trans; } }
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return tagName; } set { tagName = value; } }
-		public bool CompareTag(string t) { return tagName == t; }
 
 		public bool active {
 			get { return activeFlag; }
 			set { EngineHost.SetActive(this, value); }
 		}
 		public bool activeSelf { get { return activeFlag; } }
-		public bool activeInHierarchy { get { return activeFlag; } }
-		public void SetActive(bool value) { EngineHost.SetActive(this, value); }
 
 		public void SetActiveRecursively(bool state) {
 			List<GameObject> all = new List<GameObject>();
@@ -54,11 +47,8 @@ namespace UnityEngine {
 		}
 
 		public Component AddComponent(Type t) {
-			foreach (object a in t.GetCustomAttributes(typeof(RequireComponent), true)) {
-				RequireComponent r = (RequireComponent)a;
-				foreach (Type need in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (need != null && GetComponent(need) == null) AddComponent(need);
-			}
+			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = (Component)Activator.CreateInstance(t, true);
 			Attach(c);
 			EngineHost.ComponentAdded(c);
@@ -136,8 +126,6 @@ namespace UnityEngine {
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ConstantForce constantForce { get { return GetComponent<ConstantForce>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			Messages.Send(new List<GameObject> { this }, methodName, value, options);
@@ -197,15 +185,10 @@ namespace UnityEngine {
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag) {
-			return FindWithTag(tag);
-		}
-
 		public static GameObject CreatePrimitive(PrimitiveType type) {
 			GameObject go = new GameObject(type.ToString());
 			MeshFilter mf = go.AddComponent<MeshFilter>();
-			mf.sharedMesh = new Mesh();
-			mf.sharedMesh.name = type.ToString();
+			mf.mesh.name = type.ToString();
 			Renderer r = go.AddComponent<Renderer>();
 			r.sharedMaterial = new Material(Shader.Find("Diffuse"));
 			go.AddComponent<Collider>();

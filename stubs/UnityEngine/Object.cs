@@ -15,10 +15,6 @@ namespace UnityEngine {
 			set { objName = value; }
 		}
 
-		public int GetInstanceID() {
-			return RuntimeHelpers.GetHashCode(this);
-		}
-
 		public override string ToString() {
 			return name + " (" + GetType().FullName + ")";
 		}
@@ -57,11 +53,6 @@ namespace UnityEngine {
 		public static void Destroy(Object obj, float t) {
 			if (IsNull(obj) || IsPrefab(obj)) return;
 			EngineHost.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj) {
-			if (IsNull(obj) || IsPrefab(obj)) return;
-			EngineHost.DestroyNow(obj);
 		}
 
 		// like Unity's assets, the host's prefabs cannot be destroyed
@@ -160,7 +151,7 @@ namespace UnityEngine {
 			list = new List<FieldInfo>();
 			for (Type b = t; b != null && b != typeof(MonoBehaviour) && b != typeof(Behaviour) && b != typeof(Component) && b != typeof(Object); b = b.BaseType)
 				foreach (FieldInfo f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)) list.Add(f);
+					if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)) list.Add(f);
 			fieldCache[t] = list;
 			return list;
 		}
@@ -204,7 +195,7 @@ namespace UnityEngine {
 				result = l;
 				return true;
 			}
-			if (t.IsSerializable && !(v is IEnumerable) && !(v is Delegate) && !(v is Type)) {
+			if (t.IsDefined(typeof(SerializableAttribute), false) && !(v is IEnumerable) && !(v is Delegate) && !(v is Type)) {
 				object n = RuntimeHelpers.GetUninitializedObject(t);
 				map[v] = n;
 				foreach (FieldInfo f in CopyableFields(t)) {

@@ -4,27 +4,18 @@ using System;
 namespace UnityEngine {
 	public static class Physics {
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity) {
-			hitInfo = new RaycastHit();
-			return false;
-		}
 	}
 
 	public class Rigidbody : Component {
 		Vector3 vel = Vector3.zero, angVel = Vector3.zero;
 		[NonSerialized] internal bool sleeping;
 		public float mass = 1f;
-		public float drag;
-		public float angularDrag = 0.05f;
 		public bool useGravity = true;
 		public bool isKinematic;
 		public bool detectCollisions = true;
-		public bool freezeRotation;
 		public int solverIterationCount = 6;
 		public float sleepVelocity = 0.14f;
 		public float sleepAngularVelocity = 0.14f;
-		public float maxAngularVelocity = 7f;
 
 		public Vector3 velocity { get { return vel; } set { vel = value; sleeping = false; } }
 		public Vector3 angularVelocity { get { return angVel; } set { angVel = value; sleeping = false; } }
@@ -62,10 +53,6 @@ namespace UnityEngine {
 		public bool IsSleeping() {
 			return sleeping;
 		}
-
-		public void WakeUp() {
-			sleeping = false;
-		}
 	}
 
 	public class Collider : Component {
@@ -73,8 +60,6 @@ namespace UnityEngine {
 		public bool isTrigger;
 		public PhysicMaterial material;
 
-		public PhysicMaterial sharedMaterial { get { return material; } set { material = value; } }
-		public Rigidbody attachedRigidbody { get { return rigidbody; } }
 
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
 			hitInfo = new RaycastHit();
@@ -83,23 +68,11 @@ namespace UnityEngine {
 	}
 
 	public class PhysicMaterial : Object {
-		public float bounciness;
-		public float dynamicFriction = 0.6f;
-		public float staticFriction = 0.6f;
-
-		public PhysicMaterial() {
-		}
-
-		public PhysicMaterial(string name) {
-			this.name = name;
-		}
 	}
 
 	public class ConstantForce : Behaviour {
 		public Vector3 force = Vector3.zero;
-		public Vector3 relativeForce = Vector3.zero;
 		public Vector3 torque = Vector3.zero;
-		public Vector3 relativeTorque = Vector3.zero;
 	}
 
 	// the host fills what it knows; the rest follows from the other object's collider or GameObject
@@ -126,11 +99,5 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Vector3 point;
-		public Vector3 normal;
-		public float distance;
-		public Collider collider;
-
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 }

@@ -7,8 +7,6 @@ using System.IO.Compression;
 namespace UnityEngine {
 	public class Renderer : Component {
 		public bool enabled = true;
-		public bool castShadows = true;
-		public bool receiveShadows = true;
 		Material[] mats = new Material[0];
 		[NonSerialized] bool instanced;
 
@@ -53,7 +51,6 @@ namespace UnityEngine {
 		public float time = 5f;
 		public float startWidth = 1f;
 		public float endWidth = 1f;
-		public bool autodestruct;
 	}
 
 	public class Shader : Object {
@@ -71,7 +68,6 @@ namespace UnityEngine {
 	}
 
 	public class Material : Object {
-		public Shader shader;
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		Dictionary<string, float> floats = new Dictionary<string, float>();
@@ -79,14 +75,12 @@ namespace UnityEngine {
 		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
 		public Material(Shader shader) {
-			this.shader = shader;
 			name = shader != null ? shader.name : "";
 			colors["_Color"] = Color.white;
 		}
 
 		public Material(Material source) {
 			name = source.name;
-			shader = source.shader;
 			colors = new Dictionary<string, Color>(source.colors);
 			textures = new Dictionary<string, Texture>(source.textures);
 			floats = new Dictionary<string, float>(source.floats);
@@ -100,8 +94,8 @@ namespace UnityEngine {
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return offsets.ContainsKey("_MainTex") ? offsets["_MainTex"] : new Vector2(0f, 0f); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return scales.ContainsKey("_MainTex") ? scales["_MainTex"] : new Vector2(1f, 1f); } set { SetTextureScale("_MainTex", value); } }
 
 		public void SetColor(string propertyName, Color c) { colors[propertyName] = c; }
 		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : new Color(0f, 0f, 0f, 0f); }
@@ -110,9 +104,7 @@ namespace UnityEngine {
 		public void SetFloat(string propertyName, float v) { floats[propertyName] = v; }
 		public float GetFloat(string propertyName) { float v; return floats.TryGetValue(propertyName, out v) ? v : 0f; }
 		public void SetTextureOffset(string propertyName, Vector2 v) { offsets[propertyName] = v; }
-		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : new Vector2(0f, 0f); }
 		public void SetTextureScale(string propertyName, Vector2 v) { scales[propertyName] = v; }
-		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return scales.TryGetValue(propertyName, out v) ? v : new Vector2(1f, 1f); }
 
 		// the shaders are unknown here: a property exists once it is set, plus the usual colour and main texture
 		public bool HasProperty(string propertyName) {
@@ -131,15 +123,12 @@ namespace UnityEngine {
 	}
 
 	public class Texture2D : Texture {
-		public TextureFormat format;
-
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) {
 		}
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) {
 			w = width;
 			h = height;
-			this.format = format;
 		}
 
 		// reads the size of a PNG; anything else gives Unity's 8x8 "unreadable image" texture
@@ -243,9 +232,7 @@ namespace UnityEngine {
 	}
 
 	public class Mesh : Object {
-		public Vector3[] vertices = new Vector3[0];
 		public Vector3[] normals = new Vector3[0];
-		public Vector2[] uv = new Vector2[0];
 		List<int[]> subMeshes = new List<int[]> { new int[0] };
 
 		public int subMeshCount {
@@ -259,27 +246,23 @@ namespace UnityEngine {
 	}
 
 	public class MeshFilter : Component {
-		public Mesh sharedMesh;
+		Mesh m;
 
 		public Mesh mesh {
 			get {
-				if (sharedMesh == null) sharedMesh = new Mesh();
-				return sharedMesh;
+				if (m == null) m = new Mesh();
+				return m;
 			}
-			set { sharedMesh = value; }
+			set { m = value; }
 		}
 	}
 
 	public class Camera : Behaviour {
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public float orthographicSize = 5f;
 		public bool orthographic;
-		public float depth;
-		public int cullingMask = -1;
 		public RenderTexture targetTexture;
-		public Color backgroundColor;
 		[NonSerialized] Vector3 lastPosition, speed = Vector3.zero;
 		[NonSerialized] bool tracked;
 

@@ -27,10 +27,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public static Object[] LoadAll(string path) {
-			return LoadAll(path, typeof(Object));
-		}
-
 		public static Object[] LoadAll(string path, Type type) {
 			List<Object> found = new List<Object>();
 			foreach (KeyValuePair<string, Object> kv in EngineHost.prefabs)
@@ -106,15 +102,9 @@ namespace UnityEngine {
 	}
 
 	public class AssetBundle : Object {
-		public Object Load(string name) {
-			return null;
-		}
-
-		public void Unload(bool unloadAllLoadedObjects) {
-		}
 	}
 
-	public sealed class WWW : IDisposable {
+	public sealed class WWW {
 		public string url;
 		public string error;
 		byte[] data = new byte[0];
@@ -142,9 +132,6 @@ namespace UnityEngine {
 				t.LoadImage(data);
 				return t;
 			}
-		}
-
-		public void Dispose() {
 		}
 	}
 }

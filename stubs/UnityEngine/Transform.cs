@@ -89,11 +89,6 @@ namespace UnityEngine {
 			return new List<Transform>(children).GetEnumerator();
 		}
 
-		public bool IsChildOf(Transform p) {
-			for (Transform t = this; t != null; t = t.parentT) if (t == p) return true;
-			return false;
-		}
-
 		public Transform Find(string name) {
 			Transform t = this;
 			foreach (string part in name.Split('/')) {
@@ -103,10 +98,6 @@ namespace UnityEngine {
 				t = found;
 			}
 			return t;
-		}
-
-		public Transform FindChild(string name) {
-			return Find(name);
 		}
 
 		internal void CollectTree(List<GameObject> into) {
@@ -127,10 +118,6 @@ namespace UnityEngine {
 
 		public Vector3 TransformDirection(Vector3 d) {
 			return rotation * d;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 d) {
-			return Quaternion.Inverse(rotation) * d;
 		}
 
 		public void Translate(Vector3 translation, Space relativeTo = Space.Self) {
@@ -172,10 +159,6 @@ namespace UnityEngine {
 
 		public void LookAt(Transform target, Vector3 worldUp) {
 			LookAt(target.position, worldUp);
-		}
-
-		public void DetachChildren() {
-			foreach (Transform c in new List<Transform>(children)) c.parent = null;
 		}
 	}
 }

@@ -2175,6 +2175,7 @@ public class LevelController : MonoBehaviour {
 	}
 	
 	public void FacebookHelper() {
+		FB_PostUserID(null, null);
 	}
 	
 	public void T_Post() {

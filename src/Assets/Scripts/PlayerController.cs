@@ -2,20 +2,21 @@ using UnityEngine;
 
 // The bowler: puts the current player's ball at the foul line (this object's position) and throws it with the mouse.
 // Mouse (screen pixels, origin bottom left, H = Screen.height), states set on the LevelController:
-//  Hold     the ball waits; a press of button 0 anywhere grabs it -> Moving.
+//  Hold     the ball waits; a press of button 0 anywhere grabs it (and adds the power-up PlayerPrefs CurrentPowerUp names) -> Moving.
 //  Moving   the ball follows the mouse sideways along the foul line (FollowMouse: screen left..right edge -> x+Range..x-Range).
 //           S = the lowest point of the drag so far (and its time); the mouse rising 10 px above S -> Aiming.
 //  Aiming   the mouse rising 40 px above S, at point C -> Charging; aim slope k = (C.x - S.x) / (C.y - S.y).
 //  Charging the release at point E, t real seconds after S -> Throw, then Rolling:
 //           direction: the ball rolls towards the pins' row (PinSetup z), k * 40 * PinSpacing sideways (screen right is
-//                      world -x) from straight down the lane: a straight swipe up rolls straight, |k| > 0.6 (about 30
-//                      degrees off vertical) leaves the lane (gutter);
+//                      world -x) from straight down the lane: a straight swipe up rolls straight, |k| > 0.55 (about 30
+//                      degrees off vertical) leaves a lane 21 PinSpacing wide each side (gutter);
 //           power:     fireBall(p, d), velocity p * BallController.Speed towards the pins, p = 0.008 * clamp(|E - S| / t / H, 0.5, 3)
 //                      (Speed 50000: 200..1200 units/s; 500 px up in 0.5 s on a 768 px screen: 520 units/s);
 //           spin:      spinBall(c), c = clamp(2 * (E.x - S.x - k * (E.y - S.y)) / (E.y - S.y), -1, 1), how far the release
 //                      drifts off the aim line (> 0 to the screen's right); a straight drag gives 0.
 //  A release before Charging goes back to Hold.
-// Host: `drag 512 100 512 600 0.5` rolls straight from the middle, `drag 512 100 112 500 0.5` (k = -1) ends in the gutter.
+// Host: `drag 512 100 512 600 0.5` rolls straight at the head pin, `drag 512 100 549 600 0.5` (k = 0.074) into the 1-3
+// pocket, `drag 512 100 112 500 0.5` (k = -1) into the gutter.
 public class PlayerController : MonoBehaviour {
 	public static BallController BallCtrl;
 	public static bool EvilRobot;
@@ -52,7 +53,6 @@ public class PlayerController : MonoBehaviour {
 			BowlingBall = Instantiate(Resources.Load("BowlingBalls/" + ball)) as GameObject;
 			BowlingBall.name = "BowlingBall";
 			BallCtrl = BowlingBall.GetComponent<BallController>();
-			BallCtrl.UI_Ball = false;
 			BallCtrl.LevelControl = LevelControl;
 			BallCtrl.Player = this;
 			BallCtrl.Init();
@@ -66,6 +66,7 @@ public class PlayerController : MonoBehaviour {
 		BowlingBall.rigidbody.isKinematic = true;
 		BowlingBall.rigidbody.detectCollisions = true;
 		BowlingBall.AddComponent<FollowMouse>().enabled = false;
+		Camera.main.transform.position = LevelControl.StartCameraPosition;
 		InPlayBalls = 1;
 		RecordingSet = false;
 		LevelControl.setState("Hold");
@@ -93,7 +94,7 @@ public class PlayerController : MonoBehaviour {
 		} else if(!Input.GetMouseButton(0)) {
 			BowlingBall.GetComponent<FollowMouse>().enabled = false;
 			if(state == "Charging") {
-				Throw(m);
+				ThrowBall(m);
 			} else {
 				LevelControl.setState("Hold");
 			}
@@ -111,7 +112,7 @@ public class PlayerController : MonoBehaviour {
 		}
 	}
 	
-	void Throw(Vector3 end) {
+	void ThrowBall(Vector3 end) {
 		Vector3 swipe = end - SwipeStart;
 		Vector3 pos = BowlingBall.transform.position;
 		PinController pins = LevelControl.PinSetup;

@@ -3,11 +3,16 @@ using System;
 
 namespace UnityEngine {
 	public static class Random {
-		static System.Random rng = new System.Random(InitialSeed());
+		static System.Random rng;
 
-		static int InitialSeed() {
+		// EngineHost.Reset seeds it again, so each run starts from the same numbers
+		internal static void Seed() {
 			int seed;
-			return int.TryParse(Environment.GetEnvironmentVariable("GUTTERBALL_SEED"), out seed) ? seed : 1234;
+			rng = new System.Random(int.TryParse(Environment.GetEnvironmentVariable("GUTTERBALL_SEED"), out seed) ? seed : 1234);
+		}
+
+		static Random() {
+			Seed();
 		}
 
 		public static float value { get { return (float)rng.NextDouble(); } }
