@@ -2,11 +2,12 @@
 using UnityEngine;
 
 public static class AlleyScenes {
-	// centimetres: the foul line at z = 0, the head pin 18.29 m down the lane towards -z (GameScene.FoulLine)
-	public const float LaneLength = 1829f;
-	public const float LaneHalfWidth = 53.3f;
-	public const float GutterWidth = 23.5f;
-	public const float PinSpacing = 2.54f;
+	// units of about a quarter inch (PinSpacing is the inch): the foul line at z = 0 (GameScene.FoulLine), the head pin
+	// LaneLength down the lane towards -z (full spin all the way fills the spin meter), the lane 41.5 inches wide
+	public const float LaneLength = 3200f;
+	public const float LaneHalfWidth = 87f;
+	public const float GutterWidth = 39f;
+	public const float PinSpacing = 4.2f;
 
 	public static void Register() {
 		foreach (string list in new string[] { "LevelsPC", "LevelsPCFree" }) {
@@ -20,10 +21,10 @@ public static class AlleyScenes {
 
 	public static void Build(string key) {
 		Vector3 head = new Vector3(0f, 0f, -LaneLength);
-		float deck = LaneLength + 100f;
+		float deck = LaneLength + 200f;
 		Solid("LaneCollider", null, new Vector3(0f, 0f, -deck / 2f), new Vector3(2f * LaneHalfWidth, 1f, deck));
 		for (int s = -1; s <= 1; s += 2)
-			Solid("gutter", null, new Vector3(s * (LaneHalfWidth + GutterWidth / 2f), -5f, -deck / 2f), new Vector3(GutterWidth, 1f, deck));
+			Solid("gutter", null, new Vector3(s * (LaneHalfWidth + GutterWidth / 2f), -8f, -deck / 2f), new Vector3(GutterWidth, 1f, deck));
 
 		// PinSetup: the pins (each with its gold and plain look), the planes the ball passes, the pin camera
 		GameObject setupObj = new GameObject("PinSetup");
@@ -41,11 +42,11 @@ public static class AlleyScenes {
 			Solid("GPin", pin, pin.transform.position, Vector3.one);
 			Solid("Pin", pin, pin.transform.position, Vector3.one);
 		}
-		Trigger("CamStopPlane", setupObj, head + new Vector3(0f, 0f, 300f));
-		Trigger("BallStopPlane", setupObj, head + new Vector3(0f, 0f, -100f));
-		Solid("Bottom", setupObj, head + new Vector3(0f, -20f, -150f), new Vector3(300f, 1f, 1f));
+		Trigger("CamStopPlane", setupObj, head + new Vector3(0f, 0f, 500f));
+		Trigger("BallStopPlane", setupObj, head + new Vector3(0f, 0f, -120f));
+		Solid("Bottom", setupObj, head + new Vector3(0f, -30f, -200f), new Vector3(400f, 1f, 1f));
 		GameObject pinCam = Obj("Pin_CloseUpCam", setupObj);
-		pinCam.transform.position = head + new Vector3(0f, 120f, 150f);
+		pinCam.transform.position = head + new Vector3(0f, 200f, 250f);
 		pinCam.transform.LookAt(head);
 		pinCam.AddComponent<Camera>().targetTexture = new RenderTexture(256, 256, 16);
 		Solid("Pin_UI", pinCam, pinCam.transform.position, Vector3.one).AddComponent<Pin_UI>();
@@ -64,12 +65,12 @@ public static class AlleyScenes {
 		// the camera paths, each a CamController with its CamPathPosition children
 		GameObject paths = new GameObject("CamPaths");
 		Vector3 start = GameScene.CameraStart;
-		Path(paths, "Menu", 20f, iTween.LoopType.pingPong, head, new Vector3(-250f, 200f, -1300f), new Vector3(250f, 200f, -1300f));
-		Path(paths, "Intro", 4f, iTween.LoopType.none, head, new Vector3(0f, 400f, -2300f), new Vector3(0f, 250f, -900f), start);
-		Path(paths, "Replay1", 5f, iTween.LoopType.none, head, new Vector3(-80f, 60f, -300f), new Vector3(-80f, 60f, -1700f));
-		Path(paths, "Replay2", 5f, iTween.LoopType.none, head, new Vector3(0f, 150f, -2100f), new Vector3(0f, 80f, -1950f));
-		Path(paths, "EndGame", 15f, iTween.LoopType.pingPong, head, new Vector3(-200f, 300f, -1000f), new Vector3(200f, 300f, -1000f));
-		Path(paths, "Transition", 4f, iTween.LoopType.none, head, new Vector3(0f, 200f, -1400f), start);
+		Path(paths, "Menu", 20f, iTween.LoopType.pingPong, head, new Vector3(-300f, 250f, -2300f), new Vector3(300f, 250f, -2300f));
+		Path(paths, "Intro", 4f, iTween.LoopType.none, head, new Vector3(0f, 500f, -3800f), new Vector3(0f, 300f, -1600f), start);
+		Path(paths, "Replay1", 5f, iTween.LoopType.none, head, new Vector3(-130f, 100f, -500f), new Vector3(-130f, 100f, -2900f));
+		Path(paths, "Replay2", 5f, iTween.LoopType.none, head, new Vector3(0f, 250f, -3650f), new Vector3(0f, 130f, -3400f));
+		Path(paths, "EndGame", 15f, iTween.LoopType.pingPong, head, new Vector3(-300f, 400f, -1800f), new Vector3(300f, 400f, -1800f));
+		Path(paths, "Transition", 4f, iTween.LoopType.none, head, new Vector3(0f, 300f, -2400f), start);
 
 		// the theme: its script on LevelSettings (a child of the LevelController in a game, so it hears the game's messages)
 		if (key.Contains("Barnyard"))
@@ -102,7 +103,7 @@ public static class AlleyScenes {
 			sheep.AddComponent<PackedSprite>().animations = new string[] { "stand", "jump" };
 			b.Sheeps[i] = sheep.AddComponent<Sheep>();
 		}
-		Trigger("Water", settingsObj, head + new Vector3(0f, -10f, -120f)).AddComponent<BarnyardWater>();
+		Trigger("Water", settingsObj, head + new Vector3(0f, -20f, -160f)).AddComponent<BarnyardWater>();
 	}
 
 	static void Vegas(GameObject settingsObj) {
@@ -133,7 +134,7 @@ public static class AlleyScenes {
 		c.Alien = Solid("Alien", settingsObj, new Vector3(300f, -500f, -2500f), Vector3.one);
 		Solid("AlienGlow", settingsObj, c.Alien.transform.position, Vector3.one).AddComponent<ScaleMatch>().Parent = c.Alien;
 		Solid("Planet", settingsObj, new Vector3(-600f, 400f, -2800f), Vector3.one).AddComponent<Billboard>();
-		GameObject portal = Trigger("Portal", settingsObj, head + new Vector3(0f, 0f, -120f));
+		GameObject portal = Trigger("Portal", settingsObj, head + new Vector3(0f, 0f, -160f));
 		portal.AddComponent<CosmicPortal>().Spark = EngineHost.CreatePrefab("Spark");
 		portal.AddComponent<MoveMe>().Object = "BallStopPlane";
 	}

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class GameScene {
 	// the foul line: the ball waits here, the lane runs towards -z (AlleyScenes has the lane)
-	public static readonly Vector3 FoulLine = new Vector3(0f, 11f, 0f);
+	public static readonly Vector3 FoulLine = new Vector3(0f, 18f, 0f);
 	public static readonly Vector3 CameraStart = new Vector3(0f, 90f, 400f);
 
 	public static void Register() {
@@ -26,7 +26,7 @@ public static class GameScene {
 		GameObject cam = Obj("Main Camera", lcObj);
 		cam.tag = "MainCamera";
 		cam.transform.position = CameraStart;
-		cam.transform.LookAt(new Vector3(0f, 0f, -1829f));
+		cam.transform.LookAt(new Vector3(0f, 0f, -AlleyScenes.LaneLength));
 		cam.AddComponent<Camera>().fieldOfView = 45f;
 		cam.AddComponent<AudioListener>();
 		cam.AddComponent<SmoothFollowLocked>();
@@ -143,7 +143,8 @@ public static class GameScene {
 		lc.LocalHighScoreRef.Rows = new SpriteText[10];
 		for (int i = 0; i < 10; i++)
 			lc.LocalHighScoreRef.Rows[i] = Text("Row_" + (i + 1), over);
-		lc.SocialDialog = Sprite("SocialDialog", over);
+		lc.SocialDialog = Sprite("SocialDialog", gui);
+		lc.SocialDialog.transform.localPosition = new Vector3(0f, -400f, 0f);
 		lc.OutputText = Text("OutputText", lc.SocialDialog);
 		lc.OutputDetailText = Text("OutputDetailText", lc.SocialDialog);
 		Button("EmailBtn", lc.SocialDialog, lc, "SubmitScoreToEmail");
@@ -180,6 +181,11 @@ public static class GameScene {
 		GameObject noGP = Panel("Confirm_NoGP", optPanels);
 		PanelButton("NoGPCloseBtn", noGP, "BallSelect_Panel", null, "");
 		lc.Panels = new GameObject[] { powerUps, upgrade, noGP };
+
+		// the panels wait out of sight until brought in (the ball panel's script still starts)
+		foreach (GameObject p in new GameObject[] { left, score, pre, over, tutorial, lc.PanelMgr.transform.Find("Replay_Panel").gameObject })
+			p.SetActiveRecursively(false);
+		options.active = false;
 	}
 
 	// the sounds LevelController and the balls ask for by name, with the tags Init sets the volumes by
@@ -205,8 +211,8 @@ public static class GameScene {
 		}
 		// the crowd cheers as the ball passes the middle of the lane
 		GameObject crowd = sounds.transform.Find("CrowdTrigger_SND").gameObject;
-		crowd.transform.position = new Vector3(0f, 0f, -900f);
-		crowd.transform.localScale = new Vector3(300f, 1f, 1f);
+		crowd.transform.position = new Vector3(0f, 0f, -AlleyScenes.LaneLength / 2f);
+		crowd.transform.localScale = new Vector3(400f, 1f, 1f);
 		crowd.AddComponent<Collider>().isTrigger = true;
 	}
 

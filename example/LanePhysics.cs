@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static class LanePhysics {
-	const float BallRadius = 10.9f;	// at the ball's scale 1
-	const float PinRadius = 6f;
-	const float PinHeight = 38f;
-	const float SpinDrift = 0.01f;	// sideways acceleration per unit of angularVelocity.z (towards -x for a positive spin)
+	const float BallRadius = 18f;	// at the ball's scale 1
+	const float PinRadius = 10f;
+	const float PinHeight = 63f;
+	const float SpinDrift = 0.005f;	// sideways acceleration per unit of angularVelocity.z (towards -x for a positive spin)
 	const float PinSpeed = 0.3f;	// a struck pin flies off at this share of the ball's speed
 	const float FallTime = 0.25f;	// and lies still this long after
 	const float BallKick = 0.25f;	// the share of its speed into a pin the ball gives up

@@ -18,6 +18,15 @@ public static class MenuScene {
 		GameObject gui = new GameObject("GUI");
 		GameObject guiCam = Obj("GUI_Camera", gui);
 		guiCam.AddComponent<Camera>().orthographic = true;
+		guiCam.camera.orthographicSize = 10f;
+		guiCam.transform.localPosition = new Vector3(0f, 0f, -400f);
+
+		// the studio's splash over the menu: fades in, waits, fades out and goes
+		Splash splash = Obj("Splash", gui).AddComponent<Splash>();
+		splash.SplashObj = Sprite("SplashScreen", gui);
+		splash.InitColor = new Color(1f, 1f, 1f, 0f);
+		splash.FadeToColor = new Color(1f, 1f, 1f, 0f);
+		splash.DestroyOnFinish = true;
 
 		// the scripts first, so that the buttons can name them
 		GameObject menuObj = Obj("MainMenu", gui);
@@ -93,7 +102,6 @@ public static class MenuScene {
 		settings.CheckBox_Steering = m.SteerCheckBox.GetComponent<UIStateToggleBtn>();
 		settings.CheckBox_Replay = Toggle("CheckBox_Replay", mover, settings, "ToggleReplay");
 		settings.CheckBox_FollowMode = Toggle("CheckBox_FollowMode", mover, settings, "ToggleFollowMode");
-		settings.UnlockSteeringObject = Button("UnlockSteering", mover, settings, "UnlockSteering");
 		m.NameEntryDialog1 = Sprite("NameEntryDialog1", mover);
 		m.NameEntryDialog2 = Sprite("NameEntryDialog2", mover);
 		m.NameEntryDialog3 = Sprite("NameEntryDialog3", mover);
@@ -110,6 +118,7 @@ public static class MenuScene {
 		settings.CheckBoxBackPlate = Sprite("CheckBoxBackPlate", settingsObj);
 		settings.SettingsGroup = settingsObj;
 		settings.UpgradeBtn = Button("UpgradeBtn", settingsObj, settings, "BringUpUpsellFromLevel");
+		settings.UnlockSteeringObject = Button("UnlockSteering", settingsObj, settings, "UnlockSteering");
 
 		// the panels
 		GameObject sounds = Obj("Sounds", panels);
@@ -252,6 +261,8 @@ public static class MenuScene {
 		ShareMgr share = Obj("ShareMgr", gui).AddComponent<ShareMgr>();
 		share.BallMgr = balls;
 		share.Cam = guiCam.camera;
+		share.DefaultPosition = guiCam.transform.localPosition;
+		share.TargetPosition = guiCam.transform.localPosition;
 		share.TargetShot = new RenderTexture(512, 512, 24);
 		share.SnapCam1 = Obj("SnapCam1", share.gameObject).AddComponent<Camera>();
 		share.SnapCam2 = Obj("SnapCam2", share.gameObject).AddComponent<Camera>();

@@ -8,7 +8,7 @@ public static class Prefabs {
 	public static GameObject Shadow;
 
 	public static void Register() {
-		Shadow = Sprite("Shadow");
+		Shadow = Drawn("Shadow");
 		LevelIndicator = Sprite("LevelIndicator");
 		LevelIndicator.AddComponent<UIStateToggleBtn>();
 		LevelIndicator.AddComponent<IndSelectLevel>();
@@ -32,13 +32,19 @@ public static class Prefabs {
 			fx.AddComponent<ParticleSystem>();
 			EngineHost.RegisterPrefab("Prefabs/" + name, fx);
 		}
-		EngineHost.RegisterPrefab("Prefabs/Inflator", Sprite("Inflator"));
-		EngineHost.RegisterPrefab("Prefabs/SplitterAttachment", Sprite("SplitterAttachment"));
+		EngineHost.RegisterPrefab("Prefabs/Inflator", Drawn("Inflator"));
+		EngineHost.RegisterPrefab("Prefabs/SplitterAttachment", Drawn("SplitterAttachment"));
 	}
 
-	static GameObject Sprite(string name) {
+	static GameObject Drawn(string name) {
 		GameObject go = EngineHost.CreatePrefab(name);
 		go.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
+		return go;
+	}
+
+	// a drawn, clickable object
+	static GameObject Sprite(string name) {
+		GameObject go = Drawn(name);
 		go.AddComponent<Collider>();
 		return go;
 	}
@@ -57,7 +63,7 @@ public static class Prefabs {
 		ball.AddComponent<ConstantForce>();
 		BallController bc = ball.AddComponent<BallController>();
 		bc.ShadowRef = Shadow;
-		GameObject arrow = Sprite("SteeringArrow");
+		GameObject arrow = Drawn("SteeringArrow");
 		arrow.transform.parent = ball.transform;
 		bc.SteeringArrow = arrow;
 		ball.AddComponent<BallExtras>().ExtraObjects = new GameObject[2];

@@ -165,8 +165,10 @@ public static class Program {
 
 	static string PathUnder(Transform t, Transform root) {
 		string p = t.name;
-		for (t = t.parent; t != null && t != root && t != root.parent; t = t.parent)
+		while (t != root && t.parent != root) {
+			t = t.parent;
 			p = t.name + "/" + p;
+		}
 		return p;
 	}
 

@@ -178,7 +178,7 @@ public class ToggleSettings : MonoBehaviour
 	}
 	
 	public void ToggleVoice(){
-		if(PlayerPrefs.GetInt("VOICE", 1) == 1){
+		if(PlayerPrefs.GetInt("VOICE") == 1){
 			LocalyticsBinding.tagEvent("Settings_VoiceOff");
 			PlayerPrefs.SetInt("VOICE", 0);
 		}else{

@@ -60,10 +60,20 @@ namespace UnityEngine {
 		public bool isTrigger;
 		public PhysicMaterial material;
 
-
+		// the collider is taken as the sphere of its object's unit primitive, scaled
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
 			hitInfo = new RaycastHit();
-			return false;
+			Vector3 s = transform.lossyScale;
+			float r = 0.5f * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+			Vector3 toCentre = transform.position - ray.origin;
+			float along = Vector3.Dot(toCentre, ray.direction);
+			float miss = toCentre.sqrMagnitude - along * along;
+			if (!enabled || miss > r * r) {
+				return false;
+			}
+			float hit = along - (float)Math.Sqrt(r * r - miss);
+			hitInfo.point = ray.GetPoint(hit);
+			return hit >= 0f && hit <= distance;
 		}
 	}
 
