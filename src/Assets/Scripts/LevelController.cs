@@ -1507,7 +1507,7 @@ public class LevelController : MonoBehaviour {
 			s = PinSetup.CheckForSplits();
 		}
 		if(s != string.Empty) {
-			if(s == "SPLIT710") {
+			if(s == "7-10 Split") {
 				Message("SPLIT710");
 				SplitType.Text = "7-10 Split";
 			} else {

@@ -123,6 +123,7 @@ public class PlayerController : MonoBehaviour {
 		LevelControl.setState("Throw");
 		BallCtrl.fireBall(power, (pos - aim).normalized);
 		BallCtrl.spinBall(curve);
+		CountStat("stTotalThrows");
 		LevelControl.Message("StartRecording");
 		LevelControl.Message("HideTut");
 		LevelControl.Message("IncreaseCounter");
@@ -130,6 +131,16 @@ public class PlayerController : MonoBehaviour {
 			TargetFollow(BowlingBall.transform);
 		}
 		LevelControl.setState("Rolling");
+	}
+	
+	void Gutterball() {
+		CountStat("stGutterballs");
+	}
+	
+	//the current player's throws and gutter balls, for the stats page
+	void CountStat(string stat) {
+		string key = "User_" + PlayerPrefs.GetInt("CurrentPlayer") + stat;
+		PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key) + 1);
 	}
 	
 	public void TargetFollow(Transform target) {
