@@ -1,5 +1,6 @@
 // The example host's part: a scene per alley of the alley lists (lane, pins, camera paths, commentators, theme), built in code.
 using UnityEngine;
+using static SceneParts;
 
 public static class AlleyScenes {
 	// units of about a quarter inch (PinSpacing is the inch): the foul line at z = 0 (GameScene.FoulLine), the head pin
@@ -162,12 +163,6 @@ public static class AlleyScenes {
 			p.Positions[i].position = points[i];
 		}
 		Obj("LookAt", pos).transform.position = lookAt;
-	}
-
-	static GameObject Obj(string name, GameObject parent) {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
 	}
 
 	// a drawn object with a collider, at a world position and size (parent null: a scene root)

@@ -1,6 +1,6 @@
 // The example host's part: the `Player` scene (the game, the selected alley is loaded into it), built in code.
-using System.Collections.Generic;
 using UnityEngine;
+using static SceneParts;
 
 public static class GameScene {
 	// the foul line: the ball waits here, the lane runs towards -z (AlleyScenes has the lane)
@@ -151,8 +151,8 @@ public static class GameScene {
 		Button("FacebookBtn", lc.SocialDialog, lc, "SubmitScoreToFacebook");
 		Button("TwitterBtn", lc.SocialDialog, lc, "SubmitScoreToTwitter");
 		Button("CloseSocialBtn", lc.SocialDialog, lc, "HideSocialEntry");
-		lc.F_Checkbox = Toggle("F_Checkbox", lc.SocialDialog);
-		lc.T_Checkbox = Toggle("T_Checkbox", lc.SocialDialog);
+		lc.F_Checkbox = Toggle("F_Checkbox", lc.SocialDialog, null, "").gameObject;
+		lc.T_Checkbox = Toggle("T_Checkbox", lc.SocialDialog, null, "").gameObject;
 
 		GameObject tutorial = Panel("Confirm_Tutorial", panels);
 		Button("SkipTutBtn", tutorial, lc, "SkipTut");
@@ -170,7 +170,7 @@ public static class GameScene {
 		lc.OptionsButtons[0].GetComponent<UIBtnChangePanel>().panelManager = lc.OptionsPanelMgr;
 		lc.OptionsButtons[1].GetComponent<UIBtnChangePanel>().panelManager = lc.OptionsPanelMgr;
 
-		lc.BallSelectionMgr = BallPanel(Panel("BallSelect_Panel", optPanels), lc);
+		lc.BallSelectionMgr = BallChoice(Panel("BallSelect_Panel", optPanels), lc);
 		GameObject powerUps = Panel("PowerUp_Panel", optPanels);
 		lc.PowerUpMgr = powerUps.AddComponent<PowerBallMgr>();
 		lc.PowerUpMgr.LevelControl = lc;
@@ -195,20 +195,13 @@ public static class GameScene {
 			"1_Pin_SND", "2_Pin_SND", "4_Pin_SND", "6_Pin_SND", "10_Pin_SND", "1_GoldPin_SND", "2_GoldPin_SND",
 			"3_GoldPin_SND", "SpinMeter1_SND", "SpinMeter2_SND" };
 		foreach (string n in names)
-			Sound(n, sounds, "Sound");
+			Sound<playState>(n, sounds, "Sound");
 		lc.Rolling_SND = sounds.transform.Find("Rolling_SND").GetComponent<playState>();
-		Sound("Music", sounds, "Music");
-		Sound("Voice_SND", sounds, "Voice");
-		Sound("Commentator_SND", sounds, "Commentators");
-		foreach (string n in new string[] { "CrowdTrigger_SND", "Cheer_SND", "Crowd_Rolling" }) {
-			GameObject go = Obj(n, sounds);
-			go.tag = "Sound";
-			go.AddComponent<AudioSource>().playOnAwake = false;
-			AudioClip clip = new AudioClip();
-			clip.name = n + "_01";
-			clip.length = 1f;
-			go.AddComponent<TriggerState>().sounds = new AudioClip[] { clip };
-		}
+		Sound<playState>("Music", sounds, "Music");
+		Sound<playState>("Voice_SND", sounds, "Voice");
+		Sound<playState>("Commentator_SND", sounds, "Commentators");
+		foreach (string n in new string[] { "CrowdTrigger_SND", "Cheer_SND", "Crowd_Rolling" })
+			Sound<TriggerState>(n, sounds, "Sound").sounds = new AudioClip[] { Clip(n + "_01") };
 		// the crowd cheers as the ball passes the middle of the lane
 		GameObject crowd = sounds.transform.Find("CrowdTrigger_SND").gameObject;
 		crowd.transform.position = new Vector3(0f, 0f, -AlleyScenes.LaneLength / 2f);
@@ -239,91 +232,13 @@ public static class GameScene {
 	}
 
 	// the ball choice while paused (as on the menu's ball panel)
-	static BallSelection BallPanel(GameObject panel, LevelController lc) {
+	static BallSelection BallChoice(GameObject panel, LevelController lc) {
 		panel.AddComponent<AudioSource>();
 		BallSelection balls = panel.AddComponent<BallSelection>();
 		balls.LevelControl = lc;
 		balls.GoldpinTotal = lc.GoldpinTotal;
-		balls.PageIndicatorRef = Prefabs.PageIndicator;
-		balls.BallIconRef = Prefabs.BallIcon;
-		balls.CustomBalls = new List<GameObject>();
-		balls.BallPages = Obj("BallPages", panel);
-		Obj("PageIndicators", panel);
-		balls.DisplayBallParent = Obj("DisplayBallParent", panel);
-		balls.BallLock = Sprite("BallLock", panel);
-		balls.BallCostText = Text("BallCostText", panel);
-		balls.PlayerNameText = Sprite("PlayerNameText", panel).AddComponent<DynamicFontSizeSpriteText>();
-		balls.BallNameText = Text("BallNameText", panel);
-		balls.BallTypeText = Text("BallTypeText", panel);
-		balls.PrevButton = Button("PrevBallPageBtn", panel, balls, "PrevBallPage");
-		balls.NextButton = Button("NextBallPageBtn", panel, balls, "NextBallPage");
-		balls.SpeedStars = new UIStateToggleBtn[5];
-		balls.SpinStars = new UIStateToggleBtn[5];
-		for (int i = 0; i < 5; i++) {
-			balls.SpeedStars[i] = Toggle("SpeedStar_" + (i + 1), panel).GetComponent<UIStateToggleBtn>();
-			balls.SpinStars[i] = Toggle("SpinStar_" + (i + 1), panel).GetComponent<UIStateToggleBtn>();
-		}
-		balls.CustomBtn = Sprite("CustomBtn", panel);
+		BallPanel(balls);
 		balls.SelectBtn = Button("BallSelectBtn", panel, lc, "SelectUnPause");
-		balls.UnlockBtn = Button("BallUnlockBtn", panel, balls, "Unlock");
-		balls.ProShopHelpBtn = Button("ProShopHelpBtn", panel, balls, "BringInProShopInfo");
-		balls.FirstTimeCustom = Sprite("FirstTimeCustom", panel);
-		Button("CloseProShopBtn", balls.FirstTimeCustom, balls, "CloseFirstTimeCustomDialog");
-		Button("ResetRotationBtn", panel, balls, "ResetRotation1");
 		return balls;
-	}
-
-	static GameObject Obj(string name, GameObject parent) {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	// a drawn, clickable object
-	static GameObject Sprite(string name, GameObject parent) {
-		GameObject go = Obj(name, parent);
-		go.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-		go.AddComponent<Collider>();
-		return go;
-	}
-
-	static SpriteText Text(string name, GameObject parent) {
-		return Sprite(name, parent).AddComponent<SpriteText>();
-	}
-
-	static GameObject Panel(string name, GameObject manager) {
-		GameObject go = Obj(name, manager);
-		go.AddComponent<UIPanel>();
-		return go;
-	}
-
-	static GameObject Button(string name, GameObject parent, MonoBehaviour script, string method) {
-		GameObject go = Sprite(name, parent);
-		UIButton b = go.AddComponent<UIButton>();
-		b.scriptWithMethodToInvoke = script;
-		b.methodToInvoke = method;
-		return go;
-	}
-
-	static GameObject PanelButton(string name, GameObject parent, string panel, MonoBehaviour script, string method) {
-		GameObject go = Sprite(name, parent);
-		UIBtnChangePanel b = go.AddComponent<UIBtnChangePanel>();
-		b.panel = panel;
-		b.scriptWithMethodToInvoke = script;
-		b.methodToInvoke = method;
-		return go;
-	}
-
-	static GameObject Toggle(string name, GameObject parent) {
-		GameObject go = Sprite(name, parent);
-		go.AddComponent<UIStateToggleBtn>();
-		return go;
-	}
-
-	static void Sound(string name, GameObject parent, string tag) {
-		GameObject go = Obj(name, parent);
-		go.tag = tag;
-		go.AddComponent<AudioSource>().playOnAwake = false;
-		go.AddComponent<playState>();
 	}
 }

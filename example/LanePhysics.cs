@@ -25,8 +25,16 @@ public static class LanePhysics {
 		public bool settle;
 	}
 
+	// on every ball (Prefabs.Ball): its clones in the scenes list themselves, so that a step need not search for them
+	public class Ball : MonoBehaviour {
+		void Awake() {
+			all.Add(GetComponent<BallController>());
+		}
+	}
+
 	static bool enabled;
 	static float clock;
+	static readonly List<BallController> all = new List<BallController>();
 	static readonly Dictionary<BallController, Rolling> rolls = new Dictionary<BallController, Rolling>();
 	static readonly List<Fall> falls = new List<Fall>();
 
@@ -40,6 +48,21 @@ public static class LanePhysics {
 	static void Step() {
 		float dt = Time.fixedDeltaTime;
 		clock += dt;
+		all.RemoveAll(b => !b);
+		List<BallController> balls = new List<BallController>();
+		foreach (BallController ball in all) {
+			Rigidbody rb = ball.rigidbody;
+			if (!ball.gameObject.activeSelf || ball.name != "BowlingBall" || ball.UI_Ball || !ball.LevelControl || rb.isKinematic || !rb.detectCollisions || !ball.collider.enabled)
+				continue;
+			if (rolls.ContainsKey(ball) || rb.velocity != Vector3.zero)
+				balls.Add(ball);
+		}
+		foreach (BallController ball in new List<BallController>(rolls.Keys))
+			if (!balls.Contains(ball))
+				rolls.Remove(ball);
+		if (balls.Count == 0 && falls.Count == 0)
+			return;
+
 		GameObject setupObj = GameObject.Find("PinSetup");
 		GameObject lane = GameObject.Find("LaneCollider");
 		List<GameObject> pins = setupObj != null ? setupObj.GetComponent<PinController>().GetAllPins() : null;
@@ -48,18 +71,6 @@ public static class LanePhysics {
 			falls.Clear();
 			return;
 		}
-
-		List<BallController> balls = new List<BallController>();
-		foreach (BallController ball in (BallController[])Object.FindObjectsOfType(typeof(BallController))) {
-			Rigidbody rb = ball.rigidbody;
-			if (ball.name != "BowlingBall" || ball.UI_Ball || !ball.LevelControl || rb.isKinematic || !rb.detectCollisions || !ball.collider.enabled)
-				continue;
-			if (rolls.ContainsKey(ball) || rb.velocity != Vector3.zero)
-				balls.Add(ball);
-		}
-		foreach (BallController ball in new List<BallController>(rolls.Keys))
-			if (!balls.Contains(ball))
-				rolls.Remove(ball);
 		if (balls.Count > 0)
 			Roll(balls, dt, setupObj.transform.position.z, lane, pins);
 		Falls(pins);

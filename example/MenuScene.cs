@@ -1,8 +1,8 @@
 // The example host's part: the `Main_Menu` scene, built in code with the objects, names and fields its scripts use.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using static SceneParts;
 
 public static class MenuScene {
 	public static void Register() {
@@ -123,9 +123,9 @@ public static class MenuScene {
 		// the panels
 		GameObject sounds = Obj("Sounds", panels);
 		sounds.tag = "GUI";
-		Sound("Click", sounds, "Sound");
-		Sound("Button", sounds, "Sound");
-		Sound("IntroSong", sounds, "Music");
+		Sound<playState>("Click", sounds, "Sound");
+		Sound<playState>("Button", sounds, "Sound");
+		Sound<playState>("IntroSong", sounds, "Music");
 
 		GameObject main = Panel("Main_Menu", panels);
 		m.MenuBtns = Obj("MenuBtns", main);
@@ -197,32 +197,8 @@ public static class MenuScene {
 		m.ReadyBtn = (UIBtnChangePanel)PanelButton("ReadyBtn", players, "Options_Panel", m, "InitPlayerScreen").GetComponent<UIButton>();
 		m.ReadyBtnText = Text("ReadyBtnText", m.ReadyBtn.gameObject);
 
-		balls.PageIndicatorRef = Prefabs.PageIndicator;
-		balls.BallIconRef = Prefabs.BallIcon;
-		balls.CustomBalls = new List<GameObject>();
-		balls.BallPages = Obj("BallPages", ballPanel);
-		Obj("PageIndicators", ballPanel);
-		balls.DisplayBallParent = Obj("DisplayBallParent", ballPanel);
-		balls.BallLock = Sprite("BallLock", ballPanel);
-		balls.BallCostText = Text("BallCostText", ballPanel);
-		balls.PlayerNameText = Sprite("PlayerNameText", ballPanel).AddComponent<DynamicFontSizeSpriteText>();
-		balls.BallNameText = Text("BallNameText", ballPanel);
-		balls.BallTypeText = Text("BallTypeText", ballPanel);
-		balls.PrevButton = Button("PrevBallPageBtn", ballPanel, balls, "PrevBallPage");
-		balls.NextButton = Button("NextBallPageBtn", ballPanel, balls, "NextBallPage");
-		balls.SpeedStars = new UIStateToggleBtn[5];
-		balls.SpinStars = new UIStateToggleBtn[5];
-		for (int i = 0; i < 5; i++) {
-			balls.SpeedStars[i] = Toggle("SpeedStar_" + (i + 1), ballPanel, null, "");
-			balls.SpinStars[i] = Toggle("SpinStar_" + (i + 1), ballPanel, null, "");
-		}
-		balls.CustomBtn = Sprite("CustomBtn", ballPanel);
+		BallPanel(balls);
 		balls.SelectBtn = PanelButton("BallSelectBtn", ballPanel, "Options_Panel", m, "PlayerSelect");
-		balls.UnlockBtn = Button("BallUnlockBtn", ballPanel, balls, "Unlock");
-		balls.ProShopHelpBtn = Button("ProShopHelpBtn", ballPanel, balls, "BringInProShopInfo");
-		balls.FirstTimeCustom = Sprite("FirstTimeCustom", ballPanel);
-		Button("CloseProShopBtn", balls.FirstTimeCustom, balls, "CloseFirstTimeCustomDialog");
-		Button("ResetRotationBtn", ballPanel, balls, "ResetRotation1");
 
 		GameObject store = Panel("Confirm_GPins", panels);
 		GameObject storeObj = Obj("Skunk_StoreMgr", store);
@@ -284,61 +260,6 @@ public static class MenuScene {
 		share.ContestTextTitle2 = Text("ContestTextTitle2", share.ContestDialog);
 		Button("CancelContestBtn", share.ContestDialog, share, "CancelContest");
 		Button("ShareBallBtn", ballPanel, share, "GetReadyToShare");
-	}
-
-	static GameObject Obj(string name, GameObject parent) {
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	// a drawn, clickable object
-	static GameObject Sprite(string name, GameObject parent) {
-		GameObject go = Obj(name, parent);
-		go.AddComponent<Renderer>().sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
-		go.AddComponent<Collider>();
-		return go;
-	}
-
-	static SpriteText Text(string name, GameObject parent) {
-		return Sprite(name, parent).AddComponent<SpriteText>();
-	}
-
-	static GameObject Panel(string name, GameObject manager) {
-		GameObject go = Obj(name, manager);
-		go.AddComponent<UIPanel>();
-		return go;
-	}
-
-	static GameObject Button(string name, GameObject parent, MonoBehaviour script, string method) {
-		GameObject go = Sprite(name, parent);
-		UIButton b = go.AddComponent<UIButton>();
-		b.scriptWithMethodToInvoke = script;
-		b.methodToInvoke = method;
-		return go;
-	}
-
-	static GameObject PanelButton(string name, GameObject parent, string panel, MonoBehaviour script, string method) {
-		GameObject go = Sprite(name, parent);
-		UIBtnChangePanel b = go.AddComponent<UIBtnChangePanel>();
-		b.panel = panel;
-		b.scriptWithMethodToInvoke = script;
-		b.methodToInvoke = method;
-		return go;
-	}
-
-	static UIStateToggleBtn Toggle(string name, GameObject parent, MonoBehaviour script, string method) {
-		UIStateToggleBtn t = Sprite(name, parent).AddComponent<UIStateToggleBtn>();
-		t.scriptWithMethodToInvoke = script;
-		t.methodToInvoke = method;
-		return t;
-	}
-
-	static void Sound(string name, GameObject parent, string tag) {
-		GameObject go = Obj(name, parent);
-		go.tag = tag;
-		go.AddComponent<AudioSource>();
-		go.AddComponent<playState>();
 	}
 
 	// a feed pointed at its sample file, copied beside the host as RSS/<name>.xml

@@ -68,6 +68,7 @@ public static class Prefabs {
 		bc.SteeringArrow = arrow;
 		ball.AddComponent<BallExtras>().ExtraObjects = new GameObject[2];
 		ball.AddComponent<ChangeCubemap>();
+		ball.AddComponent<LanePhysics.Ball>();
 		if (customIndex >= 0) {
 			CustomBall cb = ball.AddComponent<CustomBall>();
 			cb.BallID = key;

@@ -111,6 +111,15 @@ public class GameTests {
 		InOrder(log, "state: Moving", "state: Aiming", "state: Charging", "state: Throw", "state: Rolling", "state: Gutterball",
 			"state: Continue", "state: Hold");
 		Assert.Equal("-", Card(1, "Set_1"));
+
+		// with the follow mode unticked in the player's name entry, the camera stays
+		TestHost.Start("Main_Menu");
+		TestHost.Do("click PlayButton Press", "click GameNameSel/Name_Selection1 SelectForGame", "click CheckBox_FollowMode Press", "type Ann",
+			"click ReadyBtn Press");
+		lc = Bowl();
+		Until(lc, "Hold");
+		TestHost.Do(Gutter, "wait 0.3");
+		Assert.Equal(GameScene.CameraStart, Camera.main.transform.position);
 	}
 
 	[Fact]
@@ -292,7 +301,7 @@ public class GameTests {
 		string[] themes = { "02_Barnyard_Alley", "03_Vegas_Alley", "04_Cosmic_Alley", "05_Mineshaft_Alley" };
 		for(int i = 0; i < themes.Length; i++) {
 			Menu("Bob");
-			PlayerPrefs.SetInt("skPinsPurchased", 10000);	// bought before
+			PlayerPrefs.SetInt("skPinsEarned", 10000);	// earned in earlier games
 			for(int n = 0; n <= i; n++) {
 				TestHost.Do("click NextLevelBtn Press");
 			}

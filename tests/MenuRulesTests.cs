@@ -94,7 +94,7 @@ public class MenuRulesTests {
 		Assert.Equal(0f, PlayerPrefs.GetFloat("free_steering"));
 		Assert.Equal(0, PlayerPrefs.GetInt("skPinsSpent"));
 
-		PlayerPrefs.SetInt("skPinsEarned", 1500);	// won in a game meanwhile
+		PlayerPrefs.SetInt("skPinsEarned", 5500);	// 1,500 more won in a game meanwhile
 		TestHost.Do("click UnlockSteering Press");
 		Assert.Equal(1f, PlayerPrefs.GetFloat("free_steering"));
 		Assert.Equal(5000, PlayerPrefs.GetInt("skPinsSpent"));

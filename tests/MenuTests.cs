@@ -6,11 +6,11 @@ using Xunit;
 
 // One test per job of the menu scene (jobs 1-14), the way back to the menu (29) and the splash (30).
 public class MenuTests {
-	// A first launch, with golden pins bought or earned before when pins > 0.
+	// A first launch, with golden pins earned in games before when pins > 0.
 	internal static void Launch(int pins = 0) {
 		TestHost.Start("Main_Menu");
 		if(pins > 0) {
-			PlayerPrefs.SetInt("skPinsPurchased", pins);
+			PlayerPrefs.SetInt("skPinsEarned", pins);
 			TestHost.Do("load Main_Menu");
 		}
 		TestHost.Do("wait 0.3");
@@ -58,8 +58,7 @@ public class MenuTests {
 		Assert.NotEqual(cam, Camera.main.transform.position);
 		Assert.Equal("0", TestHost.Text("GoldpinTotal_Text"));
 
-		PlayerPrefs.SetInt("skPinsPurchased", 12500);	// pins bought, earned and spent in earlier sessions
-		PlayerPrefs.SetInt("skPinsEarned", 300);
+		PlayerPrefs.SetInt("skPinsEarned", 12800);	// pins earned and spent in earlier sessions
 		PlayerPrefs.SetInt("skPinsSpent", 2500);
 		TestHost.Do("load Main_Menu", "wait 0.3");
 		Assert.Equal("10,300", TestHost.Text("GoldpinTotal_Text"));

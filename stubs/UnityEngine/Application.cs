@@ -1,6 +1,5 @@
 // Stand-in for Unity's Application, Time, Input, Screen, Debug, Gizmos, RenderSettings and LayerMask (Unity cannot be had here).
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine {
@@ -49,7 +48,7 @@ namespace UnityEngine {
 
 	public static class Input {
 		public static Vector3 mousePosition { get { return EngineHost.mouse; } }
-		public static DeviceOrientation deviceOrientation { get { return EngineHost.deviceOrientation; } }
+		public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
 
 		public static bool GetMouseButton(int button) {
 			return EngineHost.buttons[button];
@@ -61,10 +60,10 @@ namespace UnityEngine {
 	}
 
 	public static class Screen {
-		public static int width { get { return EngineHost.screenWidth; } }
-		public static int height { get { return EngineHost.screenHeight; } }
+		public static int width { get { return 1024; } }
+		public static int height { get { return 768; } }
 		public static bool fullScreen;
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+		public static ScreenOrientation orientation;
 	}
 
 	public static class Debug {
@@ -102,22 +101,14 @@ namespace UnityEngine {
 
 	public static class RenderSettings {
 		public static Material skybox;
-		public static Color ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
+		public static Color ambientLight;
 	}
 
 	public struct LayerMask {
-		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-		public int value;
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
 
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { LayerMask m; m.value = v; return m; }
-
-		// unknown names get the next free user layer, as if the project had defined them
 		public static int NameToLayer(string layerName) {
-			int i = names.IndexOf(layerName);
-			if (i >= 0 && layerName != "") return i;
-			names.Add(layerName);
-			return names.Count - 1;
+			return Array.IndexOf(names, layerName);
 		}
 	}
 }

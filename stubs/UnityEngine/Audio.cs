@@ -31,14 +31,13 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool mute;
-		public bool loop;
 		public bool playOnAwake = true;
 		[NonSerialized] bool playing;
 		[NonSerialized] double started;
 
-		// playing lasts the clip's length in real time (for ever when looping)
+		// playing lasts the clip's length in real time
 		public bool isPlaying {
-			get { return playing && clip != null && (loop || EngineHost.realtime - started < clip.length); }
+			get { return playing && clip != null && EngineHost.realtime - started < clip.length; }
 		}
 
 		public void Play() {
@@ -50,16 +49,10 @@ namespace UnityEngine {
 			playing = false;
 		}
 
-		public void Pause() {
-			playing = false;
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) {
+		public void PlayOneShot(AudioClip clip) {
 		}
 	}
 
 	public class AudioListener : Behaviour {
-		public static float volume = 1f;
-		public static bool pause;
 	}
 }

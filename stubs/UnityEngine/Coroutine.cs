@@ -1,21 +1,17 @@
-// Stand-in for Unity's YieldInstruction, Coroutine, WaitForSeconds and AsyncOperation (Unity cannot be had here).
+// Stand-in for Unity's Coroutine, WaitForSeconds and AsyncOperation (Unity cannot be had here).
 using System.Collections;
 
 namespace UnityEngine {
-	public class YieldInstruction {
-	}
-
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal object waitFor;
 		internal double waitUntil;
 		internal int lastFrame;
 		internal bool done;
 	}
 
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal float seconds;
 
 		public WaitForSeconds(float seconds) {
@@ -23,7 +19,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public class AsyncOperation : YieldInstruction {
+	public class AsyncOperation {
 		internal bool done;
 		public bool isDone { get { return done; } }
 		public float progress { get { return done ? 1f : 0f; } }

@@ -1,27 +1,17 @@
 // Stand-in for Unity's Animation, AnimationState, ParticleEmitter and ParticleSystem (Unity cannot be had here; values are only kept).
-using System.Collections.Generic;
 
 namespace UnityEngine {
+	// the game only sets the states' values, nothing reads them back
 	public class AnimationState {
-		public string name;
-		public float speed = 1f;
+		public float speed;
 		public float time;
 	}
 
 	public class Animation : Behaviour {
-		Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		bool playing;
 
 		public AnimationState this[string name] {
-			get {
-				AnimationState s;
-				if (!states.TryGetValue(name, out s)) {
-					s = new AnimationState();
-					s.name = name;
-					states[name] = s;
-				}
-				return s;
-			}
+			get { return new AnimationState(); }
 		}
 
 		public bool isPlaying { get { return playing; } }
@@ -32,17 +22,8 @@ namespace UnityEngine {
 		}
 
 		public bool Play(string animation) {
-			this[animation].time = 0f;
 			playing = true;
 			return true;
-		}
-
-		public void CrossFade(string animation, float fadeLength = 0.3f) {
-			Play(animation);
-		}
-
-		public void Stop() {
-			playing = false;
 		}
 	}
 
@@ -62,19 +43,8 @@ namespace UnityEngine {
 		public bool enableEmission = true;
 		public float startSize = 1f;
 		public float startSpeed = 5f;
-		bool playing;
 
-		public bool isPlaying { get { return playing; } }
-
-		public void Play(bool withChildren = true) {
-			playing = true;
-		}
-
-		public void Stop(bool withChildren = true) {
-			playing = false;
-		}
-
-		public void Clear(bool withChildren = true) {
+		public void Play() {
 		}
 	}
 }

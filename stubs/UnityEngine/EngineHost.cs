@@ -10,7 +10,6 @@ namespace UnityEngine {
 			public MonoBehaviour owner;
 			public string name;
 			public double due;
-			public float repeat;
 			public bool cancelled;
 		}
 
@@ -27,7 +26,7 @@ namespace UnityEngine {
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, double>> destroys = new List<KeyValuePair<Object, double>>();
+		static readonly List<Object> destroys = new List<Object>();
 		static readonly List<Load> loads = new List<Load>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
@@ -40,8 +39,6 @@ namespace UnityEngine {
 		internal static string loadedLevelName = "";
 		internal static Vector3 mouse = Vector3.zero;
 		internal static bool[] buttons = new bool[3], prevButtons = new bool[3];
-		internal static int screenWidth = 1024, screenHeight = 768;
-		internal static DeviceOrientation deviceOrientation = DeviceOrientation.Unknown;
 
 		public static bool QuitRequested;
 		public static event Action FixedStep;
@@ -68,15 +65,6 @@ namespace UnityEngine {
 			buttons[button] = down;
 		}
 
-		public static void SetScreen(int width, int height) {
-			screenWidth = width;
-			screenHeight = height;
-		}
-
-		public static void SetDeviceOrientation(DeviceOrientation o) {
-			deviceOrientation = o;
-		}
-
 		public static void Run(float seconds) {
 			int n = (int)Math.Round(seconds / FrameTime);
 			for (int i = 0; i < n && !QuitRequested; i++) Step();
@@ -96,10 +84,10 @@ namespace UnityEngine {
 				MethodInfo m = Messages.Find0(mb.GetType(), "Start");
 				if (m == null) continue;
 				IEnumerator r = Messages.Call(m, mb, null) as IEnumerator;
-				if (r != null) StartCoroutine(mb, r, "Start");
+				if (r != null) StartCoroutine(mb, r);
 			}
 			fixedAccum += dt;
-			while (Time.fixedDeltaTime > 0f && fixedAccum >= Time.fixedDeltaTime - Eps) {
+			while (fixedAccum >= Time.fixedDeltaTime - Eps) {
 				fixedAccum -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				CallAll("FixedUpdate");
@@ -152,14 +140,7 @@ namespace UnityEngine {
 			mouse = Vector3.zero;
 			buttons = new bool[3];
 			prevButtons = new bool[3];
-			screenWidth = 1024;
-			screenHeight = 768;
-			deviceOrientation = DeviceOrientation.Unknown;
-			Time.fixedDeltaTime = FrameTime;
 			Screen.fullScreen = false;
-			Screen.orientation = ScreenOrientation.LandscapeLeft;
-			RenderSettings.skybox = null;
-			RenderSettings.ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
 			PlayerPrefs.DeleteAll();
 			Random.Seed();
@@ -261,7 +242,7 @@ namespace UnityEngine {
 				return;
 			}
 			foreach (MonoBehaviour mb in scripts) {
-				StopCoroutines(mb, c => true);
+				StopCoroutines(mb);
 				if (!mb.onEnableCalled) continue;
 				mb.onEnableCalled = false;
 				Callback(mb, "OnDisable");
@@ -281,16 +262,14 @@ namespace UnityEngine {
 
 		// destruction
 
-		internal static void ScheduleDestroy(Object o, float delay) {
-			destroys.Add(new KeyValuePair<Object, double>(o, time + delay));
+		internal static void ScheduleDestroy(Object o) {
+			destroys.Add(o);
 		}
 
 		static void ProcessDestroys() {
-			while (true) {
-				int i = destroys.FindIndex(d => d.Value <= time + Eps);
-				if (i < 0) break;
-				Object o = destroys[i].Key;
-				destroys.RemoveAt(i);
+			while (destroys.Count > 0) {
+				Object o = destroys[0];
+				destroys.RemoveAt(0);
 				DestroyNow(o);
 			}
 			Compact();
@@ -404,12 +383,11 @@ namespace UnityEngine {
 
 		// invokes
 
-		internal static void AddInvoke(MonoBehaviour mb, string name, float delay, float repeat) {
+		internal static void AddInvoke(MonoBehaviour mb, string name, float delay) {
 			Invocation i = new Invocation();
 			i.owner = mb;
 			i.name = name;
 			i.due = time + delay;
-			i.repeat = repeat;
 			invokes.Add(i);
 		}
 
@@ -417,12 +395,6 @@ namespace UnityEngine {
 			foreach (Invocation i in invokes)
 				if (i.owner == (object)mb && (name == null || i.name == name)) i.cancelled = true;
 			invokes.RemoveAll(i => i.cancelled);
-		}
-
-		internal static bool IsInvoking(MonoBehaviour mb, string name) {
-			foreach (Invocation i in invokes)
-				if (i.owner == (object)mb && (name == null || i.name == name) && !i.cancelled) return true;
-			return false;
 		}
 
 		static void RunInvokes() {
@@ -433,8 +405,7 @@ namespace UnityEngine {
 					continue;
 				}
 				if (i.due > time + Eps) continue;
-				if (i.repeat < 0f) i.cancelled = true;
-				else i.due += i.repeat;
+				i.cancelled = true;
 				MethodInfo m = Messages.Find0(i.owner.GetType(), i.name);
 				if (m == null) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
 				else Messages.Call(m, i.owner, null);
@@ -444,7 +415,7 @@ namespace UnityEngine {
 
 		// coroutines
 
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string methodName) {
+		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine) {
 			if (routine == null) return null;
 			if (mb.destroyed || !mb.go.activeFlag) {
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
@@ -453,7 +424,6 @@ namespace UnityEngine {
 			Coroutine c = new Coroutine();
 			c.owner = mb;
 			c.routine = routine;
-			c.methodName = methodName;
 			c.lastFrame = frame;
 			coroutines.Add(c);
 			Advance(c);
@@ -479,7 +449,7 @@ namespace UnityEngine {
 				return;
 			}
 			object y = c.routine.Current;
-			if (y is IEnumerator) y = StartCoroutine(c.owner, (IEnumerator)y, null);
+			if (y is IEnumerator) y = StartCoroutine(c.owner, (IEnumerator)y);
 			c.waitFor = y;
 			if (y is WaitForSeconds) c.waitUntil = time + ((WaitForSeconds)y).seconds;
 		}
@@ -495,7 +465,6 @@ namespace UnityEngine {
 			if (y is AsyncOperation) return ((AsyncOperation)y).isDone;
 			if (c.lastFrame >= frame) return false;
 			if (y is WaitForSeconds) return time + Eps >= c.waitUntil;
-			if (y is WWW) return ((WWW)y).isDone;
 			return true;
 		}
 
@@ -512,9 +481,9 @@ namespace UnityEngine {
 			}
 		}
 
-		internal static void StopCoroutines(MonoBehaviour mb, Predicate<Coroutine> which) {
+		internal static void StopCoroutines(MonoBehaviour mb) {
 			foreach (Coroutine c in coroutines.ToArray())
-				if (c.owner == (object)mb && which(c)) Finish(c);
+				if (c.owner == (object)mb) Finish(c);
 		}
 	}
 }

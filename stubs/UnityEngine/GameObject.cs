@@ -69,12 +69,6 @@ namespace UnityEngine {
 			return null;
 		}
 
-		public Component GetComponent(string type) {
-			foreach (Component c in components)
-				if ((c.GetType().Name == type || c.GetType().FullName == type) && !c.destroyed) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>() {
 			List<T> l = new List<T>();
 			foreach (Component c in components)
@@ -82,40 +76,12 @@ namespace UnityEngine {
 			return l.ToArray();
 		}
 
-		public Component[] GetComponents(Type t) {
-			List<Component> l = new List<Component>();
-			foreach (Component c in components)
-				if (t.IsInstanceOfType(c) && !c.destroyed) l.Add(c);
-			return l.ToArray();
-		}
-
-		public Component GetComponentInChildren(Type t) {
+		// the host only asks with includeInactive true
+		public T[] GetComponentsInChildren<T>(bool includeInactive) {
 			List<GameObject> all = new List<GameObject>();
 			trans.CollectTree(all);
-			foreach (GameObject g in all) {
-				if (!g.activeFlag) continue;
-				Component c = g.GetComponent(t);
-				if (c != null) return c;
-			}
-			return null;
-		}
-
-		public T GetComponentInChildren<T>() {
-			return (T)(object)GetComponentInChildren(typeof(T));
-		}
-
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) {
-			List<GameObject> all = new List<GameObject>();
-			trans.CollectTree(all);
-			List<Component> l = new List<Component>();
-			foreach (GameObject g in all)
-				if (includeInactive || g.activeFlag) l.AddRange(g.GetComponents(t));
-			return l.ToArray();
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
 			List<T> l = new List<T>();
-			foreach (Component c in GetComponentsInChildren(typeof(T), includeInactive)) l.Add((T)(object)c);
+			foreach (GameObject g in all) l.AddRange(g.GetComponents<T>());
 			return l.ToArray();
 		}
 
@@ -127,7 +93,7 @@ namespace UnityEngine {
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ConstantForce constantForce { get { return GetComponent<ConstantForce>(); } }
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
+		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			Messages.Send(new List<GameObject> { this }, methodName, value, options);
 		}
 
@@ -143,16 +109,6 @@ namespace UnityEngine {
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options) {
 			BroadcastMessage(methodName, null, options);
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			List<GameObject> all = new List<GameObject>();
-			for (Transform t = trans; t != null; t = t.parent) all.Add(t.gameObject);
-			Messages.Send(all, methodName, value, options);
-		}
-
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) {
-			SendMessageUpwards(methodName, null, options);
 		}
 
 		public static GameObject Find(string name) {
@@ -178,11 +134,6 @@ namespace UnityEngine {
 			foreach (GameObject go in EngineHost.SceneObjects())
 				if (go.activeFlag && go.tagName == tag) l.Add(go);
 			return l.ToArray();
-		}
-
-		public static GameObject FindWithTag(string tag) {
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
 		}
 
 		public static GameObject CreatePrimitive(PrimitiveType type) {

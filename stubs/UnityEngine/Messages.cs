@@ -82,17 +82,11 @@ namespace UnityEngine {
 					object r;
 					if (!Deliver(c, name, value, out r)) continue;
 					received++;
-					if (r is IEnumerator) EngineHost.StartCoroutine((MonoBehaviour)c, (IEnumerator)r, name);
+					if (r is IEnumerator) EngineHost.StartCoroutine((MonoBehaviour)c, (IEnumerator)r);
 				}
 			}
 			if (received == 0 && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + name + " has no receiver!");
-		}
-
-		internal static object CallByName(MonoBehaviour mb, string name, object value) {
-			object r;
-			if (!Deliver(mb, name, value, out r)) Debug.LogError("Coroutine '" + name + "' couldn't be started!");
-			return r;
 		}
 	}
 }

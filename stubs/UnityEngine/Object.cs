@@ -47,12 +47,8 @@ namespace UnityEngine {
 		}
 
 		public static void Destroy(Object obj) {
-			Destroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t) {
 			if (IsNull(obj) || IsPrefab(obj)) return;
-			EngineHost.ScheduleDestroy(obj, t);
+			EngineHost.ScheduleDestroy(obj);
 		}
 
 		// like Unity's assets, the host's prefabs cannot be destroyed

@@ -24,7 +24,6 @@ namespace UnityEngine {
 			switch (mode) {
 			case ForceMode.Force: return f * (Time.fixedDeltaTime / mass);
 			case ForceMode.Acceleration: return f * Time.fixedDeltaTime;
-			case ForceMode.Impulse: return f / mass;
 			default: return f;
 			}
 		}
@@ -33,7 +32,7 @@ namespace UnityEngine {
 			velocity = vel + Change(force, mode, mass);
 		}
 
-		public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) {
+		public void AddForce(float x, float y, float z, ForceMode mode) {
 			AddForce(new Vector3(x, y, z), mode);
 		}
 
@@ -41,7 +40,7 @@ namespace UnityEngine {
 			angularVelocity = angVel + Change(torque, mode, mass);
 		}
 
-		public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force) {
+		public void AddTorque(float x, float y, float z, ForceMode mode) {
 			AddTorque(new Vector3(x, y, z), mode);
 		}
 
@@ -72,7 +71,6 @@ namespace UnityEngine {
 				return false;
 			}
 			float hit = along - (float)Math.Sqrt(r * r - miss);
-			hitInfo.point = ray.GetPoint(hit);
 			return hit >= 0f && hit <= distance;
 		}
 	}
@@ -85,19 +83,11 @@ namespace UnityEngine {
 		public Vector3 torque = Vector3.zero;
 	}
 
-	// the host fills what it knows; the rest follows from the other object's collider or GameObject
+	// filled by the host
 	public class Collision {
-		GameObject go;
-		Collider col;
-		Transform trans;
-		Rigidbody body;
-		public Vector3 relativeVelocity = Vector3.zero;
-		public ContactPoint[] contacts = new ContactPoint[0];
-
-		public GameObject gameObject { get { return go != null ? go : col != null ? col.gameObject : null; } set { go = value; } }
-		public Collider collider { get { return col != null ? col : gameObject != null ? gameObject.collider : null; } set { col = value; } }
-		public Transform transform { get { return trans != null ? trans : gameObject != null ? gameObject.transform : null; } set { trans = value; } }
-		public Rigidbody rigidbody { get { return body != null ? body : gameObject != null ? gameObject.rigidbody : null; } set { body = value; } }
+		public GameObject gameObject;
+		public Vector3 relativeVelocity;
+		public ContactPoint[] contacts;
 	}
 
 	public struct ContactPoint {
@@ -108,6 +98,5 @@ namespace UnityEngine {
 	}
 
 	public struct RaycastHit {
-		public Vector3 point;
 	}
 }

@@ -50,7 +50,7 @@ namespace UnityEngine {
 			return b.ToString();
 		}
 
-		public static void Save() {
+		static void Save() {
 			Dictionary<string, object> all = Prefs;
 			if (path == null) return;
 			StringBuilder b = new StringBuilder();
@@ -78,9 +78,9 @@ namespace UnityEngine {
 			return Prefs.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f) {
+		public static float GetFloat(string key) {
 			object v;
-			return Prefs.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
+			return Prefs.TryGetValue(key, out v) && v is float ? (float)v : 0f;
 		}
 
 		public static string GetString(string key, string defaultValue = "") {
@@ -96,7 +96,7 @@ namespace UnityEngine {
 			if (Prefs.Remove(key)) Save();
 		}
 
-		public static void DeleteAll() {
+		internal static void DeleteAll() {
 			Prefs.Clear();
 			Save();
 		}

@@ -16,7 +16,6 @@ namespace UnityEngine {
 		}
 
 		public Material sharedMaterial {
-			get { return mats.Length > 0 ? mats[0] : null; }
 			set {
 				if (mats.Length == 0) mats = new Material[1];
 				mats[0] = value;
@@ -71,8 +70,6 @@ namespace UnityEngine {
 		Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		Dictionary<string, float> floats = new Dictionary<string, float>();
-		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
 		public Material(Shader shader) {
 			name = shader != null ? shader.name : "";
@@ -84,8 +81,6 @@ namespace UnityEngine {
 			colors = new Dictionary<string, Color>(source.colors);
 			textures = new Dictionary<string, Texture>(source.textures);
 			floats = new Dictionary<string, float>(source.floats);
-			offsets = new Dictionary<string, Vector2>(source.offsets);
-			scales = new Dictionary<string, Vector2>(source.scales);
 		}
 
 		internal override Object CloneAsset() {
@@ -94,17 +89,16 @@ namespace UnityEngine {
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return offsets.ContainsKey("_MainTex") ? offsets["_MainTex"] : new Vector2(0f, 0f); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return scales.ContainsKey("_MainTex") ? scales["_MainTex"] : new Vector2(1f, 1f); } set { SetTextureScale("_MainTex", value); } }
+		public Vector2 mainTextureOffset { set { } }
+		public Vector2 mainTextureScale { set { } }
 
 		public void SetColor(string propertyName, Color c) { colors[propertyName] = c; }
 		public Color GetColor(string propertyName) { Color c; return colors.TryGetValue(propertyName, out c) ? c : new Color(0f, 0f, 0f, 0f); }
 		public void SetTexture(string propertyName, Texture t) { textures[propertyName] = t; }
 		public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
 		public void SetFloat(string propertyName, float v) { floats[propertyName] = v; }
-		public float GetFloat(string propertyName) { float v; return floats.TryGetValue(propertyName, out v) ? v : 0f; }
-		public void SetTextureOffset(string propertyName, Vector2 v) { offsets[propertyName] = v; }
-		public void SetTextureScale(string propertyName, Vector2 v) { scales[propertyName] = v; }
+		public void SetTextureOffset(string propertyName, Vector2 v) { }
+		public void SetTextureScale(string propertyName, Vector2 v) { }
 
 		// the shaders are unknown here: a property exists once it is set, plus the usual colour and main texture
 		public bool HasProperty(string propertyName) {
@@ -114,16 +108,18 @@ namespace UnityEngine {
 
 	public class Texture : Object {
 		public TextureWrapMode wrapMode;
-		public FilterMode filterMode = FilterMode.Bilinear;
-		public int anisoLevel = 1;
+		public FilterMode filterMode;
+		public int anisoLevel;
 		internal int w, h;
 
-		public virtual int width { get { return w; } set { w = value; } }
-		public virtual int height { get { return h; } set { h = value; } }
+		public int width { get { return w; } }
+		public int height { get { return h; } }
 	}
 
 	public class Texture2D : Texture {
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) {
+		public Texture2D(int width, int height) {
+			w = width;
+			h = height;
 		}
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) {
@@ -145,10 +141,10 @@ namespace UnityEngine {
 		public void Compress(bool highQuality) {
 		}
 
-		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) {
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) {
 		}
 
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true) {
+		public void ReadPixels(Rect source, int destX, int destY) {
 		}
 
 		// a blank (transparent) RGBA PNG of the texture's size
@@ -204,12 +200,6 @@ namespace UnityEngine {
 	}
 
 	public class Cubemap : Texture {
-		public Cubemap() {
-		}
-
-		public Cubemap(int size, TextureFormat format, bool mipmap) {
-			w = h = size;
-		}
 	}
 
 	public class RenderTexture : Texture {
@@ -223,26 +213,18 @@ namespace UnityEngine {
 
 	public class MovieTexture : Texture {
 		public bool loop;
-		bool playing;
 
-		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; }
-		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class Mesh : Object {
 		public Vector3[] normals = new Vector3[0];
-		List<int[]> subMeshes = new List<int[]> { new int[0] };
+		int[] tris = new int[0];
 
-		public int subMeshCount {
-			get { return subMeshes.Count; }
-			set { while (subMeshes.Count < value) subMeshes.Add(new int[0]); while (subMeshes.Count > value) subMeshes.RemoveAt(subMeshes.Count - 1); }
-		}
-
-		public int[] triangles { get { return GetTriangles(0); } set { SetTriangles(value, 0); } }
-		public int[] GetTriangles(int submesh) { return (int[])subMeshes[submesh].Clone(); }
-		public void SetTriangles(int[] triangles, int submesh) { subMeshes[submesh] = (int[])triangles.Clone(); }
+		public int subMeshCount { get { return 1; } }
+		public int[] GetTriangles(int submesh) { return tris; }
+		public void SetTriangles(int[] triangles, int submesh) { tris = triangles; }
 	}
 
 	public class MeshFilter : Component {
@@ -253,7 +235,6 @@ namespace UnityEngine {
 				if (m == null) m = new Mesh();
 				return m;
 			}
-			set { m = value; }
 		}
 	}
 

@@ -12,17 +12,11 @@ namespace UnityEngine {
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		public static Object Load(string path) {
-			return Load(path, typeof(Object));
-		}
-
-		public static Object Load(string path, Type type) {
 			Object o;
-			if (EngineHost.prefabs.TryGetValue(path, out o) && o && type.IsInstanceOfType(o)) return o;
+			if (EngineHost.prefabs.TryGetValue(path, out o) && o) return o;
 			foreach (string ext in extensions) {
 				string file = Resolve(path + ext);
-				if (file == null) continue;
-				o = LoadFile(file);
-				if (type.IsInstanceOfType(o)) return o;
+				if (file != null) return LoadFile(file);
 			}
 			return null;
 		}
@@ -89,29 +83,22 @@ namespace UnityEngine {
 	public class TextAsset : Object {
 		byte[] data;
 
-		public TextAsset(string text) {
-			data = Encoding.UTF8.GetBytes(text);
-		}
-
 		internal TextAsset(byte[] data) {
 			this.data = data;
 		}
 
 		public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return data; } }
 	}
 
 	public class AssetBundle : Object {
 	}
 
 	public sealed class WWW {
-		public string url;
 		public string error;
 		byte[] data = new byte[0];
 
 		// file:// URLs read the file; there is no network here
 		public WWW(string url) {
-			this.url = url;
 			if (url.StartsWith("file://")) {
 				string p = Uri.UnescapeDataString(url.Substring(7));
 				if (File.Exists(p)) data = File.ReadAllBytes(p);
@@ -121,17 +108,7 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 		public byte[] bytes { get { return data; } }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
-
-		public Texture2D texture {
-			get {
-				Texture2D t = new Texture2D(2, 2);
-				t.LoadImage(data);
-				return t;
-			}
-		}
 	}
 }

@@ -41,10 +41,7 @@ namespace UnityEngine {
 			get { return parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl); }
 		}
 
-		public Vector3 forward {
-			get { return rotation * Vector3.forward; }
-			set { rotation = Quaternion.LookRotation(value); }
-		}
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 
@@ -71,14 +68,6 @@ namespace UnityEngine {
 			if (p != null) {
 				p.children.Add(this);
 				if (!p.gameObject.inScene) EngineHost.MoveOutOfScene(this);
-			}
-		}
-
-		public Transform root {
-			get {
-				Transform t = this;
-				while (t.parentT != null) t = t.parentT;
-				return t;
 			}
 		}
 
@@ -116,49 +105,27 @@ namespace UnityEngine {
 			return new Vector3(Div(q.x, localScl.x), Div(q.y, localScl.y), Div(q.z, localScl.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 d) {
-			return rotation * d;
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self) {
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) {
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
 		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) {
 			Quaternion q = Quaternion.Euler(eulerAngles);
 			if (relativeTo == Space.Self) localRot = localRot * q;
 			else rotation = q * rotation;
 		}
 
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) {
-			Rotate(new Vector3(x, y, z), relativeTo);
+		public void Rotate(float x, float y, float z) {
+			Rotate(new Vector3(x, y, z));
 		}
 
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) {
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) localRot = localRot * q;
-			else rotation = q * rotation;
-		}
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp) {
-			Vector3 d = worldPosition - position;
-			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp);
+		public void Rotate(Vector3 axis, float angle) {
+			localRot = localRot * Quaternion.AngleAxis(angle, axis);
 		}
 
 		public void LookAt(Vector3 worldPosition) {
-			LookAt(worldPosition, Vector3.up);
+			Vector3 d = worldPosition - position;
+			if (d != Vector3.zero) rotation = Quaternion.LookRotation(d);
 		}
 
 		public void LookAt(Transform target) {
-			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform target, Vector3 worldUp) {
-			LookAt(target.position, worldUp);
+			LookAt(target.position);
 		}
 	}
 }

@@ -29,28 +29,20 @@ namespace UnityEngine {
 		public static Vector3 operator *(Quaternion q, Vector3 v) {
 			// v + 2w(u x v) + 2u x (u x v), u = (x, y, z)
 			Vector3 u = new Vector3(q.x, q.y, q.z);
-			Vector3 t = 2f * Vector3.Cross(u, v);
-			return v + q.w * t + Vector3.Cross(u, t);
-		}
-
-		public static float Dot(Quaternion a, Quaternion b) {
-			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+			Vector3 t = Vector3.Cross(u, v) * 2f;
+			return v + t * q.w + Vector3.Cross(u, t);
 		}
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis) {
-			axis.Normalize();
+			axis = axis.normalized;
 			float h = angle * Mathf.Deg2Rad * 0.5f;
 			float s = (float)Math.Sin(h);
 			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
 		}
 
 		// Unity's order: z about Z, then x about X, then y about Y.
-		public static Quaternion Euler(float x, float y, float z) {
-			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
-		}
-
-		public static Quaternion Euler(Vector3 euler) {
-			return Euler(euler.x, euler.y, euler.z);
+		public static Quaternion Euler(Vector3 e) {
+			return AngleAxis(e.y, Vector3.up) * AngleAxis(e.x, Vector3.right) * AngleAxis(e.z, Vector3.forward);
 		}
 
 		public Vector3 eulerAngles {
@@ -87,25 +79,21 @@ namespace UnityEngine {
 		}
 
 		public static Quaternion Inverse(Quaternion q) {
-			float n = Dot(q, q);
+			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
 		public static Quaternion LookRotation(Vector3 forward) {
-			return LookRotation(forward, Vector3.up);
-		}
-
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) {
 			Vector3 f = forward.normalized;
 			if (f.sqrMagnitude == 0f) {
 				return identity;
 			}
-			Vector3 r = Vector3.Cross(upwards, f);
+			Vector3 r = Vector3.Cross(Vector3.up, f);
 			if (r.sqrMagnitude < 1e-12f) {
 				r = Math.Abs(f.x) < 0.9f ? Vector3.right : Vector3.forward;
 				r = r - f * Vector3.Dot(r, f);
 			}
-			r.Normalize();
+			r = r.normalized;
 			Vector3 u = Vector3.Cross(f, r);
 			// columns r, u, f of the rotation matrix
 			float trace = r.x + u.y + f.z;

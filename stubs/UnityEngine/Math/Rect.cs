@@ -1,16 +1,8 @@
 // Stand-in for Unity's UnityEngine.Rect (engine not available here).
 namespace UnityEngine {
 	public struct Rect {
-		public float x;
-		public float y;
-		public float width;
-		public float height;
-
+		// only passed to ReadPixels, which reads nothing here
 		public Rect(float x, float y, float width, float height) {
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
 		}
 	}
 }
