@@ -16,6 +16,7 @@ public static class MenuScene {
 		AudioListener listener = cam.AddComponent<AudioListener>();
 
 		GameObject gui = new GameObject("GUI");
+		gui.AddComponent<EZScreenPlacement>();
 		GameObject guiCam = Obj("GUI_Camera", gui);
 		guiCam.AddComponent<Camera>().orthographic = true;
 		guiCam.camera.orthographicSize = 10f;

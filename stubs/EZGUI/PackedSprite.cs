@@ -4,14 +4,10 @@ using UnityEngine;
 
 public class PackedSprite : MonoBehaviour {
 	public string[] animations = new string[0];
-	int curAnimIndex;
-
-	public int CurAnimIndex {
-		get { return curAnimIndex; }
-	}
+	public int CurAnimIndex { get; private set; }
 
 	public void PlayAnim(int index) {
-		curAnimIndex = index;
+		CurAnimIndex = index;
 	}
 
 	public void PlayAnim(string name) {

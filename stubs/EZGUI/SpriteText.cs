@@ -2,10 +2,5 @@
 using UnityEngine;
 
 public class SpriteText : MonoBehaviour {
-	string text = "";
-
-	public string Text {
-		get { return text; }
-		set { text = value; }
-	}
+	public string Text { get; set; } = "";
 }

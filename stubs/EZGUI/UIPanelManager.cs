@@ -6,11 +6,7 @@ using UnityEngine;
 // (SetActiveRecursively(true)) and the one left is deactivated.
 public class UIPanelManager : MonoBehaviour {
 	public List<UIPanel> breadcrumbs = new List<UIPanel>();
-	UIPanel curPanel;
-
-	public UIPanel CurrentPanel {
-		get { return curPanel; }
-	}
+	public UIPanel CurrentPanel { get; private set; }
 
 	public void BringIn(string panelName) {
 		UIPanel panel = null;
@@ -20,7 +16,7 @@ public class UIPanelManager : MonoBehaviour {
 		}
 		if (panel == null)
 			return;
-		if (panel != curPanel)
+		if (panel != CurrentPanel)
 			breadcrumbs.Add(panel);
 		Show(panel);
 	}
@@ -30,9 +26,9 @@ public class UIPanelManager : MonoBehaviour {
 	}
 
 	public void Dismiss() {
-		if (curPanel != null)
-			curPanel.gameObject.SetActiveRecursively(false);
-		curPanel = null;
+		if (CurrentPanel != null)
+			CurrentPanel.gameObject.SetActiveRecursively(false);
+		CurrentPanel = null;
 		if (breadcrumbs.Count > 0)
 			breadcrumbs.RemoveAt(breadcrumbs.Count - 1);
 	}
@@ -46,9 +42,9 @@ public class UIPanelManager : MonoBehaviour {
 	}
 
 	void Show(UIPanel panel) {
-		if (curPanel != null && curPanel != panel)
-			curPanel.gameObject.SetActiveRecursively(false);
-		curPanel = panel;
+		if (CurrentPanel != null && CurrentPanel != panel)
+			CurrentPanel.gameObject.SetActiveRecursively(false);
+		CurrentPanel = panel;
 		panel.gameObject.SetActiveRecursively(true);
 	}
 }

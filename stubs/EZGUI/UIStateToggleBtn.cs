@@ -1,17 +1,13 @@
 // Replacement for the EZGUI plug-in's UIStateToggleBtn (plug-in not available here): a two-state toggle.
 public class UIStateToggleBtn : AutoSpriteControlBase {
-	int curStateIndex;
-
-	public int StateNum {
-		get { return curStateIndex; }
-	}
+	public int StateNum { get; private set; }
 
 	public void SetToggleState(int s) {
-		curStateIndex = s;
+		StateNum = s;
 	}
 
 	public void ToggleState() {
-		SetToggleState((curStateIndex + 1) % 2);
+		StateNum = (StateNum + 1) % 2;
 	}
 
 	protected override void Tapped() {

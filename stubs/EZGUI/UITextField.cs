@@ -5,16 +5,12 @@ public delegate void EZKeyboardCommitDelegate(IKeyFocusable control);
 
 // The host types into it with SetInputText and presses Enter with Commit.
 public class UITextField : MonoBehaviour, IKeyFocusable {
-	string text = "";
 	EZKeyboardCommitDelegate commitDelegate;
 
-	public string Text {
-		get { return text; }
-		set { text = value; }
-	}
+	public string Text { get; set; } = "";
 
 	public string Content {
-		get { return text; }
+		get { return Text; }
 	}
 
 	public void SetCommitDelegate(EZKeyboardCommitDelegate del) {
@@ -22,9 +18,9 @@ public class UITextField : MonoBehaviour, IKeyFocusable {
 	}
 
 	public string SetInputText(string inputText, ref int insert) {
-		text = inputText;
-		insert = text.Length;
-		return text;
+		Text = inputText;
+		insert = Text.Length;
+		return Text;
 	}
 
 	public void Commit() {

@@ -2,15 +2,7 @@
 using System;
 
 public class Facebook {
-	static Facebook _instance;
-
-	public static Facebook instance {
-		get {
-			if (_instance == null)
-				_instance = new Facebook();
-			return _instance;
-		}
-	}
+	public static readonly Facebook instance = new Facebook();
 
 	public void postMessage(string message, Action<string, object> completionHandler) {
 		completionHandler("Not signed in to Facebook.", null);

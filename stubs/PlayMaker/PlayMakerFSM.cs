@@ -1,9 +1,7 @@
-// Stand-in for the PlayMaker plug-in's PlayMakerFSM (no state machines here: the events sent go nowhere).
+// Stand-in for the PlayMaker plug-in's PlayMakerFSM (no state machines here: its Fsm records the events sent).
 using UnityEngine;
 using HutongGames.PlayMaker;
 
 public class PlayMakerFSM : MonoBehaviour {
-	public Fsm Fsm {
-		get { return new Fsm(); }
-	}
+	public Fsm Fsm = new Fsm();
 }

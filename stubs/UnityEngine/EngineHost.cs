@@ -284,8 +284,6 @@ namespace UnityEngine {
 			if (o.destroyed) return;
 			if (o is GameObject) {
 				DestroyTree((GameObject)o);
-			} else if (o is Transform) {
-				Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
 			} else if (o is Component) {
 				Component c = (Component)o;
 				MonoBehaviour mb = c as MonoBehaviour;

@@ -113,18 +113,15 @@ namespace UnityEngine {
 
 		public static GameObject Find(string name) {
 			string[] parts = name.Split('/');
-			bool rooted = name.StartsWith("/");
 			foreach (GameObject go in EngineHost.SceneObjects()) {
 				if (!go.activeFlag || go.name != parts[parts.Length - 1]) continue;
 				Transform t = go.trans;
 				int i = parts.Length - 2;
-				for (; i >= 0 && parts[i] != ""; i--) {
+				for (; i >= 0; i--) {
 					t = t.parent;
 					if (t == null || t.gameObject.name != parts[i]) break;
 				}
-				if (i >= 0 && parts[i] != "") continue;
-				if (rooted && t.parent != null) continue;
-				return go;
+				if (i < 0) return go;
 			}
 			return null;
 		}

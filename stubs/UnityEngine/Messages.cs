@@ -35,16 +35,12 @@ namespace UnityEngine {
 			}
 		}
 
+		// a number or a word given for a parameter of another simple type (the game sends 1 to a float)
 		static bool Convert(object value, Type to, out object result) {
-			result = value;
-			if (value == null) {
-				result = to.IsValueType ? Activator.CreateInstance(to) : null;
-				return true;
-			}
-			if (to.IsInstanceOfType(value)) return true;
+			result = null;
 			try {
-				if (value is IConvertible && (to.IsPrimitive || to == typeof(string) || to.IsEnum)) {
-					result = to.IsEnum ? Enum.Parse(to, value.ToString()) : System.Convert.ChangeType(value, to, System.Globalization.CultureInfo.InvariantCulture);
+				if (value is IConvertible && (to.IsPrimitive || to == typeof(string))) {
+					result = System.Convert.ChangeType(value, to, System.Globalization.CultureInfo.InvariantCulture);
 					return true;
 				}
 			} catch (Exception) {
@@ -64,7 +60,6 @@ namespace UnityEngine {
 				if (pick == null) foreach (MethodInfo m in ms) if (m.GetParameters().Length == 1 && Convert(value, m.GetParameters()[0].ParameterType, out arg)) { pick = m; break; }
 			}
 			if (pick == null) foreach (MethodInfo m in ms) if (m.GetParameters().Length == 0) { pick = m; break; }
-			if (pick == null && value == null) { pick = ms[0]; Convert(null, pick.GetParameters()[0].ParameterType, out arg); }
 			if (pick == null) {
 				Debug.LogError("Failed to call function " + name + " of class " + c.GetType().Name + ": wrong parameter " + value);
 				return true;

@@ -1,6 +1,5 @@
 // Stand-in for Unity's UnityEngine.Object (Unity cannot be had here).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
@@ -94,7 +93,6 @@ namespace UnityEngine {
 		static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation) {
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject;
-			if (src == null && original is Component) src = ((Component)original).gameObject;
 			if (src == null) {
 				Object o = original.CloneAsset();
 				o.name = original.name + "(Clone)";
@@ -110,7 +108,7 @@ namespace UnityEngine {
 			root.transform.rotation = place ? rotation : src.transform.rotation;
 			for (int i = 0; i < pairs.Count; i += 2) CopyFields(pairs[i], pairs[i + 1], map);
 			EngineHost.Awaken(clones);
-			return original is Component ? (Object)map[original] : root;
+			return root;
 		}
 
 		static GameObject CloneTree(GameObject src, Transform parent, Dictionary<object, object> map, List<GameObject> clones, List<Component> pairs) {
@@ -176,27 +174,6 @@ namespace UnityEngine {
 					object e;
 					CopyValue(a.GetValue(i), map, out e);
 					n.SetValue(e, i);
-				}
-				result = n;
-				return true;
-			}
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
-				IList l = (IList)Activator.CreateInstance(t);
-				map[v] = l;
-				foreach (object item in (IList)v) {
-					object e;
-					CopyValue(item, map, out e);
-					l.Add(e);
-				}
-				result = l;
-				return true;
-			}
-			if (t.IsDefined(typeof(SerializableAttribute), false) && !(v is IEnumerable) && !(v is Delegate) && !(v is Type)) {
-				object n = RuntimeHelpers.GetUninitializedObject(t);
-				map[v] = n;
-				foreach (FieldInfo f in CopyableFields(t)) {
-					object e;
-					if (CopyValue(f.GetValue(v), map, out e)) f.SetValue(n, e);
 				}
 				result = n;
 				return true;

@@ -23,8 +23,6 @@ namespace UnityEngine {
 
 		public static Object[] LoadAll(string path, Type type) {
 			List<Object> found = new List<Object>();
-			foreach (KeyValuePair<string, Object> kv in EngineHost.prefabs)
-				if ((kv.Key == path || kv.Key.StartsWith(path + "/")) && kv.Value && type.IsInstanceOfType(kv.Value)) found.Add(kv.Value);
 			string dir = Resolve(path);
 			if (dir != null && Directory.Exists(dir)) {
 				List<string> files = new List<string>(Directory.GetFiles(dir, "*", SearchOption.AllDirectories));
