@@ -252,9 +252,6 @@ public static class LanePhysics {
 		c.relativeVelocity = relativeVelocity;
 		ContactPoint cp = new ContactPoint();
 		cp.point = point;
-		cp.normal = (to.transform.position - point).normalized;
-		cp.thisCollider = to.collider;
-		cp.otherCollider = other.collider;
 		c.contacts = new ContactPoint[] { cp };
 		to.SendMessage("OnCollisionEnter", c, SendMessageOptions.DontRequireReceiver);
 	}

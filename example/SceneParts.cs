@@ -56,7 +56,6 @@ public static class SceneParts {
 		GameObject go = Obj(name, parent);
 		go.tag = tag;
 		AudioSource a = go.AddComponent<AudioSource>();
-		a.playOnAwake = false;
 		a.clip = Clip(name);
 		return go.AddComponent<T>();
 	}

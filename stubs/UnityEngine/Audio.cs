@@ -31,7 +31,6 @@ namespace UnityEngine {
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool mute;
-		public bool playOnAwake = true;
 		[NonSerialized] bool playing;
 		[NonSerialized] double started;
 

@@ -92,9 +92,6 @@ namespace UnityEngine {
 
 	public struct ContactPoint {
 		public Vector3 point;
-		public Vector3 normal;
-		public Collider thisCollider;
-		public Collider otherCollider;
 	}
 
 	public struct RaycastHit {
