@@ -63,6 +63,7 @@ public static class MenuScene {
 		GameObject feeds = Obj("Feeds", gui);
 		m.TwitterFeed = Feed("TwitterFeed", feeds);
 		m.NormalFeed = Feed("NormalFeed", feeds);
+		m.NormalFeed.Notify = true;
 		m.ShopFeed = Feed("ShopFeed", feeds);
 
 		Achievements ach = Obj("Achievements", gui).AddComponent<Achievements>();

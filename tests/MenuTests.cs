@@ -303,7 +303,7 @@ public class MenuTests {
 		TestHost.Do("wait 0.7");
 		Assert.NotEqual(a, Program.Find("SkunkHL").renderer.material.color);	// the skunk's highlight pulses: news
 		Assert.True(Active("NotifyDialog"));
-		Assert.NotEqual("", TestHost.Text("NotifyTitle"));
+		Assert.Equal("Mineshaft Alley is open", TestHost.Text("NotifyTitle"));
 		TestHost.Do("click CloseNoticeBtn Press", "click MainMenu BringUpFeed");
 		Assert.Equal("Confirm_Upgrade", Panel());
 		Assert.Equal("Brightlane Games News", TestHost.Text("NewsTitle"));

@@ -13,6 +13,7 @@ public class RSS : MonoBehaviour {
 	public string URL;
 	public GameObject Panel;
 	public float RowSpacing = 60f;
+	public bool Notify;	//the feed whose news the menu's notice shows
 	public bool HasUpdated;
 	public bool UnableToConnect;
 	public List<Item> Items = new List<Item>();
@@ -42,7 +43,7 @@ public class RSS : MonoBehaviour {
 			Items.Add(item);
 		}
 		HasUpdated = Items.Count > 0 && Items[0].Title != PlayerPrefs.GetString("RSSSeen_" + name);
-		if(HasUpdated) {
+		if(HasUpdated && Notify) {
 			PlayerPrefs.SetString("NotifyTitle", Items[0].Title);
 			PlayerPrefs.SetString("NotifyText", Items[0].Description);
 		}
