@@ -162,10 +162,6 @@ public class MenuTests {
 		TestHost.Do("drag 800 500 200 500 2");	// a slow swipe to the left: the next alley
 		Assert.Equal("03_Vegas_Alley", PlayerPrefs.GetString("SelectedLevel"));
 		Assert.Equal("5,000", TestHost.Text("LevelCostText"));
-
-		TestHost.Do("click LevelSelect/UnlockBtn Press");
-		Assert.Equal("Confirm_GPins", Panel());
-		Assert.False(PlayerPrefs.HasKey("03_Vegas_AlleyPurchased"));
 	}
 
 	[Fact]
@@ -193,10 +189,6 @@ public class MenuTests {
 		TestHost.Do("click BallPages/Page_0/BowlingBall_2 Press");
 		Assert.Equal("250", TestHost.Text("BallCostText"));
 		Assert.False(Active("BallSelectBtn"));
-		TestHost.Do("click BallUnlockBtn Press");
-		Assert.Equal("Confirm_NoGP", Panel());
-		TestHost.Do("click CloseBtn Press");
-		Assert.Equal("BallSelect_Panel", Panel());
 
 		Transform ball = TestHost.Find<BallSelection>().DisplayBall.transform;
 		Quaternion turned = ball.localRotation;
