@@ -123,9 +123,22 @@ public static class Program {
 			Console.WriteLine("click: " + path + " is inactive");
 		} else if (go.collider != null && !go.collider.enabled) {
 			Console.WriteLine("click: " + path + " takes no clicks (its collider is off)");
+		} else if (OffScreenPanel(go) != null) {
+			Console.WriteLine("click: " + path + " is on " + OffScreenPanel(go).name + ", which is not shown");
 		} else {
 			go.SendMessage(method, arg);
 		}
+	}
+
+	// the panel the object is on when its manager shows another one
+	static UIPanel OffScreenPanel(GameObject go) {
+		for (Transform t = go.transform; t.parent != null; t = t.parent) {
+			UIPanel panel = t.GetComponent<UIPanel>();
+			UIPanelManager m = t.parent.GetComponent<UIPanelManager>();
+			if (panel != null && m != null && m.CurrentPanel != null && m.CurrentPanel != panel)
+				return panel;
+		}
+		return null;
 	}
 
 	static void TypeText(string text) {

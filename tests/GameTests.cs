@@ -123,6 +123,17 @@ public class GameTests {
 	}
 
 	[Fact]
+	public void WithSteeringOnTheMouseSteersTheRollingBall() {
+		TestHost.Start("Main_Menu");
+		TestHost.Do("click PlayButton Press", "click GameNameSel/Name_Selection1 SelectForGame", "click SteerCheckBox Press", "type Ann",
+			"click ReadyBtn Press");
+		LevelController lc = Bowl();
+		Until(lc, "Hold");
+		TestHost.Do("drag 512 100 512 600 0.5", "move 1000 300", "wait 1.5");
+		Assert.True(lc.Player.BowlingBall.transform.position.x < GameScene.FoulLine.x - 3f);	// screen right is the lane's -x
+	}
+
+	[Fact]
 	public void TheScoreCardShowsStrikesSparesMissesAndTotals() {
 		LevelController lc = Play("Bob");
 		foreach(string ball in new string[] { Pocket, Gutter, Pocket, Gutter, Gutter }) {
@@ -198,9 +209,10 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void ASplitterChosenWhilePausedSplitsTheRollingBallOnAClick() {
+	public void APowerUpChosenWhilePausedActsOnAClickWhileTheBallRolls() {
 		Menu("Bob");
-		PlayerPrefs.SetInt("PowerUpSplit", 2);	// bought before
+		PlayerPrefs.SetInt("PowerUpSplit", 2);	// had before
+		PlayerPrefs.SetInt("PowerUpSteer", 1);
 		LevelController lc = Bowl();
 		Until(lc, "Hold");
 		TestHost.Do("click PowerUpBtn Press");
@@ -217,6 +229,14 @@ public class GameTests {
 		Assert.Equal(1, PlayerPrefs.GetInt("User_1stPowerUpsUsed"));
 		Until(lc, "Hold");
 		Assert.Null(lc.Player.BowlingBall.GetComponent<PowerUpSplit>());
+
+		// the inflator: a click while rolling makes the ball big
+		TestHost.Do("click PowerUpBtn Press", "click SteerBtn Press", Pocket);
+		Assert.NotNull(lc.Player.BowlingBall.GetComponent<PowerUpSteer>());
+		TestHost.Do("wait 0.7", Tap, "wait 0.5");
+		Assert.True(lc.Player.BowlingBall.transform.localScale.x > 1f);
+		Assert.Equal(0, PlayerPrefs.GetInt("PowerUpSteer"));
+		Assert.Equal(2, PlayerPrefs.GetInt("User_1stPowerUpsUsed"));
 	}
 
 	[Fact]
