@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 
 public static class Program {
@@ -187,10 +186,8 @@ public static class Program {
 
 	static void State() {
 		LevelController lc = (LevelController)UnityEngine.Object.FindObjectOfType(typeof(LevelController));
-		if (lc != null) {
-			FieldInfo f = typeof(LevelController).GetField("curState", BindingFlags.Instance | BindingFlags.NonPublic);
-			Console.WriteLine("LevelController: " + f.GetValue(lc));
-		}
+		if (lc != null)
+			Console.WriteLine("LevelController: " + lc.getState());
 		foreach (UIPanelManager m in (UIPanelManager[])UnityEngine.Object.FindObjectsOfType(typeof(UIPanelManager)))
 			Console.WriteLine(m.name + ": " + (m.CurrentPanel != null ? m.CurrentPanel.name : "none"));
 	}

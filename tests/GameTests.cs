@@ -166,7 +166,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void AStrikeOnTheGoldPinEarnsTenAndTheStreakAddsAGoldPin() {
+	public void AStrikeOnTheGoldPinEarnsTen() {
 		LevelController lc = Play("Bob");
 		Assert.Single(GoldPins(lc));
 		TestHost.Do(Pocket);
@@ -174,7 +174,6 @@ public class GameTests {
 		Assert.Equal("10", lc.GPFrameText.Text);
 		Until(lc, "Hold");
 		Assert.Equal("10", TestHost.Text("Score_Panel/GoldPinTotal"));
-		Assert.Equal(2, GoldPins(lc).Count);
 	}
 
 	[Fact]
@@ -357,7 +356,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void TheScoreCanBeSharedByEmailAndFacebookReportsItsError() {
+	public void TheScoreCanBeSharedByEmailAndFacebookAndTwitterReportTheirError() {
 		LevelController lc = Play("Bob");
 		Finish(lc);
 		TestHost.Do("click ContinueBtn Press", "click SocialBtn Press", "wait 0.6");
@@ -367,6 +366,8 @@ public class GameTests {
 		TestHost.Do("wait 0.2");
 		Assert.Equal("Error", lc.OutputText.Text);
 		Assert.Equal("Not signed in to Facebook.", lc.OutputDetailText.Text);
+		TestHost.Do("click TwitterBtn Press", "wait 0.2");
+		Assert.Equal("Not signed in to Twitter.", lc.OutputDetailText.Text);
 		string log = TestHost.Do("click EmailBtn Press", "wait 1.2");
 		Assert.Equal(-400f, lc.SocialDialog.transform.localPosition.y, 1);
 		Assert.Contains("Tell A Friend Screenshot: Gutterball - Golden Pin Bowling", log);

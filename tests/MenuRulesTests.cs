@@ -118,9 +118,8 @@ public class MenuRulesTests {
 			Assert.Equal(total, PlayerPrefs.GetInt("skPinsPurchased"));
 			Assert.Equal("Congratulations!", TestHost.Text("ExitGameText"));
 		}
-		// the store's refusal, and a pack of the free build
-		TestHost.Do("click BuyPins_1 Press", "click UnPauseBtn Press", "wait 0.1");
-		Assert.Equal("Purchase Failed", TestHost.Text("ExitGameText"));
+		// a pack of the free build (the store's refusal: MenuTests.BuyGoldenPinsUnpaid)
+		TestHost.Do("click BuyPins_1 Press");
 		StoreKitManager.RaisePurchaseSuccessful(new StoreKitTransaction { productIdentifier = "com.renravex.goldenpins_1_osxFree" });
 		Assert.Equal("Purchase Failed", TestHost.Text("ExitGameText"));
 		Assert.Equal(37500, PlayerPrefs.GetInt("skPinsPurchased"));

@@ -2134,6 +2134,8 @@ public class LevelController : MonoBehaviour {
 	}
 	
 	public void TwitterHelper() {
+		UpdateOutput();
+		Twitter.instance.postMessage(Output, T_Post, T_Postfailed);
 	}
 	
 	public void UpdateOutput() {
