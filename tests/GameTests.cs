@@ -12,12 +12,7 @@ public class GameTests {
 	// A first launch: a new player per name (a slot of the Players panel, the name typed), then Ready.
 	internal static void Menu(string names) {
 		TestHost.Start("Main_Menu");
-		TestHost.Do("click PlayButton Press");
-		string[] n = names.Split(' ');
-		for(int i = 0; i < n.Length; i++) {
-			TestHost.Do("click GameNameSel/Name_Selection" + (i + 1) + " SelectForGame", "type " + n[i]);
-		}
-		TestHost.Do("click ReadyBtn Press");
+		MenuTests.ToOptions(names.Split(' '));
 	}
 
 	// Bowl on the Options panel: the Player scene with the selected alley.
