@@ -139,6 +139,7 @@ public static class GameScene {
 		lc.InviteBtn = Sprite("InviteBtn", over);
 		Button("SocialBtn", over, lc, "StartSocialEntry");
 		Button("BackToEndGameBtn", over, lc, "GoBackToEndGameScreen");
+		Sprite("MenuBtn", over).AddComponent<UIBtnLoadScene>().scene = "CleanUp";
 		lc.AchievementMgr.ListText = Text("AchievementList", over);
 		lc.LocalHighScoreRef.Rows = new SpriteText[10];
 		for (int i = 0; i < 10; i++)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public static class LanePhysics {
-	const float BallRadius = 18f;	// at the ball's scale 1
+	public const float BallRadius = 18f;	// at the ball's scale 1
 	const float PinRadius = 10f;
 	const float PinHeight = 63f;
 	const float SpinDrift = 0.005f;	// sideways acceleration per unit of angularVelocity.z (towards -x for a positive spin)

@@ -19,7 +19,6 @@ public static class MenuScene {
 		gui.AddComponent<EZScreenPlacement>();
 		GameObject guiCam = Obj("GUI_Camera", gui);
 		guiCam.AddComponent<Camera>().orthographic = true;
-		guiCam.camera.orthographicSize = 10f;
 		guiCam.transform.localPosition = new Vector3(0f, 0f, -400f);
 
 		// the studio's splash over the menu: fades in, waits, fades out and goes
@@ -83,6 +82,8 @@ public static class MenuScene {
 		m.Stats = new NameSelect[12];
 		for (int i = 0; i < 12; i++)
 			m.Stats[i] = Name("Stat_" + (i + 1), stats, m, false);
+		Button("CloseStatsBtn", stats, m, "CloseStats");
+		Button("DeletePlayerBtn", stats, m, "DisplayConfirmDeletePlayer");
 		m.DeletePlayerConfirm = Obj("DeletePlayerConfirm", stats);
 		Button("DeleteYesBtn", m.DeletePlayerConfirm, m, "DeletePlayer");
 		Button("DeleteNoBtn", m.DeletePlayerConfirm, m, "RemoveConfirmDeletePlayer");
@@ -121,6 +122,7 @@ public static class MenuScene {
 		settings.SettingsGroup = settingsObj;
 		settings.UpgradeBtn = Button("UpgradeBtn", settingsObj, settings, "BringUpUpsellFromLevel");
 		settings.UnlockSteeringObject = Button("UnlockSteering", settingsObj, settings, "UnlockSteering");
+		Button("UpsellBtn", settingsObj, settings, "Upsell");
 
 		// the panels
 		GameObject sounds = Obj("Sounds", panels);
@@ -138,6 +140,7 @@ public static class MenuScene {
 		m.LeaderboardsBtn = PanelButton("LeaderboardsBtn", m.MenuBtns, "Leaderboards_Panel", scores, "UpdateScoreTable");
 		m.GPBtn = PanelButton("GPBtn", m.MenuBtns, "Confirm_GPins", m, "PlayKaching");
 		m.ExitButton = Button("ExitButton", m.MenuBtns, m, "ExitGame");
+		Button("NewsBtn", main, m, "BringUpFeed");
 		m.InviteBtn = Sprite("InviteBtn", m.MenuBtns);
 		m.GameCenterButton = Sprite("GameCenterButton", m.MenuBtns);
 		m.ShareBtn = Sprite("ShareBtn", main);
@@ -183,6 +186,7 @@ public static class MenuScene {
 		m.EditBackBtn2 = Sprite("EditBackBtn2", options);
 		m.EditBackBtn3 = Sprite("EditBackBtn3", options);
 		m.EditBackBtn4 = Sprite("EditBackBtn4", options);
+		Button("BackBtn", options, mgr, "MoveBack");
 		GameObject levelSelect = Obj("LevelSelect", options);
 		m.LvlPanel = Obj("LvlPanel", levelSelect);
 		Button("BowlBtn", levelSelect, m, "Play");
@@ -198,6 +202,8 @@ public static class MenuScene {
 		m.NameSelectionsGame = Names(m.GameNameSel.gameObject, m, true);
 		m.ReadyBtn = (UIBtnChangePanel)PanelButton("ReadyBtn", players, "Options_Panel", m, "InitPlayerScreen").GetComponent<UIButton>();
 		m.ReadyBtnText = Text("ReadyBtnText", m.ReadyBtn.gameObject);
+		Button("CancelReturnBtn", players, m, "CancelReturn");
+		Button("BackBtn", players, mgr, "MoveBack");
 
 		BallPanel(balls);
 		balls.SelectBtn = PanelButton("BallSelectBtn", ballPanel, "Options_Panel", m, "PlayerSelect");
@@ -228,9 +234,15 @@ public static class MenuScene {
 		m.TwitterFeed.Panel = m.TwitterFeedInit;
 		m.NormalFeed.Panel = m.NormalFeedInit;
 		m.ShopFeed.Panel = m.ShopFeedInit;
+		Button("NewsFeedBtn", news, m, "OpenNewsFeed");
+		Button("ShopFeedBtn", news, m, "OpenShopFeed");
+		Button("TwitterFeedBtn", news, m, "OpenTwitterFeed");
 		Button("CloseNewsBtn", news, m, "CloseUpsell");
-		ach.ListText = Text("AchievementList", Panel("Achievements_Panel", panels));
+		GameObject achievements = Panel("Achievements_Panel", panels);
+		ach.ListText = Text("AchievementList", achievements);
+		Button("CloseAchievementsBtn", achievements, m, "CloseGPPanel");
 		GameObject board = Panel("Leaderboards_Panel", panels);
+		Button("CloseLeaderboardsBtn", board, m, "CloseGPPanel");
 		scores.Rows = new SpriteText[10];
 		for (int i = 0; i < 10; i++)
 			scores.Rows[i] = Text("Row_" + (i + 1), board);
@@ -239,6 +251,7 @@ public static class MenuScene {
 		ShareMgr share = Obj("ShareMgr", gui).AddComponent<ShareMgr>();
 		share.BallMgr = balls;
 		share.Cam = guiCam.camera;
+		share.Cam.orthographicSize = share.DefaultSize;
 		share.DefaultPosition = guiCam.transform.localPosition;
 		share.TargetPosition = guiCam.transform.localPosition;
 		share.TargetShot = new RenderTexture(512, 512, 24);
@@ -247,6 +260,7 @@ public static class MenuScene {
 		share.LeftPanel = Obj("LeftPanel", ballPanel);
 		share.BottomPanel = Obj("BottomPanel", ballPanel);
 		share.ShareMenu = Obj("ShareMenu", share.gameObject);
+		share.ShareMenu.transform.localPosition = new Vector3(-12f, -500f, 1200f);	// where ZoomOut leaves it
 		share.Frame = Sprite("Frame", share.ShareMenu);
 		share.ImagePlane = Sprite("ImagePlane", share.ShareMenu);
 		share.ScreenBtn = Button("ScreenBtn", share.ShareMenu, share, "SnapShot");

@@ -59,7 +59,7 @@ public static class Prefabs {
 		main.SetTexture("_SphereMap", null);
 		ball.AddComponent<Renderer>().sharedMaterials = new Material[] { decal, main };
 		ball.AddComponent<Rigidbody>();
-		ball.AddComponent<Collider>();
+		ball.AddComponent<SphereCollider>().radius = LanePhysics.BallRadius;
 		ball.AddComponent<ConstantForce>();
 		BallController bc = ball.AddComponent<BallController>();
 		bc.ShadowRef = Shadow;

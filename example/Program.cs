@@ -1,4 +1,4 @@
-// The example host's part: the command reader (load, wait, click, type, move, drag, show, state, prefs).
+// The example host's part: the command reader (load, wait, click, type, move, press, release, drag, show, state, prefs).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,6 +39,12 @@ public static class Program {
 				break;
 			case "move":
 				EngineHost.SetMouse(Number(a[1]), Number(a[2]));
+				break;
+			case "press":
+				MouseButton(true);
+				break;
+			case "release":
+				MouseButton(false);
 				break;
 			case "drag":
 				Drag(Number(a[1]), Number(a[2]), Number(a[3]), Number(a[4]), Number(a[5]));
@@ -120,8 +126,8 @@ public static class Program {
 			Console.WriteLine("click: no object " + path);
 		} else if (!go.active) {
 			Console.WriteLine("click: " + path + " is inactive");
-		} else if (go.collider != null && !go.collider.enabled) {
-			Console.WriteLine("click: " + path + " takes no clicks (its collider is off)");
+		} else if (go.collider == null || !go.collider.enabled) {
+			Console.WriteLine("click: " + path + " takes no clicks (it has no collider on)");
 		} else if (OffScreenPanel(go) != null) {
 			Console.WriteLine("click: " + path + " is on " + OffScreenPanel(go).name + ", which is not shown");
 		} else {
@@ -154,13 +160,17 @@ public static class Program {
 	static void Drag(float x1, float y1, float x2, float y2, float seconds) {
 		int n = Math.Max(1, (int)Math.Round(seconds / 0.02f));
 		EngineHost.SetMouse(x1, y1);
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.Step();
+		MouseButton(true);
 		for (int i = 1; i <= n; i++) {
 			EngineHost.SetMouse(x1 + (x2 - x1) * i / n, y1 + (y2 - y1) * i / n);
 			EngineHost.Step();
 		}
-		EngineHost.SetMouseButton(0, false);
+		MouseButton(false);
+	}
+
+	// mouse button 0 down or up, and a frame
+	static void MouseButton(bool down) {
+		EngineHost.SetMouseButton(0, down);
 		EngineHost.Step();
 	}
 

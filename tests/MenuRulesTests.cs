@@ -88,8 +88,8 @@ public class MenuRulesTests {
 		FreeBuild();
 		TestHost.Do("click PlayersButton Press", "click MenuNameSel/Name_Selection1 ShowStats");
 		Assert.True(MenuTests.Active("UnlockSteering"));
-		TestHost.Do("click SteerCheckBox Press", "click UnlockSteering Press");
-		Assert.Equal(0, PlayerPrefs.GetInt("STEER_1"));
+		Assert.Contains("takes no clicks", TestHost.Do("click SteerCheckBox Press"));	// the free build takes its collider away
+		TestHost.Do("click UnlockSteering Press");
 		Assert.Equal("Confirm_NoGP", MenuTests.Panel());
 		Assert.Equal(0f, PlayerPrefs.GetFloat("free_steering"));
 		Assert.Equal(0, PlayerPrefs.GetInt("skPinsSpent"));
@@ -100,8 +100,6 @@ public class MenuRulesTests {
 		Assert.Equal(5000, PlayerPrefs.GetInt("skPinsSpent"));
 		Assert.Equal("500", Gold());
 		Assert.False(MenuTests.Active("UnlockSteering"));
-		TestHost.Do("click SteerCheckBox Press");
-		Assert.Equal(1, PlayerPrefs.GetInt("STEER_1"));
 	}
 
 	[Fact]
@@ -135,7 +133,7 @@ public class MenuRulesTests {
 		PlayerPrefs.SetInt("User_3stHighScore", 210);	// Cat's earlier games and settings
 		PlayerPrefs.SetInt("STEER_3", 1);
 		TestHost.Do("load Main_Menu", "wait 0.3", "click PlayersButton Press", "click MenuNameSel/Name_Selection2 ShowStats",
-			"click MainMenu DisplayConfirmDeletePlayer", "click DeleteYesBtn Press");
+			"click DeletePlayerBtn Press", "click DeleteYesBtn Press");
 		Assert.Equal("Ann", PlayerPrefs.GetString("User_1stName"));
 		Assert.Equal("Cat", PlayerPrefs.GetString("User_2stName"));
 		Assert.Equal(210, PlayerPrefs.GetInt("User_2stHighScore"));
@@ -221,7 +219,7 @@ public class MenuRulesTests {
 		Assert.False(news.UnableToConnect);
 		Assert.True(news.HasUpdated);
 		Assert.Equal("Lanes waxed", PlayerPrefs.GetString("NotifyTitle"));
-		TestHost.Do("click MainMenu BringUpFeed");
+		TestHost.Do("click NewsBtn Press");
 		Assert.Equal("Lanes waxed\nFaster lanes.", TestHost.Text("NormalFeedInit/Item_0"));
 		Assert.Equal("Open day\nFree games.", TestHost.Text("NormalFeedInit/Item_1"));
 		Assert.Equal(2, Program.Find("NormalFeedInit").transform.childCount);

@@ -108,7 +108,7 @@ public class MenuTests {
 		ToOptions("Ann");
 		// the next launch, Ann still chosen for a game: her stats, delete, yes
 		TestHost.Do("load Main_Menu", "wait 0.3", "click PlayersButton Press", "click MenuNameSel/Name_Selection1 ShowStats",
-			"click MainMenu DisplayConfirmDeletePlayer", "click DeleteYesBtn Press");
+			"click DeletePlayerBtn Press", "click DeleteYesBtn Press");
 		Assert.False(PlayerPrefs.HasKey("User_1stName"));
 		Assert.Equal("ADD PLAYER", TestHost.Text("MenuNameSel/Name_Selection1/Name"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Player1On"));
@@ -142,8 +142,10 @@ public class MenuTests {
 
 		TestHost.Do("click EditBtn3 Press");
 		Assert.Equal("Players_Panel", Panel());
-		TestHost.Do("click MainMenu CancelReturn");
+		TestHost.Do("click CancelReturnBtn Press");
 		Assert.Equal("Options_Panel", Panel());
+		TestHost.Do("click Options_Panel/BackBtn Press", "click Players_Panel/BackBtn Press");
+		Assert.Equal("Main_Menu", Panel());
 	}
 
 	[Fact]
@@ -266,7 +268,7 @@ public class MenuTests {
 		Assert.Equal(0, PlayerPrefs.GetInt("FOLLOW_1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("STEER_1"));
 
-		Assert.Contains("OpenURL http://www.game-studio.example", TestHost.Do("click Settings Upsell"));
+		Assert.Contains("OpenURL http://www.game-studio.example", TestHost.Do("click UpsellBtn Press"));
 		TestHost.Do("click UpgradeBtn Press");
 		Assert.Equal("Confirm_Upgrade", Panel());
 	}
@@ -296,15 +298,15 @@ public class MenuTests {
 		Assert.NotEqual(a, Program.Find("SkunkHL").renderer.material.color);	// the skunk's highlight pulses: news
 		Assert.True(Active("NotifyDialog"));
 		Assert.Equal("Mineshaft Alley is open", TestHost.Text("NotifyTitle"));
-		TestHost.Do("click CloseNoticeBtn Press", "click MainMenu BringUpFeed");
+		TestHost.Do("click CloseNoticeBtn Press", "click NewsBtn Press");
 		Assert.Equal("Confirm_Upgrade", Panel());
 		Assert.Equal("Brightlane Games News", TestHost.Text("NewsTitle"));
 		Assert.Equal("Mineshaft Alley is open\nRide the cart down to the newest alley and bowl by lantern light.", TestHost.Text("NormalFeedInit/Item_0"));
-		TestHost.Do("click MainMenu OpenShopFeed");
+		TestHost.Do("click ShopFeedBtn Press");
 		Assert.Equal("Brightlane Games Shop", TestHost.Text("NewsTitle"));
 		Assert.StartsWith("Custom balls\n", TestHost.Text("ShopFeedInit/Item_0"));
 		Assert.False(Active("NormalFeedInit"));
-		TestHost.Do("click MainMenu OpenTwitterFeed");
+		TestHost.Do("click TwitterFeedBtn Press");
 		Assert.True(Active("TwitterFeedInit/Item_0"));
 		TestHost.Do("click CloseNewsBtn Press", "wait 0.1");
 		Assert.Equal("Main_Menu", Panel());
@@ -329,10 +331,12 @@ public class MenuTests {
 		Assert.Contains("Pick up a spare  100%", list);
 		Assert.Contains("Turkey: 3 strikes in a row  0%", list);
 
-		TestHost.Do("click MainMenu CloseGPPanel", "click LeaderboardsBtn Press");
+		TestHost.Do("click CloseAchievementsBtn Press", "click LeaderboardsBtn Press");
 		Assert.Equal("Leaderboards_Panel", Panel());
 		Assert.Equal("1. Ann  187", TestHost.Text("Row_1"));
 		Assert.Equal("2.", TestHost.Text("Row_2"));
+		TestHost.Do("click CloseLeaderboardsBtn Press");
+		Assert.Equal("Main_Menu", Panel());
 	}
 
 	[Fact]

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Its panels are the UIPanels on its direct children, found by name. The panel brought in is activated
-// (SetActiveRecursively(true)) and the one left is deactivated.
+// (SetActiveRecursively(true)) and the one left is deactivated. The breadcrumbs end with the current panel; bringing
+// in a panel already on them goes back to it.
 public class UIPanelManager : MonoBehaviour {
 	public List<UIPanel> breadcrumbs = new List<UIPanel>();
 	public UIPanel CurrentPanel { get; private set; }
@@ -16,7 +17,10 @@ public class UIPanelManager : MonoBehaviour {
 		}
 		if (panel == null)
 			return;
-		if (panel != CurrentPanel)
+		int at = breadcrumbs.IndexOf(panel);
+		if (at >= 0)
+			breadcrumbs.RemoveRange(at + 1, breadcrumbs.Count - at - 1);
+		else
 			breadcrumbs.Add(panel);
 		Show(panel);
 	}

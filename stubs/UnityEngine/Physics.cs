@@ -1,4 +1,4 @@
-// Stand-in for Unity's physics: Physics, Rigidbody, Collider, Collision, ContactPoint, RaycastHit, ConstantForce, PhysicMaterial (Unity cannot be had here).
+// Stand-in for Unity's physics: Physics, Rigidbody, Collider, SphereCollider, Collision, ContactPoint, RaycastHit, ConstantForce, PhysicMaterial (Unity cannot be had here).
 using System;
 
 namespace UnityEngine {
@@ -59,11 +59,11 @@ namespace UnityEngine {
 		public bool isTrigger;
 		public PhysicMaterial material;
 
-		// the collider is taken as the sphere of its object's unit primitive, scaled
+		// the collider is taken as the sphere of its object's unit primitive (a SphereCollider's radius), scaled
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
 			hitInfo = new RaycastHit();
 			Vector3 s = transform.lossyScale;
-			float r = 0.5f * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+			float r = (this is SphereCollider ? ((SphereCollider)this).radius : 0.5f) * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
 			Vector3 toCentre = transform.position - ray.origin;
 			float along = Vector3.Dot(toCentre, ray.direction);
 			float miss = toCentre.sqrMagnitude - along * along;
@@ -73,6 +73,10 @@ namespace UnityEngine {
 			float hit = along - (float)Math.Sqrt(r * r - miss);
 			return hit >= 0f && hit <= distance;
 		}
+	}
+
+	public class SphereCollider : Collider {
+		public float radius = 0.5f;
 	}
 
 	public class PhysicMaterial : Object {
