@@ -120,12 +120,13 @@ public class GameRulesTests {
 	public void StatsAverageTheGamesPlayed() {
 		LevelController lc = GameTests.Play("Bob");
 		GameTests.Finish(lc);
-		TestHost.Do("click ContinueBtn Press", "load CleanUp", "wait 0.5", "click PlayButton Press", "click ReadyBtn Press");
+		TestHost.Do("click ContinueBtn Press", "wait 1.5", "click MenuBtn Press", "wait 0.5", "click PlayButton Press", "click ReadyBtn Press");
 		lc = GameTests.Bowl();
 		GameTests.Until(lc, "Hold");
 		GameTests.Throw(lc, GameTests.Pocket);
 		GameTests.Finish(lc);
-		TestHost.Do("click ContinueBtn Press", "load CleanUp", "wait 0.5", "click MenuNameSel/Name_Selection1 ShowStats");
+		TestHost.Do("click ContinueBtn Press", "wait 1.5", "click MenuBtn Press", "wait 0.5", "click PlayersButton Press",
+			"click MenuNameSel/Name_Selection1 ShowStats");
 		Assert.Equal("2", TestHost.Text("Stat_1/Score"));
 		Assert.Equal("5", TestHost.Text("Stat_2/Score"));
 		Assert.Equal("10", TestHost.Text("Stat_3/Score"));

@@ -117,6 +117,17 @@ public class GameTests {
 		Assert.Equal(GameScene.CameraStart, Camera.main.transform.position);
 	}
 
+	// press, a path up that bends right off its aim line, release: the ball spins and the spin meter fills
+	[Fact]
+	public void ABentSwipeSpinsTheBallAndFillsTheSpinMeter() {
+		LevelController lc = Play("Bob");
+		TestHost.Do("move 512 100", "press", "move 512 120", "wait 0.02", "move 512 160", "wait 0.02", "move 750 500", "wait 0.2", "release");
+		Assert.True(lc.Player.BowlingBall.rigidbody.angularVelocity.z > 0f);
+		TestHost.Do("wait 3");
+		Assert.Equal("3x", lc.GPMultiText.Text);
+		Assert.Equal(3f, PlayerPrefs.GetFloat("User_1stSpinTotal"));
+	}
+
 	[Fact]
 	public void WithSteeringOnTheMouseSteersTheRollingBall() {
 		TestHost.Start("Main_Menu");

@@ -102,6 +102,16 @@ public class MenuRulesTests {
 		Assert.False(MenuTests.Active("UnlockSteering"));
 	}
 
+	// the build's pinPurchase setting: without it the golden pin button takes no clicks
+	[Fact]
+	public void TheGoldenPinButtonOpensTheStoreOnlyInABuildThatSellsPins() {
+		MenuTests.Launch();
+		Assert.Contains("takes no clicks", TestHost.Do("click GPBtn Press"));
+		PlayerPrefs.SetInt("pinPurchase", 1);
+		TestHost.Do("load Main_Menu", "wait 0.3", "click GPBtn Press");
+		Assert.Equal("Confirm_GPins", MenuTests.Panel());
+	}
+
 	[Fact]
 	public void StoreCreditsEachPackOnlyWhenPaid() {
 		MenuTests.Launch();

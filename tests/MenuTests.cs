@@ -100,6 +100,8 @@ public class MenuTests {
 		Assert.Equal("Spin Avg.", TestHost.Text("Stat_10/Name"));
 		Assert.Equal("2.7", TestHost.Text("Stat_10/Score"));
 		Assert.Equal("4", TestHost.Text("Stat_11/Score"));
+		TestHost.Do("click CloseStatsBtn Press", "wait 0.6");
+		Assert.Equal(-1000f, Program.Find("PlayersStats_Box").transform.position.x);
 	}
 
 	[Fact]
@@ -283,6 +285,7 @@ public class MenuTests {
 		Assert.Equal("2,500 pins for", TestHost.Text("PriceIntro"));
 		TestHost.Do("click UnPauseBtn Press", "wait 0.1");
 		Assert.Equal("Purchase Failed", TestHost.Text("ExitGameText"));
+		Assert.Contains("takes no clicks", TestHost.Do("click Skunk_StoreMgr AndroidPurchaseSucceeded gpb_1"));	// only the store reports a sale
 		Assert.Equal(0, PlayerPrefs.GetInt("skPinsPurchased"));
 		TestHost.Do("click CancelBtn Press", "click CloseStoreBtn Press");
 		Assert.False(Active("MacPurchaseDialog"));
@@ -343,21 +346,25 @@ public class MenuTests {
 	public void ShareACustomBall() {
 		Launch();
 		ToOptions("Ann");
+		Camera cam = Program.Find("GUI_Camera").camera;
+		Assert.Equal(200f, cam.orthographicSize);
 		TestHost.Do("click EditBtn1 Press", "click CloseProShopBtn Press", "click ShareBallBtn Press", "wait 3");
 		Assert.Equal(new Vector3(-12f, -10f, 1200f), Program.Find("ShareMenu").transform.position);
+		Assert.InRange(cam.orthographicSize, 125f, 127f);	// zoomed in on the ball
 		string[] before = Directory.GetFiles(Application.temporaryCachePath, "*.png");
 		TestHost.Do("click ScreenBtn Press");
 		string shot = Directory.GetFiles(Application.temporaryCachePath, "*.png").Except(before).Single();
 		Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(shot).Take(4).ToArray());
 		File.Delete(shot);
-		Assert.False(Active("BackBtn"));
+		Assert.False(Active("ShareMenu/BackBtn"));
 		Assert.Contains("Social_ShareBallEmail", TestHost.Do("click EmailBtn Press"));
 
 		PlayerPrefs.SetString("FacebookContestURL", "http://contest.example/");	// the contest's page, when one runs
 		Assert.Contains("OpenURL http://contest.example/", TestHost.Do("click ContestBtn Press"));
 		Assert.False(Active("ContestDialog"));
-		TestHost.Do("click CloseDialogBtn Press", "click BackBtn Press", "wait 3");
+		TestHost.Do("click CloseDialogBtn Press", "click ShareMenu/BackBtn Press", "wait 3");
 		Assert.Equal(new Vector3(-12f, -500f, 1200f), Program.Find("ShareMenu").transform.position);
+		Assert.InRange(cam.orthographicSize, 199f, 200f);
 	}
 
 	[Fact]
@@ -371,8 +378,11 @@ public class MenuTests {
 	}
 
 	[Fact]
-	public void CleanUpReturnsToTheMenu() {
-		TestHost.Start("CleanUp");
+	public void TheMenuButtonAfterAGameGoesThroughCleanUpToTheMenu() {
+		LevelController lc = GameTests.Play("Ann");
+		GameTests.Finish(lc);
+		TestHost.Do("click ContinueBtn Press", "wait 1.5", "click MenuBtn Press");
+		Assert.Equal("CleanUp", Application.loadedLevelName);
 		TestHost.Do("wait 0.5");
 		Assert.Equal("Main_Menu", Application.loadedLevelName);
 		Assert.Equal("Main_Menu", Panel());
