@@ -63,7 +63,7 @@ namespace UnityEngine {
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) {
 			hitInfo = new RaycastHit();
 			Vector3 s = transform.lossyScale;
-			float r = (this is SphereCollider ? ((SphereCollider)this).radius : 0.5f) * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+			float r = UnitRadius() * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
 			Vector3 toCentre = transform.position - ray.origin;
 			float along = Vector3.Dot(toCentre, ray.direction);
 			float miss = toCentre.sqrMagnitude - along * along;
@@ -73,10 +73,18 @@ namespace UnityEngine {
 			float hit = along - (float)Math.Sqrt(r * r - miss);
 			return hit >= 0f && hit <= distance;
 		}
+
+		protected virtual float UnitRadius() {
+			return 0.5f;
+		}
 	}
 
 	public class SphereCollider : Collider {
 		public float radius = 0.5f;
+
+		protected override float UnitRadius() {
+			return radius;
+		}
 	}
 
 	public class PhysicMaterial : Object {
