@@ -101,8 +101,8 @@ public static class MenuScene {
 		m.NameEntryTextGhost = Sprite("NameEntryTextGhost", mover);
 		m.NameEntrySteerText = Text("NameEntrySteerText", mover);
 		settings.NameEntrySteerText = m.NameEntrySteerText;
-		m.SteerCheckBox = Toggle("SteerCheckBox", mover, settings, "ToggleSteering").gameObject;
-		settings.CheckBox_Steering = m.SteerCheckBox.GetComponent<UIStateToggleBtn>();
+		m.SteerCheckBox = Sprite("SteerCheckBox", mover);
+		settings.CheckBox_Steering = Toggle("CheckBox_Steering", mover, settings, "ToggleSteering");
 		settings.CheckBox_Replay = Toggle("CheckBox_Replay", mover, settings, "ToggleReplay");
 		settings.CheckBox_FollowMode = Toggle("CheckBox_FollowMode", mover, settings, "ToggleFollowMode");
 		m.NameEntryDialog1 = Sprite("NameEntryDialog1", mover);

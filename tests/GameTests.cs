@@ -131,7 +131,7 @@ public class GameTests {
 	[Fact]
 	public void WithSteeringOnTheMouseSteersTheRollingBall() {
 		TestHost.Start("Main_Menu");
-		TestHost.Do("click PlayButton Press", "click GameNameSel/Name_Selection1 SelectForGame", "click SteerCheckBox Press", "type Ann",
+		TestHost.Do("click PlayButton Press", "click GameNameSel/Name_Selection1 SelectForGame", "click CheckBox_Steering Press", "type Ann",
 			"click ReadyBtn Press");
 		LevelController lc = Bowl();
 		Until(lc, "Hold");

@@ -88,7 +88,8 @@ public class MenuRulesTests {
 		FreeBuild();
 		TestHost.Do("click PlayersButton Press", "click MenuNameSel/Name_Selection1 ShowStats");
 		Assert.True(MenuTests.Active("UnlockSteering"));
-		Assert.Contains("takes no clicks", TestHost.Do("click SteerCheckBox Press"));	// the free build takes its collider away
+		TestHost.Do("click EditNameBtn Press", "click CheckBox_Steering Press", "type Ann");
+		Assert.Equal(0, PlayerPrefs.GetInt("STEER_1"));	// locked: the box stays off
 		TestHost.Do("click UnlockSteering Press");
 		Assert.Equal("Confirm_NoGP", MenuTests.Panel());
 		Assert.Equal(0f, PlayerPrefs.GetFloat("free_steering"));
@@ -100,6 +101,8 @@ public class MenuRulesTests {
 		Assert.Equal(5000, PlayerPrefs.GetInt("skPinsSpent"));
 		Assert.Equal("500", Gold());
 		Assert.False(MenuTests.Active("UnlockSteering"));
+		TestHost.Do("click MenuNameSel/Name_Selection1 ShowStats", "click EditNameBtn Press", "click CheckBox_Steering Press", "type Ann");
+		Assert.Equal(1, PlayerPrefs.GetInt("STEER_1"));
 	}
 
 	// the build's pinPurchase setting: without it the golden pin button takes no clicks

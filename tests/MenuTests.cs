@@ -265,7 +265,7 @@ public class MenuTests {
 		// Ann's own settings, in her name entry
 		TestHost.Do("click MenuNameSel/Name_Selection1 ShowStats", "click EditNameBtn Press");
 		Assert.False(Active("UnlockSteering"));	// steering is free in the full build
-		TestHost.Do("click CheckBox_Replay Press", "click CheckBox_FollowMode Press", "click SteerCheckBox Press", "type Ann");
+		TestHost.Do("click CheckBox_Replay Press", "click CheckBox_FollowMode Press", "click CheckBox_Steering Press", "type Ann");
 		Assert.Equal(0, PlayerPrefs.GetInt("REPLAY_1"));
 		Assert.Equal(0, PlayerPrefs.GetInt("FOLLOW_1"));
 		Assert.Equal(1, PlayerPrefs.GetInt("STEER_1"));
