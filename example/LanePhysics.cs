@@ -210,7 +210,7 @@ public static class LanePhysics {
 			if (f.settle) {
 				rb.Sleep();
 			} else if (f.pin.activeSelf && Standing(f.pin)) {
-				Hit(f.pin, f.from, f.from.rigidbody.velocity, f.pin.transform.position - f.dir * PinRadius);
+				Hit(f.pin, f.from, rb.velocity - f.from.rigidbody.velocity, f.pin.transform.position - f.dir * PinRadius);
 				Tip(f.pin, f.dir, f.speed, pins);
 			}
 		}

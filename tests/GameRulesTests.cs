@@ -137,6 +137,39 @@ public class GameRulesTests {
 		Assert.Equal("38", TestHost.Text("Stat_9/Score"));	// gutter balls: 20 in the first game, 18 after the strike
 	}
 
+	// a recording of rotations alone replays sample by sample, from the first
+	[Fact]
+	public void AReplayOfRotationsAloneStepsThroughItsSamples() {
+		TestHost.Start("Main_Menu");
+		GameObject go = new GameObject("Spinner");
+		TransformRecord tr = go.AddComponent<TransformRecord>();
+		tr.RecordPosition = false;
+		tr.LoopReplay = false;
+		go.transform.rotation = Quaternion.AngleAxis(30f, Vector3.up);
+		TestHost.Do("wait 0.1");
+		go.transform.rotation = Quaternion.identity;
+		TestHost.Do("wait 0.2");
+		tr.StopRecording();
+		tr.ReplayRecording();
+		Assert.Equal(30f, go.transform.eulerAngles.y, 1);
+		TestHost.Do("wait 0.3");
+		Assert.Equal(0f, go.transform.eulerAngles.y, 1);
+	}
+
+	// a camera spot with no path under it: the camera is put there
+	[Fact]
+	public void ACameraSpotWithoutAPathTakesTheCameraThere() {
+		TestHost.Start("Main_Menu");
+		GameObject cams = new GameObject("Cams");
+		GameObject spot = new GameObject("Spot");
+		spot.transform.parent = cams.transform;
+		spot.transform.position = new Vector3(10f, 20f, 30f);
+		CamController cc = cams.AddComponent<CamController>();
+		cc.DefaultLockObject = "";	// as the inspector leaves it
+		cc.SetCurrentCamera(-1f);
+		Assert.Equal(spot.transform.position, Camera.main.transform.position);
+	}
+
 	[Fact]
 	public void APowerUpWithNoneLeftIsRefused() {
 		LevelController lc = GameTests.Play("Bob");

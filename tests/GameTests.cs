@@ -117,6 +117,17 @@ public class GameTests {
 		Assert.Equal(GameScene.CameraStart, Camera.main.transform.position);
 	}
 
+	// a ball that comes to rest on the lane ends its roll once
+	[Fact]
+	public void ABallThatStopsOnTheLaneEndsTheRoll() {
+		LevelController lc = Play("Bob");
+		TestHost.Do("drag 512 100 512 600 0.5", "wait 0.3");
+		lc.Player.BowlingBall.rigidbody.velocity = Vector3.zero;
+		TestHost.Do("wait 0.2");
+		Assert.Equal(0, lc.Player.InPlayBalls);
+		Assert.Equal("Gutterball", lc.getState());
+	}
+
 	// press, a path up that bends right off its aim line, release: the ball spins and the spin meter fills
 	[Fact]
 	public void ABentSwipeSpinsTheBallAndFillsTheSpinMeter() {
@@ -169,6 +180,7 @@ public class GameTests {
 		Assert.Equal("6", Card(1, "Set_1"));
 		Assert.Equal("/", Card(1, "Set_2"));
 		Assert.Equal(1, PlayerPrefs.GetInt("User_1stSplitPicksTotal"));
+		Assert.Equal(0, lc.PinSetup.PinsUpCount());	// the pins cleared after the first ball stand no more
 	}
 
 	[Fact]
@@ -242,6 +254,29 @@ public class GameTests {
 		Assert.True(lc.Player.BowlingBall.transform.localScale.x > 1f);
 		Assert.Equal(0, PlayerPrefs.GetInt("PowerUpSteer"));
 		Assert.Equal(2, PlayerPrefs.GetInt("User_1stPowerUpsUsed"));
+	}
+
+	// a power-up chosen but never clicked plays no part in the replay
+	[Fact]
+	public void AReplayShowsNoPowerUpThatWasNotUsed() {
+		Menu("Bob");
+		PlayerPrefs.SetInt("PowerUpSplit", 1);	// had before
+		PlayerPrefs.SetInt("PowerUpSteer", 1);
+		LevelController lc = Bowl();
+		Until(lc, "Hold");
+		Vector3 scale = lc.Player.BowlingBall.transform.localScale;
+		TestHost.Do("click PowerUpBtn Press", "click SplitBtn Press", Pocket);
+		Until(lc, "Replay");
+		TestHost.Do("wait 0.1");
+		Assert.True(lc.Player.BowlingBall.renderer.enabled);
+		Assert.Single(Array.FindAll((BallController[])UnityEngine.Object.FindObjectsOfType(typeof(BallController)), b => b.name == "BowlingBall"));
+		TestHost.Do(Tap);
+		Until(lc, "Hold");
+		TestHost.Do("click PowerUpBtn Press", "click SteerBtn Press", Pocket);
+		Until(lc, "Replay");
+		TestHost.Do("wait 0.1");
+		Assert.Equal(scale, lc.Player.BowlingBall.transform.localScale);
+		Assert.Equal(1, PlayerPrefs.GetInt("PowerUpSteer"));
 	}
 
 	[Fact]

@@ -329,6 +329,7 @@ private void OnDestroy()
 		{
 			if(rigidbody.velocity.x == 0 && rigidbody.velocity.y == 0 && rigidbody.velocity.z == 0)
 			{
+				Fired = false;
 	
 				if(Player)
 				{

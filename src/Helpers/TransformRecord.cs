@@ -90,7 +90,7 @@ public class TransformRecord : MonoBehaviour
 	{
 		if (!Replaying) return;
 		//when we get to the end of recording simply reset the index back to the start
-		if (ReplayIndex >= Positions.Count)
+		if (ReplayIndex > GetCurrentRecordingPosition())
 		{
 			if (LoopReplay)
 				ReplayIndex = ReplayStartIndex;

@@ -30,7 +30,7 @@ public class TriggerState : MonoBehaviour {
 
 	private void StopSound(string soundName)
 	{
-		if( !audio || name != soundName || audio.volume == 0f){ return; }
+		if( !audio || audio.volume == 0f){ return; }
 		
 		if (name == soundName || soundName == string.Empty){ 
 			if(audio.isPlaying){

@@ -1261,7 +1261,7 @@ public class LevelController : MonoBehaviour {
 			Message("One");
 		} else if(LastPinKnockdownCount >= 6) {
 			Message("Most");
-		} else if(LastPinKnockdownCount > 1 && LastPinKnockdownCount < 5) {
+		} else if(LastPinKnockdownCount > 1 && LastPinKnockdownCount < 6) {
 			Message("Few");
 		}
 		PlayerBall.BroadcastMessage("TurnOffParticles", SendMessageOptions.DontRequireReceiver);
@@ -1424,8 +1424,8 @@ public class LevelController : MonoBehaviour {
 		IsSplit = true;
 		PlayReward("Split");
 		
-		int stGamesP = PlayerPrefs.GetInt("stTotalGamesPlayed") + 1;
-		PlayerPrefs.SetInt("stTotalGamesPlayed", stGamesP);
+		int stSplitT = PlayerPrefs.GetInt("stSplitTotal") + 1;
+		PlayerPrefs.SetInt("stSplitTotal", stSplitT);
 		
 		int CurPlay = PlayerPrefs.GetInt("CurrentPlayer");
 		int CurSplitTotal = PlayerPrefs.GetInt("User_" + CurPlay + "stSplitTotal");
@@ -1524,7 +1524,7 @@ public class LevelController : MonoBehaviour {
 			Message("One");
 		} else if(LastPinKnockdownCount >= 6) {
 			Message("Most");
-		} else if(LastPinKnockdownCount > 1 && LastPinKnockdownCount < 5) {
+		} else if(LastPinKnockdownCount > 1 && LastPinKnockdownCount < 6) {
 			Message("Few");
 		}
 		
@@ -1935,7 +1935,7 @@ public class LevelController : MonoBehaviour {
 		
 		float spinTotal = GPSpinTotal / 1500f + 1f;
 		int curPlayer = PlayerPrefs.GetInt("CurrentPlayer");
-		int usrSpinTotal = Mathf.FloorToInt(PlayerPrefs.GetFloat("User_" + curPlayer + "stSpinTotal"));
+		float usrSpinTotal = PlayerPrefs.GetFloat("User_" + curPlayer + "stSpinTotal");
 		PlayerPrefs.SetFloat("User_" + curPlayer + "stSpinTotal", usrSpinTotal + spinTotal);
 		
 		

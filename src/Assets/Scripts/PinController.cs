@@ -100,7 +100,7 @@ public class PinController : MonoBehaviour {
 		}
 
 		if(PinState[3] == "up" && PinState[6] == "up" && PinState[9] == "up" && PinsUp == 3) {
-		   return "Split";
+		   return "4-7-10 Split";
 		}
 
 		if(PinState[2] == "up" && PinState[5] == "up" && PinState[6] == "up" && PinsUp == 3) {
@@ -550,6 +550,8 @@ public class PinController : MonoBehaviour {
 				newPinsDown+=1;
 				PinState[i] = "down";	
 			}
+		 } else {
+			PinsUp--;
 		 }
 		}
 		

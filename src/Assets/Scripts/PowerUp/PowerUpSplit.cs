@@ -369,6 +369,12 @@ public class PowerUpSplit : MonoBehaviour
 		Ball2.SetActiveRecursively(false);
 		Ball3.SetActiveRecursively(false);
 		
+		// The player never split this ball.
+		if(EffectTime < 0f)
+		{
+			return;
+		}
+		
 		if(EffectTime < StartTime)
 		{
 			// The effect happened before the replay starts, so go straight to the split state.

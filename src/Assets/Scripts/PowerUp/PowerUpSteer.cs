@@ -12,6 +12,7 @@ public class PowerUpSteer : MonoBehaviour
 	
 	Vector3 NewScale = new Vector3(1.3f, 1.3f, 1.3f);
 	Vector3 DefaultScale;
+	float DefaultMass;
 	
 	private float StartTime;
 	
@@ -33,6 +34,7 @@ public class PowerUpSteer : MonoBehaviour
 		
 		// Store the default ball scale for later retaining.
 		DefaultScale = gameObject.transform.localScale;
+		DefaultMass = gameObject.rigidbody.mass;
 		
 		BallCtrl = GetComponent<BallController>();
 		if(BallCtrl.CopyMaterials == 1)
@@ -77,7 +79,7 @@ public class PowerUpSteer : MonoBehaviour
 		Attachment.SetActiveRecursively(false);
 		
 		// Make the ball grow larger.
-		gameObject.rigidbody.mass *= NewScale.x;
+		gameObject.rigidbody.mass = DefaultMass * NewScale.x;
 		// Tween the sphere size.
 		EndScale = Vector3.Scale(NewScale, DefaultScale);
 		iTween.ScaleTo(gameObject, iTween.Hash("scale", EndScale, "time", .5f,
@@ -134,6 +136,7 @@ public class PowerUpSteer : MonoBehaviour
 	void OnDestroy ()
 	{
 		gameObject.transform.localScale = DefaultScale;
+		gameObject.rigidbody.mass = DefaultMass;
 		
 		// Edit the trail sizes.
 		gameObject.BroadcastMessage("ScaleParticles",
@@ -181,6 +184,12 @@ public class PowerUpSteer : MonoBehaviour
 		if(renderer) gameObject.renderer.enabled = true;
 		
 		gameObject.transform.localScale = DefaultScale;
+		
+		// The player never inflated this ball.
+		if(EffectTime < 0f)
+		{
+			return;
+		}
 		
 		if(EffectTime < StartTime)
 		{

@@ -122,6 +122,8 @@ public class CosmicLevel : MonoBehaviour
 	
 	public void AlienReady()
 	{
+		CancelInvoke("MoveAlien");
+		iTween.Stop(Alien);
 		AlienReadyToGo = true;
 		Alien.transform.localPosition = new Vector3(300, -500, -2500);
 		Invoke("MoveAlien", Random.Range(2, 60));

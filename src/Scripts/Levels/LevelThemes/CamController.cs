@@ -33,7 +33,7 @@ public class CamController : MonoBehaviour {
 		GameObject position = Positions[rand].gameObject;
 		CamPathPosition p = position.GetComponent<CamPathPosition>();
 		
-		if(duration == -1) {
+		if(duration == -1 && p) {
 			duration = p.Time;
 		}
 
@@ -60,7 +60,7 @@ public class CamController : MonoBehaviour {
 				iTween.RotateTo(Camera.main.gameObject, iTween.Hash("rotation", p.GetLastPoint(), "time", duration - 0.1f, "delay", (p.Delay + 0.1f), "easetype", p.Ease, "looptype", p.Loop));
 			}
 			
-			if(p.Time > 0) {
+			if(duration <= 0 && p.Time > 0) {
 				duration = p.Time;
 			}
 			

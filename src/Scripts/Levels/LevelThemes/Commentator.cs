@@ -164,7 +164,7 @@ public class Commentator : MonoBehaviour {
 			
 			//reload
 			if(ClipArray.Count == 0) {
-				LoadAudioClips(s);
+				LoadAudioClips(s.ToUpper());
 			}
 			
 			return _a.length;

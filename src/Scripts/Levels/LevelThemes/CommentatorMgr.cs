@@ -126,6 +126,9 @@ public class CommentatorMgr : MonoBehaviour {
 			return;
 		}
 		
+		//A new event cancels the sequence still pending
+		CancelInvoke("StartPlaying");
+		
 		if(CurComm < Commentators.Length) {
 			CurLength = Commentators[CurComm].PlayAudio(CurState);
 			CurComm ++;
