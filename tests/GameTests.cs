@@ -59,6 +59,16 @@ public class GameTests {
 		return TestHost.Text("Score_Panel/ScoreFrame_" + frame + (set == "" ? "" : "/" + set));
 	}
 
+	// A game with the power-ups had before (no code here grants them).
+	internal static LevelController PlayWithPowerUps(int split, int steer) {
+		Menu("Bob");
+		PlayerPrefs.SetInt("PowerUpSplit", split);
+		PlayerPrefs.SetInt("PowerUpSteer", steer);
+		LevelController lc = Bowl();
+		Until(lc, "Hold");
+		return lc;
+	}
+
 	// A ball thrown, then frames until the next ball waits (a click skips the replay) or the game is over.
 	internal static void Throw(LevelController lc, string drag) {
 		TestHost.Do(drag);
@@ -227,11 +237,7 @@ public class GameTests {
 
 	[Fact]
 	public void APowerUpChosenWhilePausedActsOnAClickWhileTheBallRolls() {
-		Menu("Bob");
-		PlayerPrefs.SetInt("PowerUpSplit", 2);	// had before
-		PlayerPrefs.SetInt("PowerUpSteer", 1);
-		LevelController lc = Bowl();
-		Until(lc, "Hold");
+		LevelController lc = PlayWithPowerUps(2, 1);
 		TestHost.Do("click PowerUpBtn Press");
 		Assert.Equal("PowerUp_Panel", Panel(lc.OptionsPanelMgr));
 		Assert.Equal("2", lc.PowerUpMgr.SplitCounter.Text);
@@ -259,11 +265,7 @@ public class GameTests {
 	// a power-up chosen but never clicked plays no part in the replay
 	[Fact]
 	public void AReplayShowsNoPowerUpThatWasNotUsed() {
-		Menu("Bob");
-		PlayerPrefs.SetInt("PowerUpSplit", 1);	// had before
-		PlayerPrefs.SetInt("PowerUpSteer", 1);
-		LevelController lc = Bowl();
-		Until(lc, "Hold");
+		LevelController lc = PlayWithPowerUps(1, 1);
 		Vector3 scale = lc.Player.BowlingBall.transform.localScale;
 		TestHost.Do("click PowerUpBtn Press", "click SplitBtn Press", Pocket);
 		Until(lc, "Replay");
