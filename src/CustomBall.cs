@@ -192,6 +192,7 @@ public class CustomBall : MonoBehaviour
 	
 	static IEnumerator initTextureLoaded(string ImageURL, int index)
 	{
+		CustomBall context = CurrentContext;
 		WWW www = new WWW(ImageURL);
 		yield return www;
 		
@@ -203,11 +204,11 @@ public class CustomBall : MonoBehaviour
 			TextureSlots[index - 1].filterMode = FilterMode.Bilinear;
 			TextureSlots[index - 1].Compress(false);
 			
-			if(CurrentContext != null)
+			if(context != null)
 			{
-				CurrentContext.renderer.materials[1].mainTexture = TextureSlots[index - 1];
-				CurrentContext.UpdateMainColor();
-				CurrentContext.UpdateUV();
+				context.renderer.materials[1].mainTexture = TextureSlots[index - 1];
+				context.UpdateMainColor();
+				context.UpdateUV();
 				CurrentContext = null;
 			}
 		}
@@ -215,6 +216,7 @@ public class CustomBall : MonoBehaviour
 	
 	static IEnumerator initDecalLoaded(string ImageURL, int index)
 	{
+		CustomBall context = CurrentContext;
 		WWW www = new WWW(ImageURL);
 		yield return www;
 		
@@ -226,12 +228,12 @@ public class CustomBall : MonoBehaviour
 			DecalSlots[index - 1].filterMode = FilterMode.Bilinear;
 			DecalSlots[index - 1].Compress(false);
 			
-			if(CurrentContext != null)
+			if(context != null)
 			{
-				CurrentContext.renderer.materials[0].mainTexture = DecalSlots[index - 1];
-				CurrentContext.UpdateDecalColor();
-				CurrentContext.UpdateMask();
-				CurrentContext.UpdateUV();
+				context.renderer.materials[0].mainTexture = DecalSlots[index - 1];
+				context.UpdateDecalColor();
+				context.UpdateMask();
+				context.UpdateUV();
 				CurrentContext = null;
 			}
 		}

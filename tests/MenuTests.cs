@@ -231,6 +231,8 @@ public class MenuTests {
 		PlayerPrefs.SetString("BowlingBall_37MainColorB", "0");
 		PlayerPrefs.SetInt("BowlingBall_37MainResource", 0);
 		PlayerPrefs.SetString("TextureSlot_0", png);
+		PlayerPrefs.SetInt("BowlingBall_37DecalResource", 0);	// and the camera picture as its decal too
+		PlayerPrefs.SetString("DecalSlot_0", png);
 		PlayerPrefs.SetString("BowlingBall_37FX", "Prefabs/Firework_01");
 		TestHost.Do("load Main_Menu", "wait 0.3");
 		ToOptions("Ann");
@@ -245,6 +247,7 @@ public class MenuTests {
 		Assert.Equal(new Color(1f, 0f, 0f, 1f), ball.renderer.materials[1].color);
 		Assert.Equal(8, ball.renderer.materials[1].mainTexture.width);
 		Assert.Contains(ball.transform.Cast<Transform>(), t => t.name.StartsWith("Firework_01"));
+		Assert.Equal(1f, ball.renderer.materials[0].color.a);	// both pictures loaded: the decal shown
 	}
 
 	[Fact]
