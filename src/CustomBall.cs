@@ -873,6 +873,7 @@ public class CustomBall : MonoBehaviour
 		DecalTex = TempDecalTex;
 		DecalRepeat = TempDecalRepeat;
 		DecalSpec = TempDecalSpec;
+		DecalAlpha = TempDecalAlpha;
 		DecalReflection = TempDecalReflection;
 		DecalTile = TempDecalTile;
 		DecalOffset = TempDecalOffset;

@@ -248,6 +248,13 @@ public class MenuTests {
 		Assert.Equal(8, ball.renderer.materials[1].mainTexture.width);
 		Assert.Contains(ball.transform.Cast<Transform>(), t => t.name.StartsWith("Firework_01"));
 		Assert.Equal(1f, ball.renderer.materials[0].color.a);	// both pictures loaded: the decal shown
+
+		// the pro shop: the decal's alpha edited, then cancelled and the design saved
+		CustomBall custom = ball.GetComponent<CustomBall>();
+		custom.DecalAlpha = 0.25f;
+		custom.ResetCustomBall();
+		custom.SaveCustomBall();
+		Assert.Equal("1", PlayerPrefs.GetString("BowlingBall_37DecalAlpha"));
 	}
 
 	[Fact]
