@@ -211,6 +211,10 @@ public class CustomBall : MonoBehaviour
 				context.UpdateUV();
 				CurrentContext = null;
 			}
+		}else
+		{
+			initFailed(www.error);
+			CurrentContext = null;
 		}
 	}
 	
@@ -236,6 +240,10 @@ public class CustomBall : MonoBehaviour
 				context.UpdateUV();
 				CurrentContext = null;
 			}
+		}else
+		{
+			initFailed(www.error);
+			CurrentContext = null;
 		}
 	}
 	
