@@ -283,6 +283,12 @@ public class MenuTests {
 		Assert.Contains("OpenURL http://www.game-studio.example", TestHost.Do("click UpsellBtn Press"));
 		TestHost.Do("click UpgradeBtn Press");
 		Assert.Equal("Confirm_Upgrade", Panel());
+
+		// a build with the menu's upsell button: a tap opens the page and leaves the players alone
+		PlayerPrefs.SetInt("appStoreBtn", 1);
+		TestHost.Do("load Main_Menu", "wait 0.3");
+		Assert.Contains("OpenURL http://www.brightlane.example", TestHost.Do("click MenuUpsell Press"));
+		Assert.Equal("Ann", PlayerPrefs.GetString("User_1stName"));
 	}
 
 	[Fact]

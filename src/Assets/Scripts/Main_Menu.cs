@@ -245,7 +245,8 @@ public class Main_Menu : MonoBehaviour {
 	
     public void BringUpUpsell()
     {
-		CancelNameEntry();
+		if(NameInput)
+			CancelNameEntry();
 		CloseStatsRightAway();
 		ClosePlayerNamesImmidiate();
         Upsell();
@@ -1791,6 +1792,7 @@ public class Main_Menu : MonoBehaviour {
 
     public void DisplayNameInput()
     {
+        NameInput = true;
         NameInputGroup.SetActiveRecursively(true);
     }
 
