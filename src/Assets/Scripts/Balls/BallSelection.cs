@@ -731,7 +731,7 @@ public class BallSelection : MonoBehaviour
 	
 	public void ParseData(string data)
 	{
-		string[] objects=data.Split('\n');
+		string[] objects=data.Split(new char[]{'\n'},System.StringSplitOptions.RemoveEmptyEntries);
 		int i=0;
 		
         BallKeys=new string[objects.Length];
