@@ -202,6 +202,17 @@ public class MenuTests {
 		TestHost.Do("click BallPages/Page_0/BowlingBall_3 Press", "click BallSelectBtn Press");
 		Assert.Equal("Options_Panel", Panel());
 		Assert.Equal("BowlingBall_3", PlayerPrefs.GetString("User_1stLastBall"));
+
+		// a ball list of 43 with blank lines: the 43rd ball on an eighth page
+		string list = Path.Combine(Path.GetTempPath(), "gutterball-menu-tests", "BowlingBalls");
+		Directory.CreateDirectory(Path.GetDirectoryName(list));
+		File.WriteAllText(list + ".txt", ((TextAsset)Resources.Load("BowlingBalls")).text + "\n\nBowlingBall_43:Name=Copper,Cost=0,Speed=2,Spin=4,Type=Standard\n");
+		EngineHost.RegisterPrefab("BowlingBalls", Resources.Load(list));	// the stand-in reads a full path
+		Prefabs.Register();
+		TestHost.Do("load Main_Menu", "wait 0.3", "click PlayButton Press", "click ReadyBtn Press", "click EditBtn1 Press");
+		Assert.Equal(8, Program.Find("PageIndicators").transform.childCount);
+		TestHost.Do("click BallPages/Page_7/BowlingBall_43 Press");
+		Assert.Equal("Copper", TestHost.Text("BallNameText"));
 	}
 
 	// Job 7's RotateDrag: a drag across the display ball spins it.

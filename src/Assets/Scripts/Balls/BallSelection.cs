@@ -569,7 +569,7 @@ public class BallSelection : MonoBehaviour
 		
 		PageCount=BallKeys.Length / 6;
 		
-		if((BallKeys.Length/8f)-PageCount>0)
+		if((BallKeys.Length/6f)-PageCount>0)
 		{
 			PageCount=PageCount+1;
 		}
