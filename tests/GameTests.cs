@@ -349,8 +349,10 @@ public class GameTests {
 				Assert.True(Array.TrueForAll(v.Lights, l => l.renderer.enabled) && Array.TrueForAll(v.Lights2, l => l.renderer.enabled));
 			} else if(i == 2) {
 				Quaternion orbit = GameObject.Find("Orbit_5").transform.rotation;
+				settings.GetComponent<CosmicLevel>().Alien.transform.localScale = new Vector3(2f, 3f, 2f);	// the alien grown
 				TestHost.Do("wait 1");
 				Assert.NotEqual(orbit, GameObject.Find("Orbit_5").transform.rotation);
+				Assert.Equal(new Vector3(2f, 3f, 2f), GameObject.Find("AlienGlow").transform.localScale);	// its glow with it
 			} else {
 				Mineshaftevel m = settings.GetComponent<Mineshaftevel>();
 				for(int s = 0; s < 1600 && !m.CartRolling; s++) {

@@ -31,6 +31,7 @@ public class ScaleMatch : MonoBehaviour
 		if (AllowZ) {
 			Target.z = Parent.transform.localScale.z;
 		}
+		transform.localScale = Target;
 	}
 	
 	public void Init()
