@@ -34,7 +34,13 @@ public class RSS : MonoBehaviour {
 			yield break;
 		}
 		XmlDocument doc = new XmlDocument();
-		doc.LoadXml(www.text);
+		try {
+			doc.LoadXml(www.text);
+		} catch(XmlException e) {
+			Debug.Log("RSS " + name + ": unable to read: " + e.Message);
+			UnableToConnect = true;
+			yield break;
+		}
 		foreach(XmlNode node in doc.SelectNodes("/rss/channel/item")) {
 			Item item = new Item();
 			item.Title = Field(node, "title");
