@@ -202,6 +202,17 @@ public class MenuTests {
 		TestHost.Do("click BallPages/Page_0/BowlingBall_3 Press", "click BallSelectBtn Press");
 		Assert.Equal("Options_Panel", Panel());
 		Assert.Equal("BowlingBall_3", PlayerPrefs.GetString("User_1stLastBall"));
+
+		// a ball list of 43 with blank lines: the 43rd ball on an eighth page
+		string list = Path.Combine(Path.GetTempPath(), "gutterball-menu-tests", "BowlingBalls");
+		Directory.CreateDirectory(Path.GetDirectoryName(list));
+		File.WriteAllText(list + ".txt", ((TextAsset)Resources.Load("BowlingBalls")).text + "\n\nBowlingBall_43:Name=Copper,Cost=0,Speed=2,Spin=4,Type=Standard\n");
+		EngineHost.RegisterPrefab("BowlingBalls", Resources.Load(list));	// the stand-in reads a full path
+		Prefabs.Register();
+		TestHost.Do("load Main_Menu", "wait 0.3", "click PlayButton Press", "click ReadyBtn Press", "click EditBtn1 Press");
+		Assert.Equal(8, Program.Find("PageIndicators").transform.childCount);
+		TestHost.Do("click BallPages/Page_7/BowlingBall_43 Press");
+		Assert.Equal("Copper", TestHost.Text("BallNameText"));
 	}
 
 	// Job 7's RotateDrag: a drag across the display ball spins it.
@@ -231,6 +242,8 @@ public class MenuTests {
 		PlayerPrefs.SetString("BowlingBall_37MainColorB", "0");
 		PlayerPrefs.SetInt("BowlingBall_37MainResource", 0);
 		PlayerPrefs.SetString("TextureSlot_0", png);
+		PlayerPrefs.SetInt("BowlingBall_37DecalResource", 0);	// and the camera picture as its decal too
+		PlayerPrefs.SetString("DecalSlot_0", png);
 		PlayerPrefs.SetString("BowlingBall_37FX", "Prefabs/Firework_01");
 		TestHost.Do("load Main_Menu", "wait 0.3");
 		ToOptions("Ann");
@@ -245,6 +258,14 @@ public class MenuTests {
 		Assert.Equal(new Color(1f, 0f, 0f, 1f), ball.renderer.materials[1].color);
 		Assert.Equal(8, ball.renderer.materials[1].mainTexture.width);
 		Assert.Contains(ball.transform.Cast<Transform>(), t => t.name.StartsWith("Firework_01"));
+		Assert.Equal(1f, ball.renderer.materials[0].color.a);	// both pictures loaded: the decal shown
+
+		// the pro shop: the decal's alpha edited, then cancelled and the design saved
+		CustomBall custom = ball.GetComponent<CustomBall>();
+		custom.DecalAlpha = 0.25f;
+		custom.ResetCustomBall();
+		custom.SaveCustomBall();
+		Assert.Equal("1", PlayerPrefs.GetString("BowlingBall_37DecalAlpha"));
 	}
 
 	[Fact]
@@ -273,6 +294,12 @@ public class MenuTests {
 		Assert.Contains("OpenURL http://www.game-studio.example", TestHost.Do("click UpsellBtn Press"));
 		TestHost.Do("click UpgradeBtn Press");
 		Assert.Equal("Confirm_Upgrade", Panel());
+
+		// a build with the menu's upsell button: a tap opens the page and leaves the players alone
+		PlayerPrefs.SetInt("appStoreBtn", 1);
+		TestHost.Do("load Main_Menu", "wait 0.3");
+		Assert.Contains("OpenURL http://www.brightlane.example", TestHost.Do("click MenuUpsell Press"));
+		Assert.Equal("Ann", PlayerPrefs.GetString("User_1stName"));
 	}
 
 	[Fact]
