@@ -36,8 +36,7 @@ public class RSS : MonoBehaviour {
 		XmlDocument doc = new XmlDocument();
 		try {
 			doc.LoadXml(www.text);
-		} catch(XmlException e) {
-			Debug.Log("RSS " + name + ": unable to read: " + e.Message);
+		} catch(XmlException) {
 			UnableToConnect = true;
 			yield break;
 		}
