@@ -141,7 +141,7 @@ public static class AlleyScenes {
 	}
 
 	static void Mineshaft(GameObject settingsObj, GameObject setupObj) {
-		Mineshaftevel m = settingsObj.AddComponent<Mineshaftevel>();
+		MineshaftLevel m = settingsObj.AddComponent<MineshaftLevel>();
 		m.Cart = Solid("Cart", settingsObj, new Vector3(-315f, 115f, 10f), Vector3.one);
 		m.ShakeMe = Obj("ShakeMe", settingsObj);
 		SpawnOnCollision sparks = setupObj.transform.Find("Bottom").gameObject.AddComponent<SpawnOnCollision>();

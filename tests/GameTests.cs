@@ -391,7 +391,7 @@ public class GameTests {
 				Assert.NotEqual(orbit, GameObject.Find("Orbit_5").transform.rotation);
 				Assert.Equal(new Vector3(2f, 3f, 2f), GameObject.Find("AlienGlow").transform.localScale);	// its glow with it
 			} else {
-				Mineshaftevel m = settings.GetComponent<Mineshaftevel>();
+				MineshaftLevel m = settings.GetComponent<MineshaftLevel>();
 				for(int s = 0; s < 1600 && !m.CartRolling; s++) {
 					TestHost.Do("wait 0.02");
 				}

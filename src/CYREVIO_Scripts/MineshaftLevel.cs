@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Mineshaftevel : MonoBehaviour
+public class MineshaftLevel : MonoBehaviour
 {
 	public GameObject Cart;
 	public bool CartRolling = false;
@@ -28,7 +28,7 @@ public class Mineshaftevel : MonoBehaviour
 		if (!CartRolling)
 		{
 			CartRolling = true;
-			Cart.transform.transform.localPosition = new Vector3(-315,115,10);
+			Cart.transform.localPosition = new Vector3(-315,115,10);
 			float PosTime = Random.Range(0.5f, 1.0f);
 			
 			iTween.MoveTo(Cart, iTween.Hash(
@@ -46,6 +46,6 @@ public class Mineshaftevel : MonoBehaviour
 	void CartReady ()
 	{
 		CartRolling = false;
-		Cart.transform.transform.localPosition = new Vector3(-315,115,10);
+		Cart.transform.localPosition = new Vector3(-315,115,10);
 	}
 }
