@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The rules the game scene's jobs rest on: split names, golden pins, stats averages, power-up counts.
+// The rules the game scene rests on: split names, golden pins, stats averages, power-up counts.
 public class GameRulesTests {
 	// a pin tipped over the way a struck pin falls (PinController reads its rotation as down)
 	static void Down(GameObject pin) {

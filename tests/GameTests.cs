@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// The game scene's jobs (JOBS.md 15-28), started as a player starts them: the menu, clicks, typing, drags.
+// The game scene, played as a player plays it: the menu, clicks, typing, drags.
 public class GameTests {
 	public const string Pocket = "drag 512 100 549 600 0.5";	// rolls into the 1-3 pocket: a strike on a full rack
 	public const string Gutter = "drag 512 100 112 500 0.1";	// rolls off the lane's side

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The rules the menu's jobs rest on: golden pin prices, the store's credit, the player list, the game's services.
+// The rules the menu rests on: golden pin prices, the store's credit, the player list, the game's services.
 public class MenuRulesTests {
 	static string Gold() {
 		return TestHost.Text("GoldpinTotal_Text");

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test per job of the menu scene (jobs 1-14), the way back to the menu (29) and the splash (30).
+// The menu scene, the way back to the menu and the splash, used as a player uses them.
 public class MenuTests {
 	// A first launch, with golden pins earned in games before when pins > 0.
 	internal static void Launch(int pins = 0) {
@@ -215,7 +215,7 @@ public class MenuTests {
 		Assert.Equal("Copper", TestHost.Text("BallNameText"));
 	}
 
-	// Job 7's RotateDrag: a drag across the display ball spins it.
+	// The ball panel's RotateDrag: a drag across the display ball spins it.
 	[Fact]
 	public void DragSpinsTheDisplayBall() {
 		Launch();

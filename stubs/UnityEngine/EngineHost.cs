@@ -120,7 +120,7 @@ namespace UnityEngine {
 				if (Runnable(mb)) Callback(mb, "OnApplicationQuit");
 		}
 
-		// a fresh start of the engine, as a new run of the host has it (the tests begin each job with it)
+		// a fresh start of the engine, as a new run of the host has it (each test begins with it)
 		public static void Reset() {
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.transform.parent == null) DestroyTree(go);

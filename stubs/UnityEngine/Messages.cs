@@ -48,7 +48,7 @@ namespace UnityEngine {
 			return false;
 		}
 
-		// calls the method `name` of mb with or without the value, as SendMessage does; false when it has none
+		// calls the method `name` of c with or without the value, as SendMessage does; false when it has none
 		internal static bool Deliver(Component c, string name, object value, out object result) {
 			result = null;
 			List<MethodInfo> ms = Methods(c.GetType(), name);
