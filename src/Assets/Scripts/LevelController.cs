@@ -160,7 +160,7 @@ public class LevelController : MonoBehaviour {
 	//Firework
 	public GameObject Firework1;
 	public GameObject Firework2;
-	private bool fullScreenChanged;
+	private bool wasFullScreen;
 	
 	//Rate me setting and Tell a friend
 	public GameObject F_Checkbox;
@@ -586,12 +586,12 @@ public class LevelController : MonoBehaviour {
 	}
 	
 	public void BringInWinningCard() {
-		int iPlayer, truecount = 0;
+		int iPlayer;
 		
 		int[] rankings = BringInRank();	
 		CallEndGameCom(rankings[0]);
 		
-		iPlayer = rankings[truecount];
+		iPlayer = rankings[0];
 		
 		GameObject EndCard = EndScoreCards[iPlayer];
 		EndCard.SetActiveRecursively(true);
@@ -1668,7 +1668,7 @@ public class LevelController : MonoBehaviour {
 	public void StopSpinFactor() {
 		SpinMeterParticleBar.emit = false;
 		SpinMeter.transform.Rotate(0,0, 500 * GPSpinFactor * Time.deltaTime * SpinMeter.transform.localScale.x);
-		iTween.RotateTo(SpinMeter.gameObject, iTween.Hash("z", 1000 * GPSpinFactor * Time.deltaTime * SpinMeter.transform.localScale.x, "time", 1, "easetype", "spring"));
+		iTween.RotateTo(SpinMeter, iTween.Hash("z", 1000 * GPSpinFactor * Time.deltaTime * SpinMeter.transform.localScale.x, "time", 1, "easetype", "spring"));
 	}
 	
 	public void ScaleLeft() {
@@ -1842,8 +1842,8 @@ public class LevelController : MonoBehaviour {
 		string LevelSelect = PlayerPrefs.GetString("SelectedLevel");
 		PlayerPrefs.SetString("ScoreHighlightsLevel", LevelSelect);
 		LocalHighScoreRef.SetCurrentTable(LevelSelect);
-		string dblH = string.Empty;
-		string strH = string.Empty;
+		string highlightsA = string.Empty;
+		string highlightsD = string.Empty;
 		
 		//Submit to all user high scores
 		for(int i = 0; i < PlayerCount; i++) {
@@ -1880,13 +1880,13 @@ public class LevelController : MonoBehaviour {
 			PlayerPrefs.SetInt("User_" + id + "stGPAverage", PlayerPrefs.GetInt("User_" + id + "skPinsEarned") / stGamesP);
 			
 			
-			int aScore = LocalHighScoreRef.SubmitScore(PlayerData[rank].PlayerName, score, LevelSelect + "A");
-			int dScore = LocalHighScoreRef.SubmitScore(PlayerData[rank].PlayerName, score, LevelSelect + "D");
+			int aPlace = LocalHighScoreRef.SubmitScore(PlayerData[rank].PlayerName, score, LevelSelect + "A");
+			int dPlace = LocalHighScoreRef.SubmitScore(PlayerData[rank].PlayerName, score, LevelSelect + "D");
 			
-			dblH = dblH + aScore + ",";
-			strH = strH + dScore + ",";
-			PlayerPrefs.SetString("ScoreHighlightsA", dblH);
-			PlayerPrefs.SetString("ScoreHighlightsD", strH);
+			highlightsA = highlightsA + aPlace + ",";
+			highlightsD = highlightsD + dPlace + ",";
+			PlayerPrefs.SetString("ScoreHighlightsA", highlightsA);
+			PlayerPrefs.SetString("ScoreHighlightsD", highlightsD);
 		}
 		
 		StopFireworks();
@@ -1973,8 +1973,8 @@ public class LevelController : MonoBehaviour {
 	
 	//Main Gameplay Loop
 	void FixedUpdate() {
-		if(fullScreenChanged != Screen.fullScreen) {
-			fullScreenChanged = Screen.fullScreen;
+		if(wasFullScreen != Screen.fullScreen) {
+			wasFullScreen = Screen.fullScreen;
 			gameObject.BroadcastMessage("PositionOnScreen");
 		}
 		

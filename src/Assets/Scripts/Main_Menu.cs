@@ -133,7 +133,7 @@ public class Main_Menu : MonoBehaviour {
     public GameObject EditBackBtn3;
     public GameObject EditBackBtn4;
     public GameObject OptionsPanel;
-    private bool fullScreenChanged = false;
+    private bool wasFullScreen = false;
     public SpriteText NameEntryFromStats;
     public bool NameInput = false;
     GameObject FoundCaret;
@@ -1378,9 +1378,9 @@ public class Main_Menu : MonoBehaviour {
     }
     private void LateUpdate()
     {
-        if(fullScreenChanged != Screen.fullScreen)
+        if(wasFullScreen != Screen.fullScreen)
         {
-            fullScreenChanged = Screen.fullScreen;
+            wasFullScreen = Screen.fullScreen;
             gameObject.transform.parent.gameObject.BroadcastMessage("PositionOnScreen");    
         }
         

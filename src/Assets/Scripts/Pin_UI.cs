@@ -6,7 +6,7 @@ public class Pin_UI : MonoBehaviour {
 	GameObject PinCamera;
 	public bool RealTime;
 
-	private bool fullScreenChanged = false;
+	private bool wasFullScreen = false;
 
 	public void InitGame () {
 		GameObject pc = GameObject.Find("Pin_CloseUpCam");
@@ -25,9 +25,9 @@ public class Pin_UI : MonoBehaviour {
 		if(RealTime)
 			PinCamera.camera.Render();
 
-		if(fullScreenChanged != Screen.fullScreen) {
+		if(wasFullScreen != Screen.fullScreen) {
 			Invoke("PositionOnScreen", 1f);
-			fullScreenChanged = Screen.fullScreen;
+			wasFullScreen = Screen.fullScreen;
 		}
 	}
 
