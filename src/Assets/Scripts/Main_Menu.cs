@@ -323,27 +323,27 @@ public class Main_Menu : MonoBehaviour {
     public void InitPlayerSelection()
     {
         
-        int temp = 0;
+        int userCount = 0;
         if(PlayerPrefs.HasKey("User_10stName"))
-            temp = 10;
+            userCount = 10;
         else if(PlayerPrefs.HasKey("User_9stName"))
-            temp = 9;
+            userCount = 9;
         else if(PlayerPrefs.HasKey("User_8stName"))
-            temp = 8;
+            userCount = 8;
         else if(PlayerPrefs.HasKey("User_7stName"))
-            temp = 7;
+            userCount = 7;
         else if(PlayerPrefs.HasKey("User_6stName"))
-            temp = 6;
+            userCount = 6;
         else if(PlayerPrefs.HasKey("User_5stName"))
-            temp = 5;
+            userCount = 5;
         else if(PlayerPrefs.HasKey("User_4stName"))
-            temp = 4;
+            userCount = 4;
         else if(PlayerPrefs.HasKey("User_3stName"))
-            temp = 3;
+            userCount = 3;
         else if(PlayerPrefs.HasKey("User_2stName"))
-            temp = 2;
+            userCount = 2;
         else if(PlayerPrefs.HasKey("User_1stName"))
-            temp = 1;
+            userCount = 1;
         
         int backOut = -1;
         for(int i = 0; i < 10;i++)
@@ -364,7 +364,7 @@ public class Main_Menu : MonoBehaviour {
         {
            DisableReadyBtn();
         }
-        Debug.Log("InitPlayerSelection User Count:" + temp);
+        Debug.Log("InitPlayerSelection User Count:" + userCount);
     }
     
     public void FullGame()
@@ -522,19 +522,19 @@ public class Main_Menu : MonoBehaviour {
 				LoadBar.transform.localScale = LoadBar.transform.localScale.SetAxis("x",(async.progress*82.5f)+82.5f);
 				yield return 0;
 		}
-        LevelSettings Settings = null;
+        LevelSettings levelSettings = null;
         if(GameObject.Find("Menu"))
         {
             if(GameObject.Find("LevelSettings"))
             {
-                Settings = GameObject.Find("LevelSettings").GetComponent<LevelSettings>();
+                levelSettings = GameObject.Find("LevelSettings").GetComponent<LevelSettings>();
             }
             
-            if((Settings.Skybox))
-                RenderSettings.skybox = Settings.Skybox;
-            RenderSettings.ambientLight = Settings.AmbientLight;
-            if((Settings.PlayerCam))
-                Settings.PlayerCam.SetActiveRecursively(false);
+            if((levelSettings.Skybox))
+                RenderSettings.skybox = levelSettings.Skybox;
+            RenderSettings.ambientLight = levelSettings.AmbientLight;
+            if((levelSettings.PlayerCam))
+                levelSettings.PlayerCam.SetActiveRecursively(false);
             Listener.enabled = true;
             CamMgr = GameObject.Find("Menu").GetComponent<CamController>();
             
@@ -698,9 +698,9 @@ public class Main_Menu : MonoBehaviour {
         GameObject levelInd = GameObject.Find("LevelIndicators");
         for(int i = 0; i < LevelKeys.Length; i++)
         {
-            IndSelectLevel temp = levelInd.transform.Find(LevelKeys[i]).GetComponent<IndSelectLevel>();
-            temp.LevelIndex = IndSelectLevel.LevelInd.Count;
-            IndSelectLevel.LevelInd.Add(temp.GetComponent<UIStateToggleBtn>());
+            IndSelectLevel indicator = levelInd.transform.Find(LevelKeys[i]).GetComponent<IndSelectLevel>();
+            indicator.LevelIndex = IndSelectLevel.LevelInd.Count;
+            IndSelectLevel.LevelInd.Add(indicator.GetComponent<UIStateToggleBtn>());
         }
         UpdateSelectedLevel();
         SetSelectedLevelInd();
@@ -736,7 +736,7 @@ public class Main_Menu : MonoBehaviour {
     public void DeletePlayer3()
     {
         Debug.Log("Delete Player 3");
-        int temp = PlayerCountCheck();
+        int playerCount = PlayerCountCheck();
         
         if((Player3))
         {
@@ -744,7 +744,7 @@ public class Main_Menu : MonoBehaviour {
             NonFullGame();
         }
         
-        if(temp == 1)
+        if(playerCount == 1)
         {
             return;
         }
@@ -758,14 +758,14 @@ public class Main_Menu : MonoBehaviour {
                 Destroy(tempFindBall);
             }
         }
-        if(temp == 4)
+        if(playerCount == 4)
         {
             PlayerPrefs.SetInt("Player3On",PlayerPrefs.GetInt("Player4On"));
             PlayerPrefs.SetInt("Player4On",0);
             Player3 = Player4;
             Player4 = null;
         }
-        else if(temp == 3)
+        else if(playerCount == 3)
         {
             PlayerPrefs.SetInt("Player3On",0);
             Player3 = null;
@@ -778,7 +778,7 @@ public class Main_Menu : MonoBehaviour {
     public void DeletePlayer2()
     {
         Debug.Log("Delete Player 2");
-        int temp = PlayerCountCheck();
+        int playerCount = PlayerCountCheck();
         
         if((Player2))
         {
@@ -786,7 +786,7 @@ public class Main_Menu : MonoBehaviour {
             NonFullGame();
         }
         
-        if(temp == 1)
+        if(playerCount == 1)
         {
             return;
         }
@@ -799,7 +799,7 @@ public class Main_Menu : MonoBehaviour {
                 Destroy(tempFindBall);
             }
         }
-        if(temp == 3)
+        if(playerCount == 3)
         {
             PlayerPrefs.SetInt("Player2On",PlayerPrefs.GetInt("Player3On"));
             PlayerPrefs.SetInt("Player3On",0);
@@ -807,7 +807,7 @@ public class Main_Menu : MonoBehaviour {
             Player3 = null;
             RemoveBtn3.transform.position = RemoveBtn3.transform.position.SetAxis("z",-10000);
         }
-        else if(temp == 4)
+        else if(playerCount == 4)
         {
             PlayerPrefs.SetInt("Player2On",PlayerPrefs.GetInt("Player3On"));
             PlayerPrefs.SetInt("Player3On",PlayerPrefs.GetInt("Player4On"));
@@ -817,7 +817,7 @@ public class Main_Menu : MonoBehaviour {
             Player4 = null;
             RemoveBtn4.transform.position = RemoveBtn4.transform.position.SetAxis("z",-10000);
         }
-        else if(temp == 2)
+        else if(playerCount == 2)
         {
             PlayerPrefs.SetInt("Player2On",0);
             Player2 = null;
@@ -970,8 +970,6 @@ public class Main_Menu : MonoBehaviour {
         EditBackBtn3.SetActiveRecursively(false);
         EditBackBtn4.SetActiveRecursively(false);
         
-        GameObject options_panel = OptionsPanel;
-        
         GoldPinTotalText.Text = Regex.Replace(""+
                                 (PlayerPrefs.GetInt("skPinsPurchased") + PlayerPrefs.GetInt("skPinsEarned") - PlayerPrefs.GetInt("skPinsSpent")),"(\\d)(?=(\\d{3})+$)","$1,")+"";
         LevelCostText.gameObject.SetActiveRecursively(false);
@@ -1008,7 +1006,7 @@ public class Main_Menu : MonoBehaviour {
             myBall.transform.localScale *= 1.8f;
             myBall.transform.Rotate(new Vector3(0,250,20));
             GameObject tempBallMover = GameObject.Find((i+1)+"UP_Ball");
-            myBall.transform.parent = options_panel.transform;
+            myBall.transform.parent = OptionsPanel.transform;
             myBall.transform.position = new Vector3(tempBallMover.transform.position.x-43,tempBallMover.transform.position.y+36,tempBallMover.transform.position.z+150);
             myBall.layer = LayerMask.NameToLayer("UI");
 			Debug.Log("Destroy iAd...");
@@ -1498,16 +1496,16 @@ public class Main_Menu : MonoBehaviour {
         Stats[6].Score.Text = ""+Regex.Replace(""+PlayerPrefs.GetInt("User_"+selectPlayer+"stSparesTotal"),"(\\d)(?=(\\d{3})+$)","$1,");
         Stats[11].Score.Text = ""+Regex.Replace(""+PlayerPrefs.GetInt("User_"+selectPlayer+"skPinsEarned"),"(\\d)(?=(\\d{3})+$)","$1,");
         
-        float t1 = PlayerPrefs.GetInt("User_"+selectPlayer+"stSplitTotal");
-        float t2 = PlayerPrefs.GetInt("User_"+selectPlayer+"stSplitPicksTotal");
-        if(t1 == 0)
+        float splitTotal = PlayerPrefs.GetInt("User_"+selectPlayer+"stSplitTotal");
+        float splitPicks = PlayerPrefs.GetInt("User_"+selectPlayer+"stSplitPicksTotal");
+        if(splitTotal == 0)
         {
             Stats[7].Score.Text = "0%" + " (0/0)";
         }
         else
         {
-            int tResult = Mathf.FloorToInt((t2/t1)*100);
-            Stats[7].Score.Text = ""+tResult+"%" + " (" + t2 + "/" + t1 + ")";
+            int splitPercent = Mathf.FloorToInt((splitPicks/splitTotal)*100);
+            Stats[7].Score.Text = ""+splitPercent+"%" + " (" + splitPicks + "/" + splitTotal + ")";
         }
         Stats[8].Score.Text = ""+ Regex.Replace(""+PlayerPrefs.GetInt("User_"+selectPlayer+"stGutterballs"),"(\\d)(?=(\\d{3})+$)","$1,");
         if(!PlayerPrefs.HasKey("User_"+selectPlayer+"stPowerUpsUsed"))
@@ -1516,17 +1514,17 @@ public class Main_Menu : MonoBehaviour {
             PlayerPrefs.SetInt("User_"+selectPlayer+"stSpinTotal",0);
         if(!PlayerPrefs.HasKey("User_"+selectPlayer+"stTotalThrows"))
             PlayerPrefs.SetInt("User_"+selectPlayer+"stTotalThrows",0);
-        float t3 = PlayerPrefs.GetInt("User_"+selectPlayer+"stTotalThrows");
-        float t4 = PlayerPrefs.GetFloat("User_"+selectPlayer+"stSpinTotal");
+        float totalThrows = PlayerPrefs.GetInt("User_"+selectPlayer+"stTotalThrows");
+        float spinTotal = PlayerPrefs.GetFloat("User_"+selectPlayer+"stSpinTotal");
         
         Stats[9].Name.Text = "Spin Avg.";
-        if(t3 == 0 || t4 == 0)
+        if(totalThrows == 0 || spinTotal == 0)
         {
             Stats[9].Score.Text = "0.0";
         }
         else
         {
-            string holder = ""+(t4/t3);
+            string holder = ""+(spinTotal/totalThrows);
             if(holder.Length > 3)
             {
                 Stats[9].Score.Text = holder.Substring(0,3);
@@ -1622,29 +1620,29 @@ public class Main_Menu : MonoBehaviour {
     public void DeletePlayer()
     {
         int selectPlayer = PlayerPrefs.GetInt("CurrentPlayer");
-        int temp = 0;
+        int userCount = 0;
         if(PlayerPrefs.HasKey("User_10stName"))
-            temp = 10;
+            userCount = 10;
         else if(PlayerPrefs.HasKey("User_9stName"))
-            temp = 9;
+            userCount = 9;
         else if(PlayerPrefs.HasKey("User_8stName"))
-            temp = 8;
+            userCount = 8;
         else if(PlayerPrefs.HasKey("User_7stName"))
-            temp = 7;
+            userCount = 7;
         else if(PlayerPrefs.HasKey("User_6stName"))
-            temp = 6;
+            userCount = 6;
         else if(PlayerPrefs.HasKey("User_5stName"))
-            temp = 5;
+            userCount = 5;
         else if(PlayerPrefs.HasKey("User_4stName"))
-            temp = 4;
+            userCount = 4;
         else if(PlayerPrefs.HasKey("User_3stName"))
-            temp = 3;
+            userCount = 3;
         else if(PlayerPrefs.HasKey("User_2stName"))
-            temp = 2;
+            userCount = 2;
         else if(PlayerPrefs.HasKey("User_1stName"))
-            temp = 1;
+            userCount = 1;
         
-        Debug.Log("DeletePlayer "+selectPlayer+"  UserCount before deletion: "+temp);
+        Debug.Log("DeletePlayer "+selectPlayer+"  UserCount before deletion: "+userCount);
         
         if(PlayerPrefs.GetInt("Player1On") == selectPlayer)
         {
@@ -1672,14 +1670,14 @@ public class Main_Menu : MonoBehaviour {
         ResetSelectedPlayers();
         //Rearrange order
         
-        if(selectPlayer != temp)
+        if(selectPlayer != userCount)
         {
-            for(int i = selectPlayer; i < temp; i++)
+            for(int i = selectPlayer; i < userCount; i++)
             {
                 SwapUser(i,i+1);
             }
         }
-        RemoveUser(temp);
+        RemoveUser(userCount);
         
         InitPlayerSelection();
         CloseStats();
@@ -1875,7 +1873,7 @@ public class Main_Menu : MonoBehaviour {
     
     public void DeleteGamePlayer3()
     {
-        int temp = PlayerCountCheck();
+        int playerCount = PlayerCountCheck();
         
         Debug.Log("DeleteGamePlayer 3 ");
         if((Player4))
@@ -1885,27 +1883,27 @@ public class Main_Menu : MonoBehaviour {
             Player4.SetToggleState(0);
         }
         
-        if(temp == 2)
+        if(playerCount == 2)
         {
             Player2.SetToggleState(0);
         }
-        else if(temp == 3)
+        else if(playerCount == 3)
         {
             Player3.SetToggleState(0);
         }
-        else if(temp == 4)
+        else if(playerCount == 4)
         {
             Player4.SetToggleState(0);
         }
         
-        if(temp == 3)
+        if(playerCount == 3)
         {
             Player3.SetToggleState(0);
             Player3 = null;
             PlayerPrefs.SetInt("Player3On",0);
             PlayerPrefs.SetInt("Player4On",0);
         }
-        else if(temp == 4)
+        else if(playerCount == 4)
         {
             Player4.SetToggleState(0);
             Player4 = null;
@@ -1916,7 +1914,7 @@ public class Main_Menu : MonoBehaviour {
     
     public void DeleteGamePlayer2()
     {
-        int temp = PlayerCountCheck();
+        int playerCount = PlayerCountCheck();
         
         Debug.Log("DeleteGamePlayer 2 ");
         if((Player3))
@@ -1931,7 +1929,7 @@ public class Main_Menu : MonoBehaviour {
             Player4.SetToggleState(0);
         }
         
-        if(temp == 2)
+        if(playerCount == 2)
         {
 			Player2.SetToggleState(0);
             Player2 = null;
@@ -1939,7 +1937,7 @@ public class Main_Menu : MonoBehaviour {
             PlayerPrefs.SetInt("Player3On",0);
             PlayerPrefs.SetInt("Player4On",0);
         }
-        else if(temp == 3)
+        else if(playerCount == 3)
         {
             Player3.SetToggleState(0);
             Player3 = null;
@@ -1947,7 +1945,7 @@ public class Main_Menu : MonoBehaviour {
             PlayerPrefs.SetInt("Player3On",0);
             PlayerPrefs.SetInt("Player4On",0);
         }
-        else if(temp == 4)
+        else if(playerCount == 4)
         {
             Player4.SetToggleState(0);
             Player4 = null;
@@ -1960,7 +1958,7 @@ public class Main_Menu : MonoBehaviour {
     
     public void DeleteGamePlayer1()
     {
-        int temp = PlayerCountCheck();
+        int playerCount = PlayerCountCheck();
         
         Debug.Log("DeleteGamePlayer 1 ");
         if((Player2))
@@ -1979,13 +1977,13 @@ public class Main_Menu : MonoBehaviour {
             Player3 = Player4;
         }
         
-        if(temp == 1)
+        if(playerCount == 1)
         {
             Player1.SetToggleState(0);
             Player1 = null;
             PlayerPrefs.SetInt("Player1On",0);
         }
-        else if(temp == 2)
+        else if(playerCount == 2)
         {
             Player2.SetToggleState(0);
             Player2 = null;
@@ -1994,7 +1992,7 @@ public class Main_Menu : MonoBehaviour {
             PlayerPrefs.SetInt("Player3On",0);	
             PlayerPrefs.SetInt("Player4On",0);		
         }
-        else if(temp == 3)
+        else if(playerCount == 3)
         {
             Player3.SetToggleState(0);
             Player3 = null;
@@ -2003,7 +2001,7 @@ public class Main_Menu : MonoBehaviour {
             PlayerPrefs.SetInt("Player3On",0);	
             PlayerPrefs.SetInt("Player4On",0);	
         }
-        else if(temp == 4)
+        else if(playerCount == 4)
         {
             Player4.SetToggleState(0);
             Player4 = null;
@@ -2034,17 +2032,17 @@ public class Main_Menu : MonoBehaviour {
     
     public void RemoveGamePlayer1()
     {
-        int temp = PlayerCountCheck();
+        int playerCount = PlayerCountCheck();
         
         Debug.Log("Remove Player 1 ");
         
-        if(temp == 1)
+        if(playerCount == 1)
         {
             PlayerPrefs.SetInt("Player1On",0);
             Player1 = null;
             DisableReadyBtn();
         }
-        else if(temp == 3)
+        else if(playerCount == 3)
         {
             PlayerPrefs.SetInt("Player1On",PlayerPrefs.GetInt("Player2On"));
             PlayerPrefs.SetInt("Player2On",PlayerPrefs.GetInt("Player3On"));
@@ -2053,7 +2051,7 @@ public class Main_Menu : MonoBehaviour {
             Player2 = Player3;
             Player3 = null;
         }
-        else if(temp == 4)
+        else if(playerCount == 4)
         {
             PlayerPrefs.SetInt("Player1On",PlayerPrefs.GetInt("Player2On"));
             PlayerPrefs.SetInt("Player2On",PlayerPrefs.GetInt("Player3On"));
@@ -2064,7 +2062,7 @@ public class Main_Menu : MonoBehaviour {
             Player3 = Player4;
             Player4 = null;
         }
-        else if(temp == 2)
+        else if(playerCount == 2)
         {
             PlayerPrefs.SetInt("Player1On",PlayerPrefs.GetInt("Player2On"));
             PlayerPrefs.SetInt("Player2On",0);
@@ -2076,17 +2074,17 @@ public class Main_Menu : MonoBehaviour {
     
     public void RemoveGamePlayer2()
     {
-        int temp = PlayerCountCheck();
+        int playerCount = PlayerCountCheck();
         Debug.Log("Remove Player 2 ");
         
-        if(temp == 3)
+        if(playerCount == 3)
         {
             PlayerPrefs.SetInt("Player2On",PlayerPrefs.GetInt("Player3On"));
             PlayerPrefs.SetInt("Player3On",0);
             Player2 = Player3;
             Player3 = null;
         }
-        else if(temp == 4)
+        else if(playerCount == 4)
         {
             PlayerPrefs.SetInt("Player2On",PlayerPrefs.GetInt("Player3On"));
             PlayerPrefs.SetInt("Player3On",PlayerPrefs.GetInt("Player4On"));
@@ -2095,7 +2093,7 @@ public class Main_Menu : MonoBehaviour {
             Player3 = Player4;
             Player4 = null;
         }
-        else if(temp == 2)
+        else if(playerCount == 2)
         {
             PlayerPrefs.SetInt("Player2On",0);
             Player2 = null;
@@ -2105,17 +2103,17 @@ public class Main_Menu : MonoBehaviour {
     
     public void RemoveGamePlayer3()
     {
-        int temp = PlayerCountCheck();
+        int playerCount = PlayerCountCheck();
         Debug.Log("Remove Player 3 ");
         
-        if(temp == 4)
+        if(playerCount == 4)
         {
             PlayerPrefs.SetInt("Player3On",PlayerPrefs.GetInt("Player4On"));
             PlayerPrefs.SetInt("Player4On",0);
             Player3 = Player4;
             Player4 = null;
         }
-        else if(temp == 3)
+        else if(playerCount == 3)
         {
             PlayerPrefs.SetInt("Player3On",0);
             Player3 = null;
