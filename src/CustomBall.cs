@@ -159,8 +159,8 @@ public class CustomBall : MonoBehaviour
 	public static void LoadCamTexture(MonoBehaviour behaviour, int i)
 	{
 		string key = "TextureSlot_" + (i - 1);
-		string p = PlayerPrefs.GetString(key);
-		string newPath = "file://" + p;
+		string path = PlayerPrefs.GetString(key);
+		string newPath = "file://" + path;
 		behaviour.StartCoroutine(initTextureLoaded(newPath, i));
 	}
 	
@@ -168,8 +168,8 @@ public class CustomBall : MonoBehaviour
 	{
 		Debug.Log("LoadCamDecal " + i + " " + behaviour);
 		string key = "DecalSlot_" + (i - 1);
-		string p = PlayerPrefs.GetString(key);
-		string newPath = "file://" + p;
+		string path = PlayerPrefs.GetString(key);
+		string newPath = "file://" + path;
 		
 		Debug.Log("path : " + newPath);
 		behaviour.StartCoroutine(initDecalLoaded(newPath, i));
@@ -453,13 +453,13 @@ public class CustomBall : MonoBehaviour
 			}
 			else
 			{
-				Vector3 temp = FXExtras.ExtraObjects[0].transform.lossyScale;
+				Vector3 worldScale = FXExtras.ExtraObjects[0].transform.lossyScale;
 				Quaternion q = FXExtras.ExtraObjects[0].transform.localRotation;
 				
 				FXExtras.ExtraObjects[0].transform.localRotation = Quaternion.identity;
 	
 				FXExtras.ExtraObjects[0].transform.parent = transform;
-				FXExtras.ExtraObjects[0].transform.localScale = temp;
+				FXExtras.ExtraObjects[0].transform.localScale = worldScale;
 				FXExtras.ExtraObjects[0].transform.localPosition = Vector3.zero;
 				FXExtras.ExtraObjects[0].transform.localRotation = q;
 			}
@@ -487,10 +487,10 @@ public class CustomBall : MonoBehaviour
 			}
 			else
 			{
-				Vector3 temp = FXExtras.ExtraObjects[1].transform.lossyScale;
+				Vector3 worldScale = FXExtras.ExtraObjects[1].transform.lossyScale;
 				
 				FXExtras.ExtraObjects[1].transform.parent = transform;
-				FXExtras.ExtraObjects[1].transform.localScale = temp;
+				FXExtras.ExtraObjects[1].transform.localScale = worldScale;
 				FXExtras.ExtraObjects[1].transform.localPosition = Vector3.zero;
 				
 			}

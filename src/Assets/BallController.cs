@@ -103,9 +103,6 @@ if(ShadowRef)
 	Shadow.name = "Shadow";
 }
 
-	IOSTurnScale = IOSTurnScale;
-	TurnScale = TurnScale;
-	CamWidth = CamWidth;
 }
 
 public void CleanUp()
@@ -190,7 +187,7 @@ private void OnDestroy()
 		ShadowOffset.z *= scale;
 	}
 
-	public void testBall(float mag, Vector3 A)
+	public void testBall(float mag, Vector3 direction)
 	{
 		HorDistance = transform.position.x;
 
@@ -199,7 +196,7 @@ private void OnDestroy()
 
 		rigidbody.useGravity = true;
 		rigidbody.isKinematic = false;
-		rigidbody.AddForce(A.x * Mag * -1,0, A.z * Mag * -1, ForceMode.VelocityChange);
+		rigidbody.AddForce(direction.x * Mag * -1,0, direction.z * Mag * -1, ForceMode.VelocityChange);
 
 		TestBall = true;
 
@@ -220,7 +217,7 @@ private void OnDestroy()
 		transform.localScale = DefaultScale;
 	}
 
-	public void fireBall(float mag, Vector3 A)
+	public void fireBall(float mag, Vector3 direction)
 	{
 		if(Fired || !LevelControl || UI_Ball || name != "BowlingBall" )
 		{
@@ -243,30 +240,30 @@ private void OnDestroy()
 		rigidbody.isKinematic = false;
 
 		CamWidth = Screen.width/2f;
-		rigidbody.AddForce(A.x * Mag * -1,0, A.z * Mag * -1, ForceMode.VelocityChange);
+		rigidbody.AddForce(direction.x * Mag * -1,0, direction.z * Mag * -1, ForceMode.VelocityChange);
 
 	}
 
-	public void spinBall(float T)
+	public void spinBall(float curve)
 	{
 		if(UI_Ball || !LevelControl || name != "BowlingBall" )
 		{
 			return;	
 		}
 
-		if(T < 0)
+		if(curve < 0)
 		{
 			LevelControl.ScaleLeft();
 		}
 
-		else if(T > 0)
+		else if(curve > 0)
 		{
 			LevelControl.ScaleRight();
 		}
 		
-		LevelControl.GPSpinFactor = Mathf.Abs(T);
+		LevelControl.GPSpinFactor = Mathf.Abs(curve);
 
-		rigidbody.AddTorque(0,0.0f,T * Spin * SysSpin, ForceMode.VelocityChange);
+		rigidbody.AddTorque(0,0.0f,curve * Spin * SysSpin, ForceMode.VelocityChange);
 	}
 
 	public void Replay()
@@ -426,8 +423,7 @@ void OnCollisionEnter(Collision collision)
 	
 			if(collision.relativeVelocity.magnitude >= 300)
 			{
-				int r = UnityEngine.Random.Range(1,4);
-				LevelControl.playSound(r + "_GoldPin_SND");
+				LevelControl.playSound(UnityEngine.Random.Range(1,4) + "_GoldPin_SND");
 			}
 		}
 		LevelControl.StopBallRollingSound();
@@ -578,7 +574,7 @@ else if(collision.gameObject.name == "Basket_Back")
 {
 	CForce.torque = Vector3.zero;
 	CalcSpin = false;
-	base.gameObject.BroadcastMessage("TooLate", SendMessageOptions.DontRequireReceiver);
+	gameObject.BroadcastMessage("TooLate", SendMessageOptions.DontRequireReceiver);
 	LevelControl.StopBallRollingSound();
 	LevelControl.playSound("Net_SND");
 }
@@ -654,7 +650,7 @@ private void OnTriggerEnter(Collider other)
 			{
 				LevelControl.StopBallRollingSound();
 				Player.ballReachedPinArea(other.gameObject);
-				base.gameObject.BroadcastMessage("TooLate", SendMessageOptions.DontRequireReceiver);
+				gameObject.BroadcastMessage("TooLate", SendMessageOptions.DontRequireReceiver);
 				Invoke("ReachCamStop",1.5f);
 			}
 		}

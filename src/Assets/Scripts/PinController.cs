@@ -217,7 +217,7 @@ public class PinController : MonoBehaviour {
 		GameObject pin;
 		for (int i = 0; i < 10; i++) {
 
-			pin = (GameObject)GameObject.Find("Pin_"+(i+1));
+			pin = GameObject.Find("Pin_"+(i+1));
 			pin.rigidbody.transform.parent = transform;
 			pin.rigidbody.solverIterationCount = 4;
 			pin.rigidbody.sleepVelocity = 600f;

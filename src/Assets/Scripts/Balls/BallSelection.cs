@@ -214,8 +214,8 @@ public class BallSelection : MonoBehaviour
 			UpdateSelectButtons();
 			SpriteText pinCount=GameObject.Find("GoldpinTotal_Text").GetComponent<SpriteText>();
 			
-			int GoldpinCount2=PlayerPrefs.GetInt("skPinsPurchased")+PlayerPrefs.GetInt("skPinsEarned")-PlayerPrefs.GetInt("skPinsSpent");
-			pinCount.Text=Regex.Replace(GoldpinCount2+string.Empty,@"(\d)(?=(\d{3})+$)","$1,");
+			int newGoldpinCount=PlayerPrefs.GetInt("skPinsPurchased")+PlayerPrefs.GetInt("skPinsEarned")-PlayerPrefs.GetInt("skPinsSpent");
+			pinCount.Text=Regex.Replace(newGoldpinCount+string.Empty,@"(\d)(?=(\d{3})+$)","$1,");
 			iTween.PunchScale(pinCount.gameObject,iTween.Hash("amount",new Vector3(0.5f,0.5f,0.5f),"time",0.5f,"ignoretimescale",true));
 			
 			if(PlayerPrefs.GetInt("SOUND")>0)
@@ -844,11 +844,11 @@ public class BallSelection : MonoBehaviour
 				
 				model.SetActiveRecursively(false);
 				
-				SelectBall ss=iconref.AddComponent<SelectBall>();
-				ss.BallSelectionRef=this;
+				SelectBall selector=iconref.AddComponent<SelectBall>();
+				selector.BallSelectionRef=this;
 				
 				UIButton btn=iconref.GetComponent<UIButton>();
-				btn.scriptWithMethodToInvoke=ss;
+				btn.scriptWithMethodToInvoke=selector;
         		btn.methodToInvoke="Select";
 				
 				if(!PlayerPrefs.HasKey(iconref.name+"Purchased"))
@@ -863,7 +863,7 @@ public class BallSelection : MonoBehaviour
 	       			ballLock.layer=LayerMask.NameToLayer("UI");
 	       			ballLock.name=iconref.name+"lock";
 	       			
-	       			ss.Lock=ballLock;
+	       			selector.Lock=ballLock;
 
 	       			Destroy(ballLock.collider);
 				}
