@@ -21,7 +21,7 @@ public class ParticleScaler : MonoBehaviour {
 	private float DefEndWidth;
 	public bool UpdateScale = false;
 	
-	private PositionConstraint PosContraint;
+	private PositionConstraint PosConstraint;
 	
 	private float DefStartSize;
 	private float DefStartSpeed;
@@ -55,9 +55,9 @@ public class ParticleScaler : MonoBehaviour {
 			SystemEmitter = GetComponent<ParticleSystem>();
 		}
 		
-		if (!PosContraint)
+		if (!PosConstraint)
 		{
-			PosContraint = GetComponent<PositionConstraint>();
+			PosConstraint = GetComponent<PositionConstraint>();
 		}
 		
 		if (ScaleMesh)
@@ -112,9 +112,9 @@ public class ParticleScaler : MonoBehaviour {
 			SystemEmitter = GetComponent<ParticleSystem>();
 		}
 		
-		if (!PosContraint)
+		if (!PosConstraint)
 		{
-			PosContraint = GetComponent<PositionConstraint>();
+			PosConstraint = GetComponent<PositionConstraint>();
 		}
 		
 		if (ScaleMesh)
@@ -153,9 +153,9 @@ public class ParticleScaler : MonoBehaviour {
 			
 			float DefaultScale = 1.0f;
 			
-			if (PosContraint)
+			if (PosConstraint)
 			{
-				DefaultScale = PosContraint.DefaultScale;
+				DefaultScale = PosConstraint.DefaultScale;
 			}
 			
 			gameObject.animation.Play();
@@ -189,9 +189,9 @@ public class ParticleScaler : MonoBehaviour {
 				DefStartSpeed = SystemEmitter.startSpeed;
 			}
 		}
-		if (!PosContraint)
+		if (!PosConstraint)
 		{
-			PosContraint = GetComponent<PositionConstraint>();
+			PosConstraint = GetComponent<PositionConstraint>();
 		}
 
 		if (SystemEmitter)
@@ -201,9 +201,9 @@ public class ParticleScaler : MonoBehaviour {
 			
 			float DefaultScale = 1.0f;
 			
-			if (PosContraint)
+			if (PosConstraint)
 			{
-				DefaultScale = PosContraint.DefaultScale;
+				DefaultScale = PosConstraint.DefaultScale;
 			}
 			
 			gameObject.animation.Play();

@@ -9,8 +9,7 @@ public class Pin_UI : MonoBehaviour {
 	private bool wasFullScreen = false;
 
 	public void InitGame () {
-		GameObject pc = GameObject.Find("Pin_CloseUpCam");
-		PinCamera = pc;
+		PinCamera = GameObject.Find("Pin_CloseUpCam");
 	}
 	
 	public void ToggleMe () {

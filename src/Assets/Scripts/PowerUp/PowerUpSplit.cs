@@ -301,8 +301,8 @@ public class PowerUpSplit : MonoBehaviour
 		BallCtrl.StopSpinCalc();
 		
 		// Remove a splitter from their total.
-		int WallGrabbersCount = PlayerPrefs.GetInt("PowerUpSplit");
-		PlayerPrefs.SetInt("PowerUpSplit", Mathf.Max(WallGrabbersCount - 1, 0));
+		int SplitCount = PlayerPrefs.GetInt("PowerUpSplit");
+		PlayerPrefs.SetInt("PowerUpSplit", Mathf.Max(SplitCount - 1, 0));
 		
 		// Add one to the total # of PowerUps they used.
 		int CurrentPlayer = PlayerPrefs.GetInt("CurrentPlayer");
@@ -351,7 +351,7 @@ public class PowerUpSplit : MonoBehaviour
 		TR3.StartRecording();
 	}
 	
-	// ReplayLevelControl calls this before scenes start moving back.
+	// LevelController calls this before scenes start moving back.
 	public void Replay()
 	{
 		TooLate();

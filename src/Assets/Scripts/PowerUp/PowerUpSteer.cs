@@ -152,8 +152,8 @@ public class PowerUpSteer : MonoBehaviour
 	public void Explosion()
 	{
 		// Remove one from their total.
-		int WallGrabbersCount = PlayerPrefs.GetInt("PowerUpSteer");
-		PlayerPrefs.SetInt("PowerUpSteer", Mathf.Max(WallGrabbersCount - 1, 0));
+		int SteerCount = PlayerPrefs.GetInt("PowerUpSteer");
+		PlayerPrefs.SetInt("PowerUpSteer", Mathf.Max(SteerCount - 1, 0));
 		
 		// Add one to the total # of PowerUps they used.
 		int CurrentPlayer = PlayerPrefs.GetInt("CurrentPlayer");
@@ -173,7 +173,7 @@ public class PowerUpSteer : MonoBehaviour
 		StartTime = Time.time;
 	}
 	
-	// ReplayLevelControl calls this before scenes start moving back.
+	// LevelController calls this before scenes start moving back.
 	public void Replay()
 	{
 		TooLate();

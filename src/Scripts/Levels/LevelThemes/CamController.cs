@@ -8,9 +8,8 @@ public class CamController : MonoBehaviour {
 	public void Init() {
 		Positions = new List<Transform>();
 
-		foreach (Transform per in transform) {
-			var p = per as Transform;
-			Positions.Add(p);
+		foreach (Transform child in transform) {
+			Positions.Add(child);
         }
 
 		Mgrs.Add(GetComponent<CamController>());

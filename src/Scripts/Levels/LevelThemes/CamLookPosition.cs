@@ -8,10 +8,10 @@ public class CamLookPosition : MonoBehaviour {
 		Gizmos.color = GizmoColor;
 		Gizmos.DrawSphere(transform.position, GizmoScale);
 		
-		Transform l = transform.Find("LookAt");
-		if(l) {
-			Gizmos.DrawSphere(l.position, GizmoScale);
-			Gizmos.DrawLine(transform.position,l.position);
+		Transform lookAt = transform.Find("LookAt");
+		if(lookAt) {
+			Gizmos.DrawSphere(lookAt.position, GizmoScale);
+			Gizmos.DrawLine(transform.position,lookAt.position);
 		}
 	}
 }

@@ -21,7 +21,7 @@ public class ColorFlicker : MonoBehaviour {
 	}
 
 	void DoFlicker() {
-		Color c = RandomColors[(int)Random.Range(0,RandomColors.Length)];
+		Color c = RandomColors[Random.Range(0,RandomColors.Length)];
 		
 		iTween.ColorTo(gameObject,iTween.Hash(
 			"color",c,

@@ -151,14 +151,14 @@ public class Commentator : MonoBehaviour {
 			return 0;
 		}
 		
-		AudioClip _a = ClipArray[rand];
-		if(!_a) {
-			_a = ClipArray[0];
+		AudioClip clip = ClipArray[rand];
+		if(!clip) {
+			clip = ClipArray[0];
 		}
 		
-		if(_a) {
+		if(clip) {
 			Debug.Log("PlayAudio " + s);
-			audio.PlayOneShot(_a);
+			audio.PlayOneShot(clip);
 		
 			ClipArray.RemoveAt(rand);
 			
@@ -167,7 +167,7 @@ public class Commentator : MonoBehaviour {
 				LoadAudioClips(s.ToUpper());
 			}
 			
-			return _a.length;
+			return clip.length;
 		}
 		
 		return 0;

@@ -99,7 +99,7 @@ public class BarnyardLevel : MonoBehaviour {
 		if(Monster.CurAnimIndex == 0) {
 			Monster.PlayAnim(3);
 		}
-		Invoke("Blink",(float)Random.Range(1,15));
+		Invoke("Blink",Random.Range(1,15));
 	}
 	
 	void Start() {
